@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Supplies the tiles that make up a node list.
+/// </summary>
+public interface BaseNodeList
+{
+	Tile[] getNodeList();
+}

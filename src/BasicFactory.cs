@@ -1,0 +1,45 @@
+using System;using Boo.Lang.Runtime;
+using UnityEngine;
+
+/// <summary>
+/// Default factory: create and proccessState return null, so subclasses must override them.
+/// </summary>
+[Serializable]
+public class BasicFactory : MonoBehaviour, ITileFactory
+{
+  public string innerState ;
+
+  public string outPutState ;
+
+  public BasicFactory ()
+  {
+    this.innerState = (string) string.Empty ;
+    this.outPutState = (string) string.Empty ;
+    return;
+  }
+
+  public virtual  ITileFactory create ()
+  {
+    return (ITileFactory) null ;
+  }
+
+  public virtual  PlayerState proccessState ( PlayerState state ,  UnityEngine.GameObject sender ,  bool isUpdate )
+  {
+    return (PlayerState) null ;
+  }
+
+  public virtual  void deselectTile ()
+  {
+  }
+
+  /// <summary>
+  /// Adds the lighting component at most once for each tile object.
+  /// </summary>
+  public virtual  void refreshLightingScript ( Tile tile )
+  {
+    if ( (bool) ((UnityEngine.Object) ((Component) tile) .gameObject .GetComponent< LoaderLightingTile >()) )
+      return ;
+    ((Component) tile) .gameObject .AddComponent ( (System.Type) typeof(LoaderLightingTile) ) ;
+  }
+
+}

@@ -1,0 +1,19 @@
+using System;using Boo.Lang.Runtime;
+using UnityEngine;
+
+[Serializable]
+public class BridgeDestroying : MonoBehaviour
+{
+  public BridgeDestroying ()
+  {
+  }
+
+  /// <summary>
+  /// Removes the whole bridge object at the end of the frame.
+  /// </summary>
+  public virtual  void destroyBridge ()
+  {
+    UnityEngine.Object .Destroy ( (UnityEngine.Object) ((Component) this) .gameObject ) ;
+  }
+
+}

@@ -1,0 +1,61 @@
+using System;using Boo.Lang.Runtime;
+using UnityEngine;
+
+/// <summary>
+/// Player side of the bridge trap: after leaving, a delayed check kills the player if the bridge
+/// broke under it.
+/// </summary>
+[Serializable]
+public class BridgeFSM : MonoBehaviour
+{
+  public float trapTimeOut ;
+
+  protected  UnityEngine.GameObject mBridgeTrap ;
+
+  private  BridgeTrap mBridgeTrapComponent ;
+
+  public BridgeFSM ()
+  {
+    this.trapTimeOut = (float) 1.5 ;
+    return;
+  }
+
+  public virtual  void onBridgeEnter ( UnityEngine.GameObject bridge )
+  {
+    this.mBridgeTrap = (UnityEngine.GameObject) bridge ;
+    this.mBridgeTrapComponent = (BridgeTrap) this .mBridgeTrap .GetComponent< BridgeTrap >() ;
+  }
+
+  public virtual  void onBridgeLeave ( UnityEngine.GameObject bridge )
+  {
+    // Every leave schedules its own delayed check, so a quick re-entry can still run the earlier
+    // one.
+    CoroutineUtil .runWithDelay ( (UnityEngine.MonoBehaviour) this , (float) this .trapTimeOut , this .trapAction ) ;
+  }
+
+  private  void trapAction ()
+  {
+    // The check runs only if durability has dropped below 1, the bridge still exists, and no
+    // monster is on it. The component is read before the null check on the object.
+    if ( this .mBridgeTrapComponent .durability >= 1 || !((UnityEngine.Object) this .mBridgeTrap) || (bool) this .mBridgeTrapComponent .getIsMonsterOnTheBridge () )
+      return ;
+    ((Component) this) .GetComponent< Player >() .isDied = (bool) true ;
+    this .mBridgeTrapComponent .blockTilesUnderBridge () ;
+  }
+
+  public virtual  void onEnterStateFallingOnTheBridge ()
+  {
+    if ( ! ((UnityEngine.Object) this .mBridgeTrap) )
+      return ;
+    // Swaps the bridge for its destroyed variant.
+    this .mBridgeTrap .SendMessage ( "instantiateBridge" , (object) "Destroyed" ) ;
+  }
+
+  public virtual  void onEnterStateEnterExit ()
+  {
+    if ( ! ((UnityEngine.Object) this .mBridgeTrap) )
+      return ;
+    this .mBridgeTrap .BroadcastMessage ( "playerExit" , UnityEngine.SendMessageOptions .DontRequireReceiver ) ;
+  }
+
+}

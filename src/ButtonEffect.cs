@@ -1,0 +1,23 @@
+using System;using Boo.Lang.Runtime;
+using UnityEngine;
+
+[Serializable]
+public class ButtonEffect : MonoBehaviour
+{
+  public ButtonEffect ()
+  {
+  }
+
+  public virtual  void Start ()
+  {
+  }
+
+  public virtual  void Update ()
+  {
+  }
+
+  public virtual  void Main ()
+  {
+  }
+
+}

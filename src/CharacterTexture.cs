@@ -1,0 +1,16 @@
+using System;using Boo.Lang.Runtime;
+using UnityEngine;
+
+/// <summary>
+/// Holds a sprite for other scripts to read.
+/// </summary>
+[Serializable]
+public class CharacterTexture : MonoBehaviour
+{
+  public  UnityEngine.Sprite sprite ;
+
+  public CharacterTexture ()
+  {
+  }
+
+}

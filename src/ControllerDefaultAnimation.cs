@@ -1,0 +1,30 @@
+using System;using Boo.Lang.Runtime;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class ControllerDefaultAnimation : MonoBehaviour
+{
+  public ControllerDefaultAnimation ()
+  {
+  }
+
+  /// <summary>
+  /// Staggers the animation start by a whole number of seconds (0, 1 or 2), because the int
+  /// overload of Range excludes its upper bound.
+  /// </summary>
+  public virtual  IEnumerator Start ()
+  {
+    if ( ! ((UnityEngine.Object) ((Component) this) .animation) )
+      yield break ;
+    float randomValue = (float) UnityEngine.Random .Range ( (int) 0 , (int) 3 ) ;
+    yield return (object) new UnityEngine.WaitForSeconds ( (float) randomValue ) ;
+    ((Component) this) .animation .Play () ;
+  }
+
+  public virtual  void Main ()
+  {
+  }
+
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Message that money is short, carrying the operation to retry.
+/// </summary>
+[System.Serializable]
+public class ErrorNoMoney : UnityMessage
+{
+    public CompilerGenerated.bw operation;
+    private ErrorNoMoney() :
+            base("OnErrorNoMoney")
+    {
+    }
+
+    [System.NonSerialized]
+    private static ErrorNoMoney msg = new ErrorNoMoney();
+    public static void Send(CompilerGenerated.bw operation, Component sender, GameObject receiver)
+    {
+        msg.operation = operation;
+        // The sender must be a MonoBehaviour, or the cast throws.
+        msg.Send((MonoBehaviour)sender, receiver);
+    }
+}

@@ -1,0 +1,21 @@
+using System;using Boo.Lang.Runtime;
+using UnityEngine;
+
+/// <summary>
+/// Inspector-filled tile list, returned as the same array instance.
+/// </summary>
+[Serializable]
+public class FixedNodeList : MonoBehaviour, BaseNodeList
+{
+  public Tile[] nodes ;
+
+  public FixedNodeList ()
+  {
+  }
+
+  public virtual  Tile[] getNodeList ()
+  {
+    return (Tile[]) this.nodes ;
+  }
+
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component with no behaviour.
+/// </summary>
+[System.Serializable]
+public class LevelEntity : MonoBehaviour
+{
+	public void Start()
+	{
+	}
+	
+	public void Update()
+	{
+	}
+	
+	public void Main()
+	{
+	}
+}

@@ -1,0 +1,194 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class MainmenuView : CommonBehaviour
+{
+    public GameObject mainScreen;
+    public GameObject settingsScreen;
+    public GameObject mapScreen;
+
+    public GameObject rubyAddWindow;
+    public Text rubyCount;
+
+    public GameObject idolAddWindow;
+    public Text idolCount;
+    public float idolPrice = 10f;
+
+    public GameObject avatarWindow;
+    public Text avatarIdolCount;
+
+    public GameObject debugWindow;
+
+    public Text levelNumber;
+    public Animator laraButton;
+    public Animator larsButton;
+
+    public GameObject[] stars;
+
+    public AudioClip playClickAudio;
+
+    public Text levelScore;
+    public Text levelTime;
+
+    public Button startCutscene;
+
+    public GameObject adPlayer;
+
+    private string selectedLevel = string.Empty;
+
+
+    private void Start()
+    {
+        if (!PlayerPrefs.HasKey("items.idol"))
+            PlayerPrefs.SetInt("items.idol", 5);//Starting amount
+
+        rubyCount.text = PlayerPrefs.GetInt("items.ruby").ToString();
+        avatarIdolCount.text = idolCount.text = PlayerPrefs.GetInt("items.idol").ToString();
+
+        Time.timeScale = 1f;
+
+        debugWindow.SetActive(Application.isEditor || Debug.isDebugBuild);
+
+        mapScreen.SetActive(1 == (PlayerPrefs.GetInt("map.visible", 0)));
+        PlayerPrefs.SetInt("map.visible", 0);
+    }
+
+
+    public override void LateUpdate()
+    {
+        avatarIdolCount.text = idolCount.text = PlayerPrefs.GetInt("items.idol").ToString();
+    }
+
+
+    //Main
+    public override void OnSettingsClick()
+    {
+        settingsScreen.SetActive(true);
+
+        PlayOneShot(playClickAudio);
+    }
+
+    public override void OnFacebookClick()
+    {
+    }
+
+    public override void OnPlayClick()
+    {
+        rubyCount.text = PlayerPrefs.GetInt("items.ruby").ToString();
+        avatarIdolCount.text = idolCount.text = PlayerPrefs.GetInt("items.idol").ToString();
+        mapScreen.SetActive(true);
+
+        PlayOneShot(playClickAudio);
+
+        if (PlayerPrefs.GetInt("intro", 0) == 0)
+        {
+            PlayerPrefs.SetInt("intro", 1);
+            startCutscene.onClick.Invoke();
+        }
+        else
+        {
+            startCutscene.GetComponent<LevelTransition>().Show();
+        }
+    }
+
+    //Second
+    public override void OnRubyAddClick()
+    {
+        rubyAddWindow.SetActive(true);
+    }
+
+    public override void OnRubyBuyClick(int amount)
+    {
+        PlayerPrefs.SetInt("items.ruby", PlayerPrefs.GetInt("items.ruby") + amount);
+        rubyAddWindow.SetActive(false);
+        rubyCount.text = PlayerPrefs.GetInt("items.ruby").ToString();
+    }
+
+    //Map
+    public override void OnIdolAddClick()
+    {
+        idolAddWindow.SetActive(true);
+    }
+
+    public override void OnIdolBuyClick(int amount)
+    {
+        var price = amount * idolPrice;
+        var rubies = PlayerPrefs.GetInt("items.ruby");
+        if (rubies >= price)
+        {
+            PlayerPrefs.SetInt("items.ruby", (int)(PlayerPrefs.GetInt("items.ruby") - price));
+            PlayerPrefs.SetInt("items.idol", PlayerPrefs.GetInt("items.idol") + amount);
+            rubyCount.text = PlayerPrefs.GetInt("items.ruby").ToString();
+            avatarIdolCount.text = idolCount.text = PlayerPrefs.GetInt("items.idol").ToString();
+            idolAddWindow.SetActive(false);
+        }
+        else
+            OnRubyAddClick();
+    }
+
+    public override void OnFreeIdolClick()
+    {
+        adPlayer.SendMessage("OnAdvertise");
+    }
+
+    public override void OnLevelClick(string level)
+    {
+        MainmenuView self = this;
+        int starsNumber = Persistance.GetLevelStars(level);
+        var creationTime = PlayerPrefs.GetFloat(Application.loadedLevelName + ".time", 1234.5f);
+        var minutes = Mathf.FloorToInt(creationTime / 60);
+        float seconds = (creationTime % 60);
+
+        selectedLevel = level;
+        levelNumber.text = self.LevelNumberString(selectedLevel);
+        levelScore.text = PlayerPrefs.GetInt(Application.loadedLevelName + ".score", 0).ToString();
+        levelTime.text = string.Format("{0:00.}:{1:00.}", minutes, seconds);
+
+        for (int i = 0; i < stars.Length; i++)
+            stars[i].SetActive(i < starsNumber);
+
+        avatarWindow.SetActive(true);
+        if (Persistance.GetAvatar() == 0)
+            laraButton.SetTrigger("Active");
+        else
+            larsButton.SetTrigger("Active");
+    }
+
+    public override void OnReturnClick(GameObject screen)
+    {
+        screen.SetActive(false);
+    }
+
+    //Level Menu
+    public override void OnAvatarClick()
+    {
+        Application.LoadLevel(selectedLevel);
+    }
+
+    public override void SetCharacter(int id)
+    {
+        Persistance.SetAvatar(id);
+    }
+
+    public override void OnGuiExitClick()
+    {
+        Application.Quit();
+    }
+
+    private void OnGuiSound(AudioClip clip)
+    {
+        PlayOneShot(clip);
+    }
+
+    private string LevelNumberString(string name)
+    {
+        var chunks = name.Split("-"[0]);
+        var result = "Err";
+        if (chunks.Length > 1)
+            result = chunks[1];
+        return result;
+    }
+}

@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityScript.Lang;
+using Boo.Lang.Runtime;
+
+/// <summary>
+/// Drives the hero along the planned path one tile at a time, playing a step sound per tile by
+/// surface type.
+/// </summary>
+[Serializable]
+public class MovementManager : PathProtocol
+{
+	public float movementSpeed = 4f;
+
+	public AudioClip[] grassStepAudio;
+
+	public AudioClip[] rockStepAudio;
+
+	public AudioClip[] woodStepAudio;
+
+	public AudioClip[] sandStepAudio;
+
+	public AudioClip[] defaultStepAudio;
+
+	private PathVisualizer pathVisualizer;
+
+	private MovementTween mMovementTween;
+
+	private MainPlayerFSM mainPlayerFSM;
+
+	private DynamicCollision dynamicCollision;
+
+	public override void Awake()
+	{
+		this.pathVisualizer = (PathVisualizer)GameObject.FindGameObjectWithTag("PathVisualizer").GetComponent<PathVisualizer>();
+		this.mainPlayerFSM = (MainPlayerFSM)base.GetComponent<MainPlayerFSM>();
+		this.dynamicCollision = (DynamicCollision)base.GetComponent<DynamicCollision>();
+	}
+
+	public override void Start()
+	{
+		base.Start();
+	}
+
+	public override void Update()
+	{
+		// update returns true once no further tile can be taken, so the walk ends in Idle and this
+		// behaviour stops ticking.
+		if (this.mMovementTween.update())
+		{
+			FSMUtil.fireEvent(base.gameObject, "Idle");
+			base.enabled = false;
+			return;
+		}
+		// Redraws the remaining route every frame, including the tile currently being walked to.
+		this.pathVisualizer.SetPath(this.remainingPathTiles(), 4f);
+	}
+
+	public override void onLeaveStateSearchPath()
+	{
+		if (this.mMovementTween != null)
+		{
+			this.mMovementTween.cleanup();
+		}
+	}
+
+	public override void onEnterStateMoveTotem()
+	{
+		base.enabled = false;
+	}
+
+	public override void onEnterStateRun()
+	{
+		// If the first path tile is locked while a totem is held, the run is dropped and planning
+		// restarts instead.
+		if (this.mPathManager && base.mPathManager.path.Count > 0 && base.mPathManager.path[0].locked && base.GetComponent<TotemMoving>().totem != null)
+		{
+			Debug.Log("SeatchPath");
+			FSMUtil.fireEvent(base.gameObject, "SearchPath");
+			this.mPathManager.clearPath();
+			return;
+		}
+		if (this.mMovementTween == null)
+		{
+			Func<Tile> func = null;
+			// Each call consumes one tile from the path; the step sound plays when the tile is
+			// taken, before the hero walks onto it.
+			func = delegate
+			{
+				Tile tile = this.mPathManager.popFront();
+				if (tile)
+				{
+					// Surface codes: 1 grass, 2 rock, 3 wood, 4 sand; any other value uses the
+					// default set.
+					int num = tile.tileType;
+					if (num == 1)
+					{
+						this.PlayRandomSound(this.grassStepAudio);
+					}
+					else if (num == 2)
+					{
+						this.PlayRandomSound(this.rockStepAudio);
+					}
+					else if (num == 3)
+					{
+						this.PlayRandomSound(this.woodStepAudio);
+					}
+					else if (num == 4)
+					{
+						this.PlayRandomSound(this.sandStepAudio);
+					}
+					else
+					{
+						this.PlayRandomSound(this.defaultStepAudio);
+					}
+				}
+				return tile;
+			};
+			// The tween is built once and reused across later runs, since the handler always reads
+			// the live path.
+			this.mMovementTween = new MovementTween(base.transform, func, this.movementSpeed);
+		}
+		// With no path manager yet the behaviour stays enabled; otherwise it runs only while tiles
+		// remain.
+		base.enabled = this.mPathManager == null || this.mPathManager.path.Count > 0;
+	}
+
+	public override void onLeaveStateRun()
+	{
+		base.enabled = false;
+	}
+
+	public override void onEnterStateStop()
+	{
+		// Lets an unfinished step complete after Stop, so the hero does not halt between tiles.
+		base.enabled = this.mMovementTween != null && !this.mMovementTween.isFinished;
+	}
+
+	public override void onLeaveStateStop()
+	{
+		base.enabled = false;
+	}
+
+	public override Tile currentTile
+	{
+		get
+		{
+			Tile result;
+			// While moving, the tile being walked to counts as current, not the one under the
+			// transform.
+			if (this.mMovementTween != null && this.mMovementTween.nextTile)
+			{
+				result = this.mMovementTween.nextTile;
+			}
+			else
+			{
+				result = TileUtil.tileFromPosition(base.gameObject.transform.position);
+			}
+			return result;
+		}
+	}
+
+	public override void updateNextTile(Tile tile)
+	{
+		if (this.mMovementTween != null)
+		{
+			this.mMovementTween.updateNextTile(tile);
+		}
+	}
+
+	internal IEnumerable<Tile> remainingPathTiles()
+	{
+		if (this.mMovementTween.nextTile)
+		{
+			yield return this.mMovementTween.nextTile;
+		}
+		foreach (Tile tile in this.mPathManager.path)
+		{
+			yield return tile;
+		}
+	}
+}

@@ -1,0 +1,346 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityScript.Lang;
+using Boo.Lang.Runtime;
+
+[Serializable]
+public class PathManager : PausableBehavior
+{
+	private readonly Vector3 MARKER_OFFSET = new Vector3((float)0f, 0.164062f, (float)0f);
+	public GameObject pathMarker;
+
+	public string appendTileMessage = "AddPathFrom*CharacterName*";
+
+	public string removeTileMessage = "RemovePathFrom*CharacterName*";
+
+	public string characterFolderName = "Lara";
+
+	public bool isNeedStartSearch;
+
+	public string tapHeroKey = "g_Lara_tap_hero_";
+
+	private List<Tile> mPath = new List<Tile>();
+
+	private RaycastUtil mRaycastUtil;
+
+	private Tile mTempTile;
+
+	private bool mNeedDestroyLast;
+
+	public override void setPath(List<Node> nodes, bool isSilence)
+	{
+		Tile tile = TileUtil.tileFromPosition(base.transform.position);
+		this.mRaycastUtil = new RaycastUtil();
+		// Clearing first makes every old tile's deselect and remove messages fire before the new
+		// path is built.
+		this.clearPath();
+		FSMUtil.fireEvent(base.gameObject, "SearchPath");
+		// The current tile goes first, then nodes are added in reverse because the search returns
+		// them goal-first.
+		this.pushBack(tile, isSilence);
+		for (int num = nodes.Count - 1; num > -1; num--)
+		{
+			this.pushBack(nodes[num].SelectedTile);
+		}
+	}
+
+	public override void setPath(List<Node> nodes)
+	{
+		this.setPath(nodes, false);
+	}
+
+	public override void walkPath()
+	{
+		TouchZoneListener touchListener = base.gameObject.GetComponent<DrawPath>().touchListener;
+		if ((bool)touchListener)
+		{
+			touchListener.gameObject.SetActive(false);
+		}
+		this.drawLineMgr.canContinue = true;
+		// A path needs at least two tiles: the start tile plus one destination.
+		if (this.mPath.Count > 1 && this.canRun())
+		{
+			if (base.gameObject.GetComponent<TotemMoving>().totem == null || this.validateTotemOnStart())
+			{
+				this.validatePath();
+				FSMUtil.fireEvent(base.gameObject, "Run");
+				this.isNeedStartSearch = false;
+				return;
+			}
+		}
+		// Any failed start clears the path and cancels planning, so a rejected route never lingers
+		// on screen.
+		this.clearPath();
+		this.isNeedStartSearch = false;
+		FSMUtil.fireEvent(base.gameObject, "CanceledSearch");
+	}
+
+	private bool validateTotemOnStart()
+	{
+		bool result = true;
+		if (base.gameObject.GetComponent<TotemMoving>().totem != null)
+		{
+			Tile tile = TileUtil.tileFromPosition(base.gameObject.GetComponent<TotemMoving>().totem.transform.position);
+			// The totem controller is only asked when the totem sits on the first or second path
+			// tile.
+			if (this.mPath.Count <= 1 || this.mPath[0] == tile || this.mPath[1] == tile)
+			{
+				if (base.gameObject.GetComponent<TotemMoving>().totem.GetComponent<TotemController>() != null)
+				{
+					TotemController component = base.gameObject.GetComponent<TotemMoving>().totem.GetComponent<TotemController>();
+					result = component.isCanStartPath(this.mPath);
+				}
+			}
+			else
+			{
+				result = true;
+			}
+			return result;
+		}
+		return result;
+	}
+
+	public override bool beginPath()
+	{
+		this.beginPath((Tile)null);
+		// Always reports false, whatever the raycast found.
+		return false;
+	}
+
+	private bool beginPath(Tile selectedTile)
+	{
+		this.drawLineMgr.canContinue = true;
+		bool touchZoneHit = this.mRaycastUtil.screenRaycast("PlayerTouchZone");
+		int num;
+		if (!touchZoneHit && !this.mRaycastUtil.screenRaycast())
+		{
+			num = 0;
+		}
+		else
+		{
+			Tile tile = ((!(selectedTile == null)) ? selectedTile : TileUtil.tileFromPosition(base.transform.position));
+			// A raycast on the player's touch zone is enough; otherwise the ray must hit the tile
+			// the player stands on.
+			if ((bool)tile && ((tile.gameObject == this.mRaycastUtil.hit.collider.gameObject && !touchZoneHit) || (touchZoneHit && (bool)tile)))
+			{
+				TouchZoneListener touchListener = base.gameObject.GetComponent<DrawPath>().touchListener;
+				if ((bool)touchListener)
+				{
+					base.gameObject.GetComponent<DrawPath>().touchListener.gameObject.SetActive(true);
+					base.gameObject.GetComponent<DrawPath>().touchListener.gameObject.transform.position = base.gameObject.transform.position;
+				}
+				this.clearPath();
+				Tile tile2 = tile;
+				this.pushBack(tile2);
+				((PlayerPathFSM)base.gameObject.GetComponent(typeof(PlayerPathFSM))).startPath(tile2);
+				FSMUtil.fireEvent(base.gameObject, "SearchPath");
+				num = 1;
+			}
+			else
+			{
+				num = 0;
+			}
+		}
+		return num != 0;
+	}
+
+	public override RaycastUtil raycast
+	{
+		get
+		{
+			return this.mRaycastUtil;
+		}
+	}
+
+	public override void onEnterStateSearchPath()
+	{
+		base.enabled = true;
+		this.mNeedDestroyLast = false;
+		((Behaviour)this.drawLineMgr).enabled = true;
+		this.drawLineMgr.canContinue = true;
+		this.clearPath();
+		Tile tile = TileUtil.tileFromPosition(base.transform.position);
+		if ((bool)tile)
+		{
+			// Snaps to the tile centre in X and Z, keeping the height, so the new path starts from
+			// a grid-aligned position.
+			base.transform.position = new Vector3(tile.transform.position.x, base.transform.position.y, tile.transform.position.z);
+		}
+	}
+
+	public override void onLeaveStateSearchPath()
+	{
+		base.enabled = false;
+		((Behaviour)this.drawLineMgr).enabled = false;
+	}
+
+	private DrawPath drawLineMgr
+	{
+		get
+		{
+			return base.gameObject.GetComponent(typeof(DrawPath)) as DrawPath;
+		}
+	}
+
+	public override void onEnterStateIdle()
+	{
+		Tile tile = TileUtil.tileFromPosition(base.transform.position);
+		if ((bool)tile)
+		{
+			base.transform.position = new Vector3(tile.transform.position.x, base.transform.position.y, tile.transform.position.z);
+		}
+		base.enabled = true;
+		if (!this.isNeedStartSearch)
+		{
+			this.clearPath();
+		}
+		else
+		{
+			// When a re-plan was requested, Idle goes straight back to SearchPath instead of
+			// clearing the path.
+			base.animation.CrossFade("idle2", 0.2f);
+			FSMUtil.fireEvent(base.gameObject, "SearchPath");
+		}
+	}
+
+	public override void onLeaveStateIdle()
+	{
+		base.enabled = false;
+	}
+
+	public override List<Tile> path
+	{
+		get
+		{
+			return this.mPath;
+		}
+	}
+
+	public override void clearPath()
+	{
+		this.clearPath((Tile)null);
+	}
+
+	public override void clearPath(Tile newTile)
+	{
+		PlayerPathFSM playerPathFSM = base.gameObject.GetComponent<PlayerPathFSM>();
+		this.mNeedDestroyLast = false;
+		// Every tile gets its remove message, deselect and lighting teardown before the list
+		// empties, or highlights would stay on the board.
+		foreach (Tile tile in this.mPath)
+		{
+			FSMUtil.fireEvent(tile.gameObject, this.removeTileMessage);
+			ITileFactory tileFactory = tile.transform.gameObject.GetComponent(tile.currentFactory) as ITileFactory;
+			if (tileFactory != null)
+			{
+				tileFactory.deselectTile();
+			}
+			tile.transform.BroadcastMessage("deleteObjectLightingTile", SendMessageOptions.DontRequireReceiver);
+			if ((bool)playerPathFSM)
+			{
+				playerPathFSM.removeTile(tile, false);
+			}
+			tile.gameObject.BroadcastMessage("forceDropLighting", SendMessageOptions.DontRequireReceiver);
+		}
+		this.mPath.Clear();
+		if ((bool)this.drawLineMgr)
+		{
+			this.drawLineMgr.canContinue = true;
+		}
+		if ((bool)newTile)
+		{
+			// The replacement tile is added silently after the clear.
+			this.pushBack(newTile, true);
+		}
+	}
+
+	public override void pushBack(Tile tile)
+	{
+		this.pushBack(tile, false);
+	}
+
+	public override void pushBack(Tile tile, bool isSilence)
+	{
+		this.mPath.Add(tile);
+	}
+
+	public override void pushFront(Tile tile)
+	{
+		// Re-inserts the tile last taken by popFront; the argument is not used.
+		if ((bool)this.mTempTile)
+		{
+			this.mPath.Insert(0, this.mTempTile);
+		}
+	}
+
+	public override Tile popFront()
+	{
+		Tile tile = null;
+		int num = 0;
+		if (this.mPath.Count > num)
+		{
+			// Remembers the taken tile so pushFront can put it back.
+			tile = (this.mTempTile = this.mPath[num]);
+			this.mPath.RemoveAt(num);
+		}
+		else if (base.gameObject.GetComponent<TotemMoving>().totem == null && this.mPath.Count == 1 && this.mPath[0].isBridge)
+		{
+			tile = null;
+			this.mPath.RemoveAt(num);
+		}
+		return tile;
+	}
+
+	public override void popBack()
+	{
+		this.popBack(false);
+	}
+
+	public override void popBack(bool isSilence)
+	{
+		Tile item = null;
+		if (this.mPath.Count > 0)
+		{
+			int num = this.mPath.Count - 1;
+			item = this.mPath[num];
+			((PlayerPathFSM)(base.gameObject.GetComponent(typeof(PlayerPathFSM)) as PlayerPathFSM)).removeTile(this.mPath[num], isSilence);
+			FSMUtil.fireEvent(this.mPath[num].gameObject, this.removeTileMessage);
+			this.mPath.RemoveAt(num);
+		}
+		// Removing the last tile puts it back, so the path is never left empty by popBack.
+		if (this.mPath.Count == 0 && (bool)item)
+		{
+			this.pushBack(item);
+		}
+	}
+
+	public override void onEnterStateRun()
+	{
+	}
+
+	private void validatePath()
+	{
+	}
+
+	private bool canRun()
+	{
+		return true;
+	}
+
+	public override void onEnterStateDeath()
+	{
+		this.clearPath();
+	}
+
+	public override void onEnterStateStop()
+	{
+		this.clearPath();
+	}
+
+	public override void LogPath()
+	{
+		Debug.Log(new UnityScript.Lang.Array(this.mPath).Join("-"));
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+using Boo.Lang.Runtime;
+
+[Serializable]
+[RequireComponent(typeof(PathManager))]
+public class PathProtocol : CommonBehaviour
+{
+	protected PathManager mPathManager;
+
+	public override void Start()
+	{
+		this.mPathManager = (PathManager)(object)(base.GetComponent(typeof(PathManager)) as PathManager);
+	}
+}
