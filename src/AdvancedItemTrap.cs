@@ -21,7 +21,7 @@ public class AdvancedItemTrap : ItemTrap
         }
     }
 
-    public override void OnTriggerExit(Collider other)
+    public virtual void OnTriggerExit(Collider other)
     {
         TileUtil.setTilesBlocked(blockedNeighborhoods, false);
     }

@@ -21,13 +21,13 @@ public class Checkpoint : CommonBehaviour
 		animationTrigger = "CheckointTrigger";
 	}
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		// The trigger name is hashed once so the Animator doesn't hash a string on every use.
 		animatorTriggerId = Animator.StringToHash(animationTrigger);
 	}
 
-	public override void OnTriggerEnter(Collider other)
+	public virtual void OnTriggerEnter(Collider other)
 	{
 		// Each checkpoint fires only once, even if the player enters again.
 		if (used) return;

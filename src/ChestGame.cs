@@ -16,19 +16,19 @@ public class ChestGame : CommonBehaviour
 	{
 	}
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		// Sums the prize weights once so each draw can scale a random value by the total.
 		for (int i = 0; i < prizes.Length; i++)
 			totalWeight += prizes[i].probability;
 	}
 
-	public override void LateUpdate()
+	public virtual void LateUpdate()
 	{
 		keyCount.text = PlayerPrefs.GetInt("items.key", 0).ToString();
 	}
 
-	public override bool TryPlay()
+	public virtual bool TryPlay()
 	{
 		var isActive = gameObject.active;
 		var hasPrizes = prizes.Length > 0;
@@ -51,7 +51,7 @@ public class ChestGame : CommonBehaviour
 		return active;
 	}
 
-	public override void OnChestClick(RectTransform chestTransform)
+	public virtual void OnChestClick(RectTransform chestTransform)
 	{
 		var oldcount = PlayerPrefs.GetInt("items.key");
 		var newcount = oldcount - 1;

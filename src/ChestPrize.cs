@@ -20,7 +20,7 @@ public class ChestPrize : CommonBehaviour
 	{
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		// Advances the clip by hand using deltaTime(true), so it keeps playing while
 		// Time.timeScale is zero.
@@ -28,7 +28,7 @@ public class ChestPrize : CommonBehaviour
 			animation[animation.clip.name].time = animation[animation.clip.name].time + deltaTime(true);
 	}
 
-	public override void PlayOnce(RectTransform chest)
+	public virtual void PlayOnce(RectTransform chest)
 	{
 		// Caches the storage key, transform and original parent on the first play, since
 		// rectTransform stays null until then.

@@ -55,19 +55,19 @@ public class CommonBehaviour : MonoBehaviour
     /// <summary>
     /// The start and stop hooks do nothing here; subclasses override the ones they need.
     /// </summary>
-    protected virtual void OnBehaviourStart ()
+    public virtual void OnBehaviourStart ()
     {
     }
     
-    protected virtual void OnBehaviourStart (object arg0)
+    public virtual void OnBehaviourStart (object arg0)
     {
     }
 
-    protected virtual void OnBehaviourStart (object arg0, object arg1)
+    public virtual void OnBehaviourStart (object arg0, object arg1)
     {
     }
 
-    protected virtual void OnBehaviourStop ()
+    public virtual void OnBehaviourStop ()
     {
     }
 
@@ -75,7 +75,7 @@ public class CommonBehaviour : MonoBehaviour
     /// Enables the next behaviour before calling the hooks, so OnBehaviourStart runs on an already
     /// enabled component. The stop hook runs after this one is disabled.
     /// </summary>
-    protected virtual void ChangeBehaviour (CommonBehaviour next)
+    public virtual void ChangeBehaviour (CommonBehaviour next)
     {
         this.enabled = false;
         next.enabled = true;
@@ -83,7 +83,7 @@ public class CommonBehaviour : MonoBehaviour
         next.OnBehaviourStart ();
     }
 
-    protected virtual void ChangeBehaviour (CommonBehaviour next, object arg0)
+    public virtual void ChangeBehaviour (CommonBehaviour next, object arg0)
     {
         this.enabled = false;
         next.enabled = true;
@@ -91,7 +91,7 @@ public class CommonBehaviour : MonoBehaviour
         next.OnBehaviourStart (arg0);
     }
 
-    protected virtual void ChangeBehaviour (CommonBehaviour next, object arg0, object arg1)
+    public virtual void ChangeBehaviour (CommonBehaviour next, object arg0, object arg1)
     {
         this.enabled = false;
         next.enabled = true;

@@ -13,13 +13,13 @@ public class DebugView : CommonBehaviour
 	{
 	}
 
-	public override void OnOpenMapClick()
+	public virtual void OnOpenMapClick()
 	{
 		if (mapView != null)
 			mapView.BroadcastMessage("OnDebugUnlock", SendMessageOptions.DontRequireReceiver);
 	}
 
-	public override void OnResetClick()
+	public virtual void OnResetClick()
 	{
 		// Wipes saved progress, grants 100 lives and reloads the current scene.
 		Persistance.Clear();

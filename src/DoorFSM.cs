@@ -26,7 +26,7 @@ public class DoorFSM : FiniteStateMachine
 
     #region FiniteStateMachine implementation
 
-    public override void Awake () // void Awake
+    public virtual void Awake () // void Awake
     {
         // Initial state is assigned directly, so no enter/leave handlers run here; Start calls the
         // matching enter handler by hand.
@@ -55,7 +55,7 @@ public class DoorFSM : FiniteStateMachine
     }
 
 
-    public override void Start() // void Start
+    public virtual void Start() // void Start
     {
 		// Calls the enter handler directly because the state set in Awake did not go through
 		// fireEvent.
@@ -73,7 +73,7 @@ public class DoorFSM : FiniteStateMachine
     }
 
 
-    public override void OnCheckpointReset()// void OnCheckpointReset ()
+    public virtual void OnCheckpointReset()// void OnCheckpointReset ()
     {
         // Only a toggled state is undone: firing DoorTriggerEnter once flips TemporaryClosed or
         // TemporaryOpened back to match the start setting.
@@ -83,7 +83,7 @@ public class DoorFSM : FiniteStateMachine
 
     #region Find gameobject
 
-    public override void findTrigger () // void findTrigger ()
+    public virtual void findTrigger () // void findTrigger ()
     {
         TriggerTile[] triggerTileList = FindObjectsOfType(typeof(TriggerTile)) as TriggerTile[];
         if (triggerTileList != null && triggerTileList.Length > 0) {
@@ -109,7 +109,7 @@ public class DoorFSM : FiniteStateMachine
     }
 
 
-    public override void findKey () // void findKey ()
+    public virtual void findKey () // void findKey ()
     {
         if (key) {
             mLinkedObjects.Add (key);
@@ -124,7 +124,7 @@ public class DoorFSM : FiniteStateMachine
 
     #region Objects for model
 
-    public override List<GameObject> linkedObjects
+    public virtual List<GameObject> linkedObjects
     {
         get {
             return mLinkedObjects;
@@ -152,13 +152,13 @@ public class DoorFSM : FiniteStateMachine
 
     #region PlayerEvent
 
-    public override void OnTriggerEnter (Collider other) // void OnTriggerEnter (Collider other)
+    public virtual void OnTriggerEnter (Collider other) // void OnTriggerEnter (Collider other)
     {
         checkKey(other);
     }
 
 
-    public override void OnTriggerStay (Collider other) // void OnTriggerStay (Collider other)
+    public virtual void OnTriggerStay (Collider other) // void OnTriggerStay (Collider other)
     {
         checkKey(other);
     }
@@ -182,7 +182,7 @@ public class DoorFSM : FiniteStateMachine
 
     #endregion
 
-    public override void onEnterStateClosed ()
+    public virtual void onEnterStateClosed ()
     {
         // Passing false locks passage between the door tiles; leaving Closed passes true to unlock
         // it.
@@ -193,27 +193,27 @@ public class DoorFSM : FiniteStateMachine
     }
 
 
-    public override void onLeaveStateClosed ()
+    public virtual void onLeaveStateClosed ()
     {
         TileUtil.lockTransitionBetweenTiles (tiles, true);
     }
 
 
-    public override void onEnterStateConsumeKey ()
+    public virtual void onEnterStateConsumeKey ()
     {
         mBackpack.useItem(key);
         fireEvent("KeyConsumed");
     }
 
 
-    public override void onEnterStateOpened ()
+    public virtual void onEnterStateOpened ()
     {
         playAnimation(OPEN_DOOR);
         mIsDoorOpened = true;
     }
 
 
-    public override void onEnterStateTemporaryOpened ()
+    public virtual void onEnterStateTemporaryOpened ()
     {
         playAnimation (OPEN_DOOR);
         TileUtil.lockTransitionBetweenTiles (tiles, true);
@@ -225,7 +225,7 @@ public class DoorFSM : FiniteStateMachine
     }
 
 
-    public override void onEnterStateTemporaryClosed ()
+    public virtual void onEnterStateTemporaryClosed ()
     {
         playAnimation (CLOSE_DOOR);
         mIsDoorOpened = false;
@@ -235,7 +235,7 @@ public class DoorFSM : FiniteStateMachine
     }
 
 
-    public override void onLeaveStateTemporaryOpened ()
+    public virtual void onLeaveStateTemporaryOpened ()
     {
         mIsDoorOpened = false;
     }
@@ -244,20 +244,20 @@ public class DoorFSM : FiniteStateMachine
     /// <summary>
     /// Leaving TemporaryClosed reopens passage before the next state's enter handler runs.
     /// </summary>
-    public override void onLeaveStateTemporaryClosed ()
+    public virtual void onLeaveStateTemporaryClosed ()
     {
         mIsDoorOpened = true;
         TileUtil.lockTransitionBetweenTiles (tiles, true);
     }
 
 
-    public override void onLeaveStateOpenedWithTrigger()
+    public virtual void onLeaveStateOpenedWithTrigger()
     {
         playAnimation (CLOSE_DOOR);
     }
 
 
-    public override void playAnimation (string name) // void playAnimation (string name)
+    public virtual void playAnimation (string name) // void playAnimation (string name)
     {
         gameObject.BroadcastMessage(name);
     } // void playAnimation (string name)
@@ -265,7 +265,7 @@ public class DoorFSM : FiniteStateMachine
     /// <summary>
     /// Builds a new list on each access, so callers may modify it freely; entries can be null.
     /// </summary>
-    public override List<Tile> tiles // List<Tile> tiles
+    public virtual List<Tile> tiles // List<Tile> tiles
     {
         get {
             List<Tile> tileList = new List<Tile> ();
@@ -277,11 +277,11 @@ public class DoorFSM : FiniteStateMachine
         }
     } // List<Tile> tiles
 
-    public override bool getIsDoorOpened () {
+    public virtual bool getIsDoorOpened () {
         return mIsDoorOpened;
     }
 
-    public override Tile playerTile {
+    public virtual Tile playerTile {
         get {
             return mPlayerTile;
         }
@@ -293,7 +293,7 @@ public class DoorFSM : FiniteStateMachine
     /// <summary>
     /// Reapplies the lock from mIsDoorOpened, true meaning passage is open.
     /// </summary>
-    public override void updateTilesLock () {
+    public virtual void updateTilesLock () {
         TileUtil.lockTransitionBetweenTiles(tiles, mIsDoorOpened);
     }
     #endregion

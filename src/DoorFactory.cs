@@ -16,7 +16,7 @@ public class DoorFactory : BasicFactory
 	private AudioClip			mLockedAudio		= null;
 	private AudioClip			mUnlockedAudio		= null;
 		
-	public override void Start ()
+	public virtual void Start ()
 	{		
 		mPlayerList = GameObject.FindGameObjectsWithTag("Player");
 		mLockedAudio = Resources.Load( "Core/Sound/g_steps_door_close" ) as AudioClip;	
@@ -39,7 +39,7 @@ public class DoorFactory : BasicFactory
 	/// <summary>
 	/// The trap must carry a DoorFSM. The key name becomes the output state only when a key is set.
 	/// </summary>
-	public override void initialize(GameObject trap)
+	public virtual void initialize(GameObject trap)
 	{
 		mCurrentTrap = trap;
 		mDoorFSM = mCurrentTrap.GetComponent(typeof(DoorFSM)) as DoorFSM;
@@ -58,7 +58,7 @@ public class DoorFactory : BasicFactory
 	/// Clears lighting from the tiles under the linked objects and the door tiles, then clears the
 	/// links and looks up the trigger and key again.
 	/// </summary>
-	public override void deselectLinkedObjects ()
+	public virtual void deselectLinkedObjects ()
 	{
 		List<Tile> affectedTiles = getTileUnderLinkedDoorObjects ();
 		foreach (Tile affectedTile in affectedTiles) {

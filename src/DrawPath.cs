@@ -25,7 +25,7 @@ public class DrawPath : PathProtocol
   /// Builds the path while the touch is held on the player zone. Moving back onto the tile before
   /// the last one removes the last tile.
   /// </summary>
-  public override  void Update ()
+  public virtual  void Update ()
   {
     RaycastUtil raycast = (RaycastUtil) this .mPathManager .raycast ;
     bool hitOnBranch = raycast .screenRaycast ( "PlayerTouchZone" ) ;
@@ -82,7 +82,7 @@ public class DrawPath : PathProtocol
     }
   }
 
-  public override  bool canContinue {
+  public virtual  bool canContinue {
     get {
       return (bool) this .mCanContinue ;
     }

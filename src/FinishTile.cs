@@ -26,7 +26,7 @@ public class FinishTile : CommonBehaviour
  *
  * @see LayerManager.loadNewLevel
  */
-	public override void Start ()
+	public virtual void Start ()
 	{
 		var tile = TileUtil.tileFromPosition (gameObject.transform.position);
 		tile.finishTile = true;
@@ -37,7 +37,7 @@ public class FinishTile : CommonBehaviour
  *
  * Monsters that enters this tile are just ignored.
  */
-	public override void OnTriggerStay (Collider other)
+	public virtual void OnTriggerStay (Collider other)
 	{
 		checkPlayerState (other.collider.gameObject);
 	}
@@ -99,14 +99,14 @@ public class FinishTile : CommonBehaviour
 	}
 	
 	/* XXX FAKE PUBLIC: */
-	protected override void exit ()
+	protected virtual void exit ()
 	{
 		if (gameObject.GetComponent<Animator>())
 			gameObject.GetComponent<Animator>().SetBool("exit", false);
 	}
 
     /* XXX FAKE PUBLIC: */
-    protected override void finishGame ()
+    protected virtual void finishGame ()
     {
         // Deactivated players never raise OnTriggerExit here, so they stay counted toward
         // numberOfPlayersToWin.
@@ -132,7 +132,7 @@ public class FinishTile : CommonBehaviour
 		}
     }
 	
-	public override void OnTriggerExit (Collider other)
+	public virtual void OnTriggerExit (Collider other)
 	{
 		// Remove is a no-op for objects that were never listed, such as monsters.
 		mPlayerList.Remove(other.gameObject);

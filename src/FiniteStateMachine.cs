@@ -21,7 +21,7 @@ public class FiniteStateMachine : CommonBehaviour
     /// the state is switched, then enter is sent with the previous state, so enter handlers already
     /// see the new state.
     /// </summary>
-    public override void fireEvent (string @event)
+    public virtual void fireEvent (string @event)
     {
         string state = getTransition (@event);
         if (state != null) {
@@ -55,7 +55,7 @@ public class FiniteStateMachine : CommonBehaviour
 
     // Getters/setters
 
-    public override string state {
+    public virtual string state {
         get {
             return mCurrentState;
         }
@@ -68,7 +68,7 @@ public class FiniteStateMachine : CommonBehaviour
     /// <summary>
     /// A later transition for the same state and event replaces the earlier one.
     /// </summary>
-    public override void addTransition (string fromState, string byEvent, string toState)
+    public virtual void addTransition (string fromState, string byEvent, string toState)
     {
         Hashtable hash = mTransitions [fromState] as Hashtable;
         if (hash == null) {

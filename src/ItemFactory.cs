@@ -17,7 +17,7 @@ public class ItemFactory : BasicFactory
         return new ItemFactory();
     }
 
-    public override void initialize(GameObject trap)
+    public virtual void initialize(GameObject trap)
     {
         mCurrentObject = trap;
     }

@@ -73,7 +73,7 @@ public class LevelButton : CommonBehaviour
 			Start();
 	}
 
-	public override void OnPlayClick()
+	public virtual void OnPlayClick()
 	{
 		gameObject.SendMessageUpwards("OnLevelClick", id);
 	}
@@ -127,7 +127,7 @@ public class LevelButton : CommonBehaviour
 		UpdateStars(0);
 	}
 
-	public override bool ItemLocked
+	public virtual bool ItemLocked
 	{
 		get
 		{
@@ -136,7 +136,7 @@ public class LevelButton : CommonBehaviour
 		}
 	}
 
-	public override void Unlock()
+	public virtual void Unlock()
 	{
 		locked.SetActive(false);
 
@@ -155,12 +155,12 @@ public class LevelButton : CommonBehaviour
 		}
 	}
 
-	public override void OnUnlockClick()
+	public virtual void OnUnlockClick()
 	{
 		UnlockItem();
 	}
 
-	public override void UnlockItem()
+	public virtual void UnlockItem()
 	{
 		// Unlocks only if the items can be removed.
 		if (Persistance.TryRemoveItem(unlockItem, unlockAmount))

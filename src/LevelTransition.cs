@@ -16,7 +16,7 @@ public class LevelTransition : CommonBehaviour
 	{
 	}
 
-	public override void Unlock()
+	public virtual void Unlock()
 	{
 		// The shown flag stops Unlock and Show from running twice.
 		if (!shown)
@@ -26,7 +26,7 @@ public class LevelTransition : CommonBehaviour
 		}
 	}
 
-	public override void Show()
+	public virtual void Show()
 	{
 		if (!shown)
 		{
@@ -43,7 +43,7 @@ public class LevelTransition : CommonBehaviour
 		}
 	}
 
-	public override LevelButton NextLevel()
+	public virtual LevelButton NextLevel()
 	{
 		// Uses nextLevel, or else the next level reached through the intro's transition, or null.
 		return (!nextLevel ? (!intro ? null : intro.GetComponent<LevelTransition>().nextLevel) : nextLevel);

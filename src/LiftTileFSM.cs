@@ -15,7 +15,7 @@ public class LiftTileFSM : FiniteStateMachine
 	float mTopYPos;
 	Vector3 mCurrentPos;
 	
-	public override void Awake ()
+	public virtual void Awake ()
 	{
 		state = isTopOnStart ? "AtTop" : "AtDown";
 		mTopYPos = isTopOnStart ? 0 : -10;
@@ -27,7 +27,7 @@ public class LiftTileFSM : FiniteStateMachine
 		addTransition("AtDown", "DoorTriggerExit", "AtTop");
 	}
 	
-	public override void Start ()
+	public virtual void Start ()
 	{
 		// This avoid the call to onEnter* on init.
 		if (isTopOnStart)
@@ -37,7 +37,7 @@ public class LiftTileFSM : FiniteStateMachine
 	}
 	
 	/** XXX FakePublic */
-	public override void onEnterStateAtTop ()
+	public virtual void onEnterStateAtTop ()
 	{
 		mTopYPos = 0;
 		var tile = TileUtil.tileFromPosition(transform.position);
@@ -46,7 +46,7 @@ public class LiftTileFSM : FiniteStateMachine
 	}
 	
 	/** XXX FakePublic */
-	public override void onEnterStateAtDown ()
+	public virtual void onEnterStateAtDown ()
 	{
 		mTopYPos = -10; // XXX MagicNumber
 		var tile = TileUtil.tileFromPosition(transform.position);
@@ -54,7 +54,7 @@ public class LiftTileFSM : FiniteStateMachine
 			tile.tileCost = 255;
 	}
 	
-    public override void Update ()
+    public virtual void Update ()
     {
 		// Moves at most 1 unit per frame, so a drop of 10 takes ten frames.
 		transform.position = Vector3.MoveTowards (transform.position, 

@@ -70,7 +70,7 @@ public class MainPlayerFSM : FiniteStateMachine
     /// The FSM starts in Alive, which only accepts Idle; Start fires it so Idle's enter handler
     /// runs.
     /// </summary>
-    public override void Awake () // void Awake ()
+    public virtual void Awake () // void Awake ()
     {
         dynamic = GetComponent<DynamicCollision>();
         state = "Alive";
@@ -153,18 +153,18 @@ public class MainPlayerFSM : FiniteStateMachine
     } // void Awake ()
 
 
-    public override void Start () // void Start ()
+    public virtual void Start () // void Start ()
     {
         fireEvent ("Idle");
     } // void Start ()
 
     GameObject activeTrap;
 
-    public override void OnTrapEnter(GameObject trap)
+    public virtual void OnTrapEnter(GameObject trap)
     {
         activeTrap = trap;
     }
-    public override void OnTrapExit() {
+    public virtual void OnTrapExit() {
         activeTrap = null;
     }
 
@@ -172,7 +172,7 @@ public class MainPlayerFSM : FiniteStateMachine
     /// The trap is only told the player stopped if the player is still on that same trap after
     /// trapStopDelay.
     /// </summary>
-    public override void onEnterStateIdle ()
+    public virtual void onEnterStateIdle ()
     {
         if (activeTrap != null) {
             GameObject trap = activeTrap;
@@ -183,13 +183,13 @@ public class MainPlayerFSM : FiniteStateMachine
     }
 
 
-    public override void killPlayer ()
+    public virtual void killPlayer ()
     {
         fireEvent ("Death");
     }
 
 
-    public override void onEnterStatePitTrap ()
+    public virtual void onEnterStatePitTrap ()
     {
         PlayEffects (deathEffects, 2);
         PlayRandomSound (frightAudio);
@@ -197,17 +197,17 @@ public class MainPlayerFSM : FiniteStateMachine
     }
 
 
-    public override void onEnterStateBridgeTrap ()
+    public virtual void onEnterStateBridgeTrap ()
     {
     }
 
 
-    public override void onEnterStateFright ()
+    public virtual void onEnterStateFright ()
     {
         PlayRandomSound (frightAudio);
     }
 
-    public override void onEnterStateHidden()
+    public virtual void onEnterStateHidden()
     {
         PlayRandomSound (hideAudio);
         // Keeps the visible layer so leaving Hidden can restore it.
@@ -223,7 +223,7 @@ public class MainPlayerFSM : FiniteStateMachine
         
     }
     
-    public override void onLeaveStateHidden()
+    public virtual void onLeaveStateHidden()
     {
         // Restores the layer only if nothing else changed it while hidden.
         if (gameObject.layer == hiddenLayer)
@@ -251,13 +251,13 @@ public class MainPlayerFSM : FiniteStateMachine
     } // void modifyPlayerPhysics (bool enable)
 
 
-    public override void onLeaveStatePitTrap ()
+    public virtual void onLeaveStatePitTrap ()
     {
         modifyPlayerPhysics (false);
     }
 
 
-    public override void onEnterStateEnterExit ()
+    public virtual void onEnterStateEnterExit ()
     {
         dynamic.ghost = true;
 
@@ -272,12 +272,12 @@ public class MainPlayerFSM : FiniteStateMachine
         CoroutineUtil.runWithDelay(this, 3f, "exitLevel");
     }
 
-    public override void exitLevel() {
+    public virtual void exitLevel() {
         FSMUtil.fireEvent(gameObject, "AwayFromLevel");
         Tile tile =  TileUtil.tileFromPosition(gameObject.transform.position);
     }
 
-    public override void onEnterStateDeath ()
+    public virtual void onEnterStateDeath ()
     {
         // Ghost stays on until the player leaves Death through resurrection.
         dynamic.ghost = true;
@@ -291,7 +291,7 @@ public class MainPlayerFSM : FiniteStateMachine
     }
 
 
-    public override void onLeaveStateDeath ()
+    public virtual void onLeaveStateDeath ()
     {
         // Each resurrection raises the next resurrectCost.
         resurrectCount++;
@@ -302,7 +302,7 @@ public class MainPlayerFSM : FiniteStateMachine
     }
 
 
-    public override void onEnterStateDeathFromFire ()
+    public virtual void onEnterStateDeathFromFire ()
     {
         PlayEffects (deathEffects, AGONY_TIME_FROM_FIRE);
         PlayRandomSound (burnAudio);
@@ -310,20 +310,20 @@ public class MainPlayerFSM : FiniteStateMachine
     }
 
 
-    public override void onEnterStateIdleFreeze ()
+    public virtual void onEnterStateIdleFreeze ()
     {
         // onTimer fires OnTimer, returning IdleFreeze to Idle after FREEZE_TIME.
         CoroutineUtil.runWithDelay(this, FREEZE_TIME, "onTimer");
     }
 
 
-    public override void onTimer () // void onTimer ()
+    public virtual void onTimer () // void onTimer ()
     {
         fireEvent ("OnTimer");
     } // void onTimer ()
 
 
-    public override void onEnterStateDeathFromElectric ()
+    public virtual void onEnterStateDeathFromElectric ()
     {
         PlayEffects (deathEffects, AGONY_TIME);
         PlayRandomSound (electricAudio);
@@ -331,14 +331,14 @@ public class MainPlayerFSM : FiniteStateMachine
     }
 
 
-    public override void attack (GameObject monster) // void attack (GameObject monster)
+    public virtual void attack (GameObject monster) // void attack (GameObject monster)
     {
         mTargetMonster = monster;
         fireEvent ("MonsterAttack");
     } // void attack (GameObject monster)
 
 
-    public override void onEnterStateDeathFromMonster ()
+    public virtual void onEnterStateDeathFromMonster ()
     {
         PlayEffects(deathEffects, AGONY_TIME_FROM_MONSTER);
         PlayRandomSound (deathAudio);
@@ -352,27 +352,27 @@ public class MainPlayerFSM : FiniteStateMachine
     /// The state the attack interrupted is saved; restorePreviousState fires it as an event name,
     /// which works because those state and event names match.
     /// </summary>
-    public override void onEnterStateWaiteForShoot (string prevState)
+    public virtual void onEnterStateWaiteForShoot (string prevState)
     {
         mPreviousState = prevState;
     }
 
-    public override void onEnterStateHitMonster () {
+    public virtual void onEnterStateHitMonster () {
         FSMUtil.fireEvent(mTargetMonster, "Hit");
     }
 
-    public override void onLeaveStateRun () {
+    public virtual void onLeaveStateRun () {
         if (TileDestroyController.instance() != null)
             StartCoroutine(TileDestroyController.instance().stepFinished());
     }
 
 
-    public override void restorePreviousState () // void restorePreviousState ()
+    public virtual void restorePreviousState () // void restorePreviousState ()
     {
         fireEvent (mPreviousState);
     } // void restorePreviousState ()
 
-    public override void fallPlayerOnTheBridge ()
+    public virtual void fallPlayerOnTheBridge ()
     {
         PlayRandomSound (fallAudio);
         FSMUtil.fireEvent (gameObject, "FallingOnTheBridge");
@@ -380,7 +380,7 @@ public class MainPlayerFSM : FiniteStateMachine
     }
 
 
-    public override void onEnterStateFallingOnTheBridge ()
+    public virtual void onEnterStateFallingOnTheBridge ()
     {
         PlayEffects (deathEffects, AGONY_TIME);
         modifyPlayerPhysics (true);
@@ -390,7 +390,7 @@ public class MainPlayerFSM : FiniteStateMachine
 
     #endregion
 
-    public override int resurrectCost {
+    public virtual int resurrectCost {
         get {
             // Example: multiplier 1 and two prior resurrections on the default curve gives ceil(1
             // + 99 × 0.2) = ceil(20.8) = 21.

@@ -57,25 +57,25 @@ public class MainmenuView : CommonBehaviour
     }
 
 
-    public override void LateUpdate()
+    public virtual void LateUpdate()
     {
         avatarIdolCount.text = idolCount.text = PlayerPrefs.GetInt("items.idol").ToString();
     }
 
 
     //Main
-    public override void OnSettingsClick()
+    public virtual void OnSettingsClick()
     {
         settingsScreen.SetActive(true);
 
         PlayOneShot(playClickAudio);
     }
 
-    public override void OnFacebookClick()
+    public virtual void OnFacebookClick()
     {
     }
 
-    public override void OnPlayClick()
+    public virtual void OnPlayClick()
     {
         rubyCount.text = PlayerPrefs.GetInt("items.ruby").ToString();
         avatarIdolCount.text = idolCount.text = PlayerPrefs.GetInt("items.idol").ToString();
@@ -95,12 +95,12 @@ public class MainmenuView : CommonBehaviour
     }
 
     //Second
-    public override void OnRubyAddClick()
+    public virtual void OnRubyAddClick()
     {
         rubyAddWindow.SetActive(true);
     }
 
-    public override void OnRubyBuyClick(int amount)
+    public virtual void OnRubyBuyClick(int amount)
     {
         PlayerPrefs.SetInt("items.ruby", PlayerPrefs.GetInt("items.ruby") + amount);
         rubyAddWindow.SetActive(false);
@@ -108,12 +108,12 @@ public class MainmenuView : CommonBehaviour
     }
 
     //Map
-    public override void OnIdolAddClick()
+    public virtual void OnIdolAddClick()
     {
         idolAddWindow.SetActive(true);
     }
 
-    public override void OnIdolBuyClick(int amount)
+    public virtual void OnIdolBuyClick(int amount)
     {
         var price = amount * idolPrice;
         var rubies = PlayerPrefs.GetInt("items.ruby");
@@ -129,12 +129,12 @@ public class MainmenuView : CommonBehaviour
             OnRubyAddClick();
     }
 
-    public override void OnFreeIdolClick()
+    public virtual void OnFreeIdolClick()
     {
         adPlayer.SendMessage("OnAdvertise");
     }
 
-    public override void OnLevelClick(string level)
+    public virtual void OnLevelClick(string level)
     {
         MainmenuView self = this;
         int starsNumber = Persistance.GetLevelStars(level);
@@ -157,23 +157,23 @@ public class MainmenuView : CommonBehaviour
             larsButton.SetTrigger("Active");
     }
 
-    public override void OnReturnClick(GameObject screen)
+    public virtual void OnReturnClick(GameObject screen)
     {
         screen.SetActive(false);
     }
 
     //Level Menu
-    public override void OnAvatarClick()
+    public virtual void OnAvatarClick()
     {
         Application.LoadLevel(selectedLevel);
     }
 
-    public override void SetCharacter(int id)
+    public virtual void SetCharacter(int id)
     {
         Persistance.SetAvatar(id);
     }
 
-    public override void OnGuiExitClick()
+    public virtual void OnGuiExitClick()
     {
         Application.Quit();
     }

@@ -17,7 +17,7 @@ public class MoneyItemFactory : BasicFactory
         return new MoneyItemFactory();
     }
 
-    public override void initialize(GameObject trap)
+    public virtual void initialize(GameObject trap)
     {
         mCurrentObject = trap;
     }

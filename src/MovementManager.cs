@@ -31,7 +31,7 @@ public class MovementManager : PathProtocol
 
 	private DynamicCollision dynamicCollision;
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		this.pathVisualizer = (PathVisualizer)GameObject.FindGameObjectWithTag("PathVisualizer").GetComponent<PathVisualizer>();
 		this.mainPlayerFSM = (MainPlayerFSM)base.GetComponent<MainPlayerFSM>();
@@ -43,7 +43,7 @@ public class MovementManager : PathProtocol
 		base.Start();
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		// update returns true once no further tile can be taken, so the walk ends in Idle and this
 		// behaviour stops ticking.
@@ -57,7 +57,7 @@ public class MovementManager : PathProtocol
 		this.pathVisualizer.SetPath(this.remainingPathTiles(), 4f);
 	}
 
-	public override void onLeaveStateSearchPath()
+	public virtual void onLeaveStateSearchPath()
 	{
 		if (this.mMovementTween != null)
 		{
@@ -65,12 +65,12 @@ public class MovementManager : PathProtocol
 		}
 	}
 
-	public override void onEnterStateMoveTotem()
+	public virtual void onEnterStateMoveTotem()
 	{
 		base.enabled = false;
 	}
 
-	public override void onEnterStateRun()
+	public virtual void onEnterStateRun()
 	{
 		// If the first path tile is locked while a totem is held, the run is dropped and planning
 		// restarts instead.
@@ -126,23 +126,23 @@ public class MovementManager : PathProtocol
 		base.enabled = this.mPathManager == null || this.mPathManager.path.Count > 0;
 	}
 
-	public override void onLeaveStateRun()
+	public virtual void onLeaveStateRun()
 	{
 		base.enabled = false;
 	}
 
-	public override void onEnterStateStop()
+	public virtual void onEnterStateStop()
 	{
 		// Lets an unfinished step complete after Stop, so the hero does not halt between tiles.
 		base.enabled = this.mMovementTween != null && !this.mMovementTween.isFinished;
 	}
 
-	public override void onLeaveStateStop()
+	public virtual void onLeaveStateStop()
 	{
 		base.enabled = false;
 	}
 
-	public override Tile currentTile
+	public virtual Tile currentTile
 	{
 		get
 		{
@@ -161,7 +161,7 @@ public class MovementManager : PathProtocol
 		}
 	}
 
-	public override void updateNextTile(Tile tile)
+	public virtual void updateNextTile(Tile tile)
 	{
 		if (this.mMovementTween != null)
 		{

@@ -18,7 +18,7 @@ public class ObjectPool : CommonBehaviour
         container = new Queue<GameObject>();
     }
 
-    public override GameObject Instantiate(Vector3 position, Quaternion rotation)
+    public virtual GameObject Instantiate(Vector3 position, Quaternion rotation)
     {
         if (container.Count < 1)
         {
@@ -52,7 +52,7 @@ public class ObjectPool : CommonBehaviour
         return result;
     }
 
-    public override void Free(GameObject instance)
+    public virtual void Free(GameObject instance)
     {
         // Freed objects go back under the pool and wait in order.
         instance.transform.SetParent(transform);

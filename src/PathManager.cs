@@ -29,7 +29,7 @@ public class PathManager : PausableBehavior
 
 	private bool mNeedDestroyLast;
 
-	public override void setPath(List<Node> nodes, bool isSilence)
+	public virtual void setPath(List<Node> nodes, bool isSilence)
 	{
 		Tile tile = TileUtil.tileFromPosition(base.transform.position);
 		this.mRaycastUtil = new RaycastUtil();
@@ -46,12 +46,12 @@ public class PathManager : PausableBehavior
 		}
 	}
 
-	public override void setPath(List<Node> nodes)
+	public virtual void setPath(List<Node> nodes)
 	{
 		this.setPath(nodes, false);
 	}
 
-	public override void walkPath()
+	public virtual void walkPath()
 	{
 		TouchZoneListener touchListener = base.gameObject.GetComponent<DrawPath>().touchListener;
 		if ((bool)touchListener)
@@ -102,7 +102,7 @@ public class PathManager : PausableBehavior
 		return result;
 	}
 
-	public override bool beginPath()
+	public virtual bool beginPath()
 	{
 		this.beginPath((Tile)null);
 		// Always reports false, whatever the raycast found.
@@ -146,7 +146,7 @@ public class PathManager : PausableBehavior
 		return num != 0;
 	}
 
-	public override RaycastUtil raycast
+	public virtual RaycastUtil raycast
 	{
 		get
 		{
@@ -154,7 +154,7 @@ public class PathManager : PausableBehavior
 		}
 	}
 
-	public override void onEnterStateSearchPath()
+	public virtual void onEnterStateSearchPath()
 	{
 		base.enabled = true;
 		this.mNeedDestroyLast = false;
@@ -170,7 +170,7 @@ public class PathManager : PausableBehavior
 		}
 	}
 
-	public override void onLeaveStateSearchPath()
+	public virtual void onLeaveStateSearchPath()
 	{
 		base.enabled = false;
 		((Behaviour)this.drawLineMgr).enabled = false;
@@ -184,7 +184,7 @@ public class PathManager : PausableBehavior
 		}
 	}
 
-	public override void onEnterStateIdle()
+	public virtual void onEnterStateIdle()
 	{
 		Tile tile = TileUtil.tileFromPosition(base.transform.position);
 		if ((bool)tile)
@@ -205,12 +205,12 @@ public class PathManager : PausableBehavior
 		}
 	}
 
-	public override void onLeaveStateIdle()
+	public virtual void onLeaveStateIdle()
 	{
 		base.enabled = false;
 	}
 
-	public override List<Tile> path
+	public virtual List<Tile> path
 	{
 		get
 		{
@@ -218,12 +218,12 @@ public class PathManager : PausableBehavior
 		}
 	}
 
-	public override void clearPath()
+	public virtual void clearPath()
 	{
 		this.clearPath((Tile)null);
 	}
 
-	public override void clearPath(Tile newTile)
+	public virtual void clearPath(Tile newTile)
 	{
 		PlayerPathFSM playerPathFSM = base.gameObject.GetComponent<PlayerPathFSM>();
 		this.mNeedDestroyLast = false;
@@ -256,17 +256,17 @@ public class PathManager : PausableBehavior
 		}
 	}
 
-	public override void pushBack(Tile tile)
+	public virtual void pushBack(Tile tile)
 	{
 		this.pushBack(tile, false);
 	}
 
-	public override void pushBack(Tile tile, bool isSilence)
+	public virtual void pushBack(Tile tile, bool isSilence)
 	{
 		this.mPath.Add(tile);
 	}
 
-	public override void pushFront(Tile tile)
+	public virtual void pushFront(Tile tile)
 	{
 		// Re-inserts the tile last taken by popFront; the argument is not used.
 		if ((bool)this.mTempTile)
@@ -275,7 +275,7 @@ public class PathManager : PausableBehavior
 		}
 	}
 
-	public override Tile popFront()
+	public virtual Tile popFront()
 	{
 		Tile tile = null;
 		int num = 0;
@@ -293,12 +293,12 @@ public class PathManager : PausableBehavior
 		return tile;
 	}
 
-	public override void popBack()
+	public virtual void popBack()
 	{
 		this.popBack(false);
 	}
 
-	public override void popBack(bool isSilence)
+	public virtual void popBack(bool isSilence)
 	{
 		Tile item = null;
 		if (this.mPath.Count > 0)
@@ -316,7 +316,7 @@ public class PathManager : PausableBehavior
 		}
 	}
 
-	public override void onEnterStateRun()
+	public virtual void onEnterStateRun()
 	{
 	}
 
@@ -329,17 +329,17 @@ public class PathManager : PausableBehavior
 		return true;
 	}
 
-	public override void onEnterStateDeath()
+	public virtual void onEnterStateDeath()
 	{
 		this.clearPath();
 	}
 
-	public override void onEnterStateStop()
+	public virtual void onEnterStateStop()
 	{
 		this.clearPath();
 	}
 
-	public override void LogPath()
+	public virtual void LogPath()
 	{
 		Debug.Log(new UnityScript.Lang.Array(this.mPath).Join("-"));
 	}

@@ -9,7 +9,7 @@ public class PathProtocol : CommonBehaviour
 {
 	protected PathManager mPathManager;
 
-	public override void Start()
+	public virtual void Start()
 	{
 		this.mPathManager = (PathManager)(object)(base.GetComponent(typeof(PathManager)) as PathManager);
 	}

@@ -18,12 +18,12 @@ public class PathVisualizer : CommonBehaviour
         particleSize = 1.7f;
     }
 
-    public override void Awake()
+    public virtual void Awake()
     {
         particles = new ParticleSystem.Particle[particleSystem.maxParticles];
     }
 
-    public override void SetPath(IEnumerable<Tile> path, float t)
+    public virtual void SetPath(IEnumerable<Tile> path, float t)
     {
         bool isSet = false;
         foreach (Tile tile in path)
@@ -49,7 +49,7 @@ public class PathVisualizer : CommonBehaviour
 			particles[count-1].lifetime = Mathf.Max(0.1f, t - 1);
     }
 
-    public override void LateUpdate()
+    public virtual void LateUpdate()
     {
         // Particles are written once per frame, then the count resets so the next frame's paths
         // start afresh.

@@ -11,12 +11,12 @@ public class PausableBehavior : CommonBehaviour
     {
     }
 
-    public override void OnPauseGame()
+    public virtual void OnPauseGame()
     {
         isPaused = true;
     }
 
-    public override void OnResumeGame()
+    public virtual void OnResumeGame()
     {
         isPaused = false;
     }

@@ -58,7 +58,7 @@ public class PitTrap : BasicTrap
 	
 	/** After the delay, fire the trap, letting any in-place object
 	 * to fall. */
-	public override IEnumerator fire ()
+	public virtual IEnumerator fire ()
 	{	
 		// A monster passing by holds the trap back, rechecking every trapDelay seconds until
 		// dynamic collision clears.
@@ -82,7 +82,7 @@ public class PitTrap : BasicTrap
 	
 	/** The tile is not accessible anymore and any object inside it gets a gravity.
 	 * Which, in most cases, kills these objects. */
-	protected override void fallDown ()
+	protected virtual void fallDown ()
 	{
 		// Marks the tile as blocked before it drops, so nothing gets routed onto it.
 		gameObject.GetComponent<Tile>().tileCost = 255;
@@ -93,19 +93,19 @@ public class PitTrap : BasicTrap
 		gameObject.rigidbody.useGravity = true;
 	}
 	
-	protected override void removeFromScene ()
+	protected virtual void removeFromScene ()
 	{
 		Destroy(gameObject);
 	}
 
 	/** A monster has possibly walk by this Tile, which means that the trap should
 	 * not react to other GameObjects. */
-	public override void onMonsterEnter ()
+	public virtual void onMonsterEnter ()
 	{
 		mTemporaryDisabled = true;
 	}
 
-	public override void onDynamicCollisionChanged (bool value)
+	public virtual void onDynamicCollisionChanged (bool value)
 	{
 		// Only a false value re-enables the trap; true leaves it as it is.
 		if (!value)

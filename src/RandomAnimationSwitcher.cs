@@ -33,7 +33,7 @@ public class RandomAnimationSwitcher : FiniteStateMachine
 		RESET_TIMER_CHANCE = 0.8f;
 	}
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		state = "DefaultAnimation";
 
@@ -45,7 +45,7 @@ public class RandomAnimationSwitcher : FiniteStateMachine
 		addTransition("FunAnimation", "FinishAnimation", "DefaultAnimation");
 	}
 
-	public override void Start()
+	public virtual void Start()
 	{
 		// Adding Time.time keeps two switchers with the same seed from picking the same clips once
 		// started at different moments.
@@ -54,7 +54,7 @@ public class RandomAnimationSwitcher : FiniteStateMachine
 		resetTimers();
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		mTimeToNextEvent += Time.deltaTime;
 		mTime += Time.deltaTime;
@@ -68,7 +68,7 @@ public class RandomAnimationSwitcher : FiniteStateMachine
 		}
 	}
 
-	public override void onEnterStateIdle()
+	public virtual void onEnterStateIdle()
 	{
 		// A restart of movement skips one idle crossfade, then the flag clears so later entries
 		// crossfade again.
@@ -80,7 +80,7 @@ public class RandomAnimationSwitcher : FiniteStateMachine
 		mIsRestartRun = false;
 	}
 
-	public override void onEnterStateSearchPath()
+	public virtual void onEnterStateSearchPath()
 	{
 		if (!mIsRestartRun)
     {
@@ -90,7 +90,7 @@ public class RandomAnimationSwitcher : FiniteStateMachine
 		mIsRestartRun = false;
 	}
 
-	public override void onLeaveStateIdle()
+	public virtual void onLeaveStateIdle()
 	{
 		// Leaving idle disables this switcher and parks it in DefaultAnimation, and
 		// onEnterStateDefaultAnimation then skips its crossfade.
@@ -98,7 +98,7 @@ public class RandomAnimationSwitcher : FiniteStateMachine
 		state = "DefaultAnimation";
 	}
 
-	public override void onEnterStateDefaultAnimation()
+	public virtual void onEnterStateDefaultAnimation()
 	{
 		if (enabled)
 		{
@@ -106,7 +106,7 @@ public class RandomAnimationSwitcher : FiniteStateMachine
 		}
 	}
 
-	public override void onEnterStateSelectRandomAnimation()
+	public virtual void onEnterStateSelectRandomAnimation()
 	{
 		string evt = null;
 
@@ -133,7 +133,7 @@ public class RandomAnimationSwitcher : FiniteStateMachine
 		fireEvent(evt);
 	}
 
-	public override void onEnterStateRandomAnimation()
+	public virtual void onEnterStateRandomAnimation()
 	{
 		StartCoroutine(playAnimation("random"));
 
@@ -144,7 +144,7 @@ public class RandomAnimationSwitcher : FiniteStateMachine
 		}
 	}
 
-	public override void onEnterStateFunAnimation()
+	public virtual void onEnterStateFunAnimation()
 	{
 		StartCoroutine(playAnimation("fun"));
 
@@ -170,7 +170,7 @@ public class RandomAnimationSwitcher : FiniteStateMachine
 		mTime = mTimeToNextEvent = ITERATION_TIME * Random.value;
 	}
 
-	public override object restartMoving
+	public virtual object restartMoving
 	{
 		set { mIsRestartRun = RuntimeServices.ToBool(value); }
 	}

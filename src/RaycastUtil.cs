@@ -35,6 +35,12 @@ public class RaycastUtil
         return Physics.Raycast(ray, out mHit, float.PositiveInfinity, mask.value);
     }
 
+    public virtual bool screenRaycast()
+    {
+        Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+        return Physics.Raycast(ray, out mHit, float.PositiveInfinity);
+    }
+
     public virtual RaycastHit hit
     {
         get

@@ -21,9 +21,9 @@ public class SavagePatrol : CommonBehaviour {
 	private int waypoint = 0;
 	private int waitCount = 0;
 
-	public override void Awake() { }
+	public virtual void Awake() { }
 
-	public override void Start() { OnBehaviourStart(); }
+	public virtual void Start() { OnBehaviourStart(); }
 
 	public override void OnBehaviourStart() {
 		var current = TileUtil.tileFromPosition(transform.position);
@@ -78,7 +78,7 @@ public class SavagePatrol : CommonBehaviour {
             sleepBehaviour.ChangeBehaviour(walkBehaviour, path);
     }
 
-	public override void OnTargetSpotted(GameObject target) {
+	public virtual void OnTargetSpotted(GameObject target) {
 		if (enabled) ChangeBehaviour(targetSpottedBehaviour, target);
 	}
 }

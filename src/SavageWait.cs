@@ -21,7 +21,7 @@ public class SavageWait : CommonBehaviour {
 		updateInterval = 1;
 	}
 
-	public override void Awake() { triggerId = Animator.StringToHash(triggerName); }
+	public virtual void Awake() { triggerId = Animator.StringToHash(triggerName); }
 
 	public override void OnBehaviourStart(object arg0) {
 		timestamp = Time.time;
@@ -37,7 +37,7 @@ public class SavageWait : CommonBehaviour {
 		PlayEffects(effects);
 	}
 
-	public override void Update() {
+	public virtual void Update() {
 		// Intervals below 0.1 are ignored and the action runs every frame, for example an interval
 		// of 0.05 still gives one call per Update.
 		if(0.1f <= updateInterval && Time.time - timestamp < updateInterval) return;
@@ -51,7 +51,7 @@ public class SavageWait : CommonBehaviour {
 		StopEffects(effects);
 	}
 
-    public override void OnTargetSpotted(GameObject target) {
+    public virtual void OnTargetSpotted(GameObject target) {
         if (enabled) ChangeBehaviour(targetSpottedBehaviour, target);
     }
 

@@ -27,7 +27,7 @@ public class SavageWalk : CommonBehaviour {
 		path = new Stack<Tile>();
 	}
 
-	public override void Awake() { triggerId = Animator.StringToHash(triggerName); }
+	public virtual void Awake() { triggerId = Animator.StringToHash(triggerName); }
 
 	public override void OnBehaviourStart() {
         // Requires a non-empty path; Peek throws when it is empty.
@@ -53,7 +53,7 @@ public class SavageWalk : CommonBehaviour {
         distance = Distance(destination);
 	}
 
-	public override void Update() {
+	public virtual void Update() {
 		if (Time.timeScale <= 0) return;
         var current = TileUtil.tileFromPosition(transform.position);
 		var destination = path.Peek();
@@ -94,7 +94,7 @@ public class SavageWalk : CommonBehaviour {
 			distance = dist;
 	}
 
-    public override void OnDynamicCollisionEnter(DynamicCollision dynamic) {
+    public virtual void OnDynamicCollisionEnter(DynamicCollision dynamic) {
         if (!enabled) return;
         // Reacts only to collisions reported for this object itself.
         if (dynamic.gameObject != gameObject) return;
@@ -107,7 +107,7 @@ public class SavageWalk : CommonBehaviour {
         } ));
     }
 
-    public override void OnTargetSpotted(GameObject target) {
+    public virtual void OnTargetSpotted(GameObject target) {
         if (enabled) ChangeBehaviour(targetSpottedBehaviour, target);
     }
 

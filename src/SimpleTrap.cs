@@ -28,7 +28,7 @@ public class SimpleTrap : BasicTrap
 	/** The name of the game event to fire while the object is near:  */
 	public string trapName;
 	
-	public override void Start ()
+	public virtual void Start ()
 	{
 		// Range(1, 2) with int arguments excludes the upper bound, so the suffix is always 1.
 		mTrapWorkAudio = Resources.Load("Core/Sound/"+trapWorkKey+UnityEngine.Random.Range(1, 2)) as AudioClip;
@@ -74,21 +74,21 @@ public class SimpleTrap : BasicTrap
 		return (trapName != null) && (trapName.Length > 0);
 	}
 	
-	public override void OnValidate ()
+	public virtual void OnValidate ()
 	{
 		// In the editor the component disables itself when no trapName is set.
 		enabled = isTrapNameValid();
 	}
     
     /* XXX FAKE PROTECTED */
-    protected override void fireTrapEvent (GameObject other, bool enter)
+    protected virtual void fireTrapEvent (GameObject other, bool enter)
     {
     	// Event names are trapName followed by "Enter" or "Exit".
     	fireTrapEvent(other, (enter) ? "Enter": "Exit");
     }
 
     /* XXX FAKE PROTECTED */
-    protected override void fireTrapEvent (GameObject other, string eventName)
+    protected virtual void fireTrapEvent (GameObject other, string eventName)
     {
         if (isTrapNameValid())
     		FSMUtil.fireEvent (other, trapName + eventName);
@@ -103,7 +103,7 @@ public class SimpleTrap : BasicTrap
     		obj.SetActive (isActive);
     }
 
-	public override void closeEffects ()
+	public virtual void closeEffects ()
 	{
         StartCoroutine(setActiveEffects(false, true));
 	}

@@ -18,7 +18,7 @@ public class TeleportFactory: BasicFactory
 		setState(false);
 	}
 	
-	public override void initialize (GameObject teleport)
+	public virtual void initialize (GameObject teleport)
 	{
 		mCurrentObject = teleport;
 		mCurrentTeleportTile = TileUtil.tileFromPosition(mCurrentObject.transform.position);

@@ -11,6 +11,8 @@ public class Tile : MonoBehaviour {
 	public const int TILE_TYPE_WOOD = 3;
 	public const int TILE_TYPE_SAND = 4;
 
+	public enum TileType { EMPTY = TILE_TYPE_EMPTY, GRASS = TILE_TYPE_GRASS, ROCK = TILE_TYPE_ROCK, WOOD = TILE_TYPE_WOOD, SAND = TILE_TYPE_SAND }
+
 	/// <summary>
 	/// A cost at or above this value makes the tile impassable; a new tile starts blocked until a
 	/// cost is assigned.

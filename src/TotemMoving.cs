@@ -35,7 +35,7 @@ public class TotemMoving : PathProtocol
 		checkSound();
 	}
 
-	public override void checkSound()
+	public virtual void checkSound()
 	{
 		var soundsFolderInResource = "Core/Sound/";
 		// Picks a step clip with a suffix from 1 to 4, since Range(int, int) excludes the upper
@@ -55,7 +55,7 @@ public class TotemMoving : PathProtocol
 			gameObject.AddComponent<AudioSource>();
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		// Once the tween reports it is done, the machine is told to stop and Update goes quiet
 		// until the next push.
@@ -66,22 +66,22 @@ public class TotemMoving : PathProtocol
 		}
 	}
 
-	public override void setupTotem(GameObject target)
+	public virtual void setupTotem(GameObject target)
 	{
 		mTotem = target;
 	}
 
-	public override void flushTotem()
+	public virtual void flushTotem()
 	{
 		mTotem = null;
 	}
 
-	public override GameObject totem {
+	public virtual GameObject totem {
 		get { return mTotem; }
 		set { mTotem = value; }
 	}
 
-	public override void onEnterStateMoveTotem()
+	public virtual void onEnterStateMoveTotem()
 	{
 		this.enabled = true;
 
@@ -143,7 +143,7 @@ public class TotemMoving : PathProtocol
 		}, movementSpeed);
 	}
 
-	public override void onLeaveStateMoveTotem()
+	public virtual void onLeaveStateMoveTotem()
 	{
 		mMovementTween = null;
 		mNextTileFail = false;

@@ -25,7 +25,7 @@ public class TrapFactory : BasicFactory
 		/// <summary>
 		/// Fire and lightning traps output wet, and a water trap needs it.
 		/// </summary>
-		public override void initialize(GameObject trap)
+		public virtual void initialize(GameObject trap)
 		{
 			
 			mIsValid = false;

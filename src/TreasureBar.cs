@@ -19,7 +19,7 @@ public class TreasureBar : CommonBehaviour
     public float scoreNormalized;
 
 
-    public override void LateUpdate()
+    public virtual void LateUpdate()
     {
         TreasureBar self = this;
 

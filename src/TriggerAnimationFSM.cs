@@ -7,7 +7,7 @@ public class TriggerAnimationFSM : FiniteStateMachine
 	{
 	}
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		state = "Default";
 		// From Default a push goes to Pushed and magic to MagicUsed; magic while pushed goes to
@@ -34,7 +34,7 @@ public class TriggerAnimationFSM : FiniteStateMachine
 		playAnimation("disabled");
 	}
 
-	public override void playAnimation(string name)
+	public virtual void playAnimation(string name)
 	{
 		if (animation)
 		{

@@ -72,13 +72,13 @@ public class TriggerTile :
 					fireTrapEvent (linkTo, @event);
 	}
 
-	public override void magicItemActivated() {
+	public virtual void magicItemActivated() {
 		FSMUtil.fireEvent(gameObject, "OnMagic");
 		// Sends deleteObject to this object and all its children.
 		gameObject.BroadcastMessage ("deleteObject", SendMessageOptions.DontRequireReceiver);
 	}
 
-	public override void onEnterStateMagicUsed() {
+	public virtual void onEnterStateMagicUsed() {
 		fireTriggerEvent("Magic");
 	}
 }
