@@ -233,14 +233,14 @@ public class GameController : CommonBehaviour
     public virtual float gameTime
     {
         get {
-            return mGameTime;
+            return score.gameTime;
         }
     }
 
     public virtual int timeBonus
     {
         get {
-            return 0;
+            return score.timeBonus;
         }
     }
 

@@ -33,7 +33,7 @@ namespace UnityEngine
         public static bool mouseHeld;
 
         internal static readonly List<GameObject> sceneObjects = new List<GameObject>();
-        internal static int creatingAssets;
+        internal static int creatingAssets, loading;
         static readonly List<(string name, Action build)> levels = new List<(string, Action)>();
         internal static int pendingLevel = -1, loadedLevel = -1;
         static readonly List<Object> pendingDestroy = new List<Object>();
@@ -126,7 +126,19 @@ namespace UnityEngine
             foreach (var root in sceneObjects.Where(g => g.transform.parent == null && !g.keepOnLoad).ToList())
                 DestroyNow(root);
             loadedLevel = index;
-            levels[index].build();
+            loading++;
+            try {
+                levels[index].build();
+            } finally {
+                loading--;
+            }
+            // As when a saved scene loads: every object exists before the first Awake runs.
+            foreach (var b in Behaviours())
+                if (!b.awoken && !b.isDestroyed && b.gameObject.activeInHierarchy) {
+                    b.awoken = true;
+                    Call(b, "Awake");
+                    if (b.enabled && b.gameObject.activeInHierarchy) Call(b, "OnEnable");
+                }
         }
 
         internal static void Register(GameObject go)
@@ -163,6 +175,7 @@ namespace UnityEngine
 
         static void Activated(GameObject go, bool now)
         {
+            if (loading > 0) return;
             foreach (var b in go.components.OfType<Behaviour>().ToList()) {
                 if (b.isDestroyed || go.activeInHierarchy != now) continue;
                 if (now) {
@@ -195,7 +208,8 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = go;
             go.components.Add(c);
-            if (c is Behaviour b && go.activeInHierarchy) {
+            FillSerialized(c);
+            if (c is Behaviour b && go.activeInHierarchy && loading == 0) {
                 b.awoken = true;
                 Call(b, "Awake");
                 if (b.enabled && go.activeInHierarchy && !b.isDestroyed) Call(b, "OnEnable");
@@ -240,8 +254,11 @@ namespace UnityEngine
         internal static Object[] FindObjectsOfType(Type type)
         {
             var active = sceneObjects.Where(g => g.activeInHierarchy).ToList();
-            if (type == typeof(GameObject)) return active.ToArray();
-            return active.SelectMany(g => g.components).Where(c => !c.isDestroyed && type.IsInstanceOfType(c)).ToArray();
+            var found = type == typeof(GameObject) ? active.Cast<Object>().ToList()
+                : active.SelectMany(g => g.components).Where(c => !c.isDestroyed && type.IsInstanceOfType(c)).Cast<Object>().ToList();
+            var typed = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(typed);
+            return typed;
         }
 
         internal static GameObject Find(string path)
@@ -331,8 +348,21 @@ namespace UnityEngine
             if (t.IsArray) return SerializableType(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return SerializableType(t.GetGenericArguments()[0]);
             return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) ||
-                (t.IsValueType && t.Assembly == typeof(Engine).Assembly) || (t.IsSerializable && !t.IsGenericType && !t.IsAbstract &&
+                t.Assembly == typeof(Engine).Assembly || (t.IsSerializable && !t.IsGenericType && !t.IsAbstract &&
                 !typeof(Delegate).IsAssignableFrom(t) && !typeof(IEnumerable).IsAssignableFrom(t));
+        }
+
+        /// <summary>As the engine's serializer does, a serialized field left null gets an empty array, list or string, or a new instance of its class.</summary>
+        static void FillSerialized(Component c)
+        {
+            for (var t = c.GetType(); t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+                    if (!Serialized(f) || f.GetValue(c) != null || typeof(Object).IsAssignableFrom(f.FieldType)) continue;
+                    var type = f.FieldType;
+                    if (type == typeof(string)) f.SetValue(c, "");
+                    else if (type.IsArray) f.SetValue(c, Array.CreateInstance(type.GetElementType(), 0));
+                    else if (type.IsClass && type.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(type));
+                }
         }
 
         static object MapValue(object value, Dictionary<Object, Object> map, int depth)

@@ -1,0 +1,271 @@
+// The host's part for the level scenes: the board, the hero prefabs and the level's objects, with
+// the field values the editor's scenes would hold.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    /// <summary>Sets a field the editor would serialize but that the script keeps private.</summary>
+    public static void Set(this Component target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+
+    static Vector3 Spot(int x, int y) => new Vector3(x * TileMapConstants.TILE_SIZE, 0, y * TileMapConstants.TILE_SIZE);
+
+    static GameObject Thing(string name, int x, int y, float size = 1)
+    {
+        var go = new GameObject(name);
+        go.transform.position = Spot(x, y);
+        var box = go.Add<BoxCollider>();
+        box.isTrigger = true;
+        box.size = Vector3.one * size;
+        return go;
+    }
+
+    public static GameObject Coin(int x, int y, int cost)
+    {
+        var coin = Thing("Coin", x, y);
+        coin.Add<Item>(i => i.isPersonal = false);
+        coin.Add<MoneyItem>(m => m.cost = cost);
+        coin.Add<Loot>(l => l.item = coin);
+        return coin;
+    }
+
+    public static GameObject Key(int x, int y)
+    {
+        var key = Thing("Key", x, y);
+        key.Add<Item>();
+        key.Add<Loot>(l => l.item = key);
+        return key;
+    }
+
+    /// <summary>A door between two neighbouring tiles, opened by the key; its trigger covers the first tile.</summary>
+    public static DoorFSM Door(int x1, int y1, int x2, int y2, GameObject key)
+    {
+        var door = Thing("Door", x1, y1, 1.5f);
+        door.Add<Animation>();
+        door.Add<AudioSource>();
+        door.Add<DoorAnimationController>();
+        var ends = new List<GameObject>();
+        foreach (var (x, y) in new[] { (x1, y1), (x2, y2) }) {
+            var end = new GameObject("DoorTile");
+            end.transform.SetParent(door.transform);
+            end.transform.position = Spot(x, y);
+            ends.Add(end);
+        }
+        var fsm = door.Add<DoorFSM>(d => d.key = key);
+        fsm.Set("doorObjectList", ends);
+        return fsm;
+    }
+
+    public static Checkpoint CheckpointAt(int x, int y)
+    {
+        var go = Thing("Checkpoint", x, y);
+        var animator = go.Add<Animator>();
+        return go.Add<Checkpoint>(c => c.animator = animator);
+    }
+
+    public static FinishTile Exit(int x, int y)
+    {
+        var selector = Thing("Exit", x, y);
+        var tile = new GameObject("ExitTile");
+        tile.transform.SetParent(selector.transform, false);
+        var finish = tile.Add<FinishTile>(f => f.numberOfPlayersToWin = 1);
+        selector.Add<FinishSelector>(s => s.finishList = new[] { finish });
+        return finish;
+    }
+
+    /// <summary>An avatar prefab: the hero with its scripts, trigger collider and kinematic body.</summary>
+    static GameObject Hero(string name)
+    {
+        using (Engine.Assets()) {
+            var hero = new GameObject(name) { tag = "Player" };
+            var model = new GameObject("Model");
+            model.transform.SetParent(hero.transform, false);
+            var shadow = new GameObject("Shadow");
+            shadow.transform.SetParent(hero.transform, false);
+            var hidden = new GameObject("HiddenView");
+            hidden.transform.SetParent(hero.transform, false);
+            hidden.SetActive(false);
+            var box = hero.Add<BoxCollider>();
+            box.isTrigger = true;
+            hero.Add<Rigidbody>(r => {
+                r.isKinematic = true;
+                r.useGravity = false;
+                r.constraints = RigidbodyConstraints.FreezePositionY;
+            });
+            hero.Add<Animation>();
+            hero.Add<AudioSource>();
+            hero.Add<MainPlayerFSM>(f => {
+                f.model = model.Add<MeshRenderer>();
+                f.shadow = shadow;
+                f.hiddenView = hidden;
+                f.hiddenLayer = LayerMask.NameToLayer("Hidden");
+            });
+            hero.Add<PathManager>(p => p.characterFolderName = name);
+            hero.Add<MovementManager>().enabled = false;
+            hero.Add<DrawPath>().enabled = false;
+            hero.Add<PlayerPathFSM>();
+            hero.Add<Backpack>();
+            hero.Add<DynamicCollision>();
+            hero.Add<Player>();
+            hero.Add<TotemMoving>(t => t.movementSpeed = 4);
+            hero.Add<RandomAnimationSwitcher>();
+            hero.Add<PlayerAnimationController>();
+            return hero;
+        }
+    }
+
+    static Counter CounterLabel(string name, GameObject parent)
+    {
+        var label = Label(name, parent);
+        return label.gameObject.Add<Counter>(c => { c.targetLabel = label; c.realtime = true; });
+    }
+
+    static GameplayView View(GameplayController controller)
+    {
+        var ui = Obj("GameplayUI", null);
+        ui.Add<Canvas>();
+        ui.Add<PauseController>();
+        var view = ui.Add<GameplayView>();
+        view.controller = controller;
+        Obj("AppodealAdPlayerForIdols", ui).Add<AdPlayer>();
+        view.playerPortrait = Obj("Portrait", ui).Add<Image>();
+        view.muteToggle = Obj("Mute", ui).Add<Toggle>();
+        view.muteToggle.onValueChanged.AddListener(view.OnMuteToggle);
+        view.rubyCount = Label("Rubies", ui);
+        view.idolCount = Label("Idols", ui);
+        view.debugInfo = Label("DebugInfo", ui);
+        var bar = Obj("TreasureBar", ui);
+        view.treasureBar = bar.Add<TreasureBar>(t => {
+            t.slider = Obj("Slider", bar).Add<Slider>();
+            t.label = Label("Label", bar);
+            t.star1 = Obj("Star1", bar).Add<Toggle>();
+            t.star2 = Obj("Star2", bar).Add<Toggle>();
+            t.star3 = Obj("Star3", bar).Add<Toggle>();
+        });
+        Click("Pause", ui, view.OnPauseClick);
+        Click("Home", ui, view.OnCameraHomeClick);
+        Click("IdolAdd", ui, view.OnIdolAddClick);
+        Click("RubyAdd", ui, view.OnRubyAddClick);
+
+        view.rubyAddWindow = Obj("RubyWindow", ui, false);
+        Click("Buy100", view.rubyAddWindow, () => view.OnRubyBuyClick(100));
+        view.idolAddWindow = Obj("IdolWindow", ui, false);
+        Click("Buy1", view.idolAddWindow, () => view.OnIdolBuyClick(1));
+        Click("Buy3", view.idolAddWindow, () => view.OnIdolBuyClick(3));
+        Click("FreeIdol", view.idolAddWindow, () => GameObject.Find("GameplayUI/AppodealAdPlayerForIdols").SendMessage("OnAdvertise"));
+        Click("Cancel", view.idolAddWindow, () => view.OnCancelClick(view.idolAddWindow));
+
+        view.pauseWindow = Obj("PauseWindow", ui, false);
+        Click("Play", view.pauseWindow, view.OnPlayClick);
+        Click("Restart", view.pauseWindow, view.OnRestartClick);
+        Click("Map", view.pauseWindow, view.OnMapClick);
+
+        var victory = view.victoryWindow = Obj("VictoryWindow", ui, false);
+        view.timeLabel = Label("Time", victory);
+        view.timeBonus = Label("TimeBonus", victory);
+        view.levelScore = CounterLabel("LevelScore", victory);
+        view.totalScore = CounterLabel("TotalScore", victory);
+        Click("Next", victory, view.OnNextClick);
+        Click("Restart", victory, view.OnRestartClick);
+        Click("Map", victory, view.OnMapClick);
+        Click("NextLevel", victory, view.LoadNextLevel);
+
+        var resurrect = view.resurrectWindow = Obj("ResurrectWindow", ui, false);
+        view.resurrectCost = Label("Cost", resurrect);
+        view.resurrectTimer = Label("Timer", resurrect);
+        view.resurrectSlider = Obj("Slider", resurrect).Add<Slider>();
+        Click("Resurrect", resurrect, view.OnResurrectClick);
+
+        var chest = Obj("ChestWindow", ui, false);
+        var prizes = Obj("Prizes", chest);
+        var prizeList = new List<ChestPrize>();
+        foreach (var (type, weight) in new[] { ("ruby", 30), ("idol", 10) }) {
+            var prize = Obj("Prize-" + type, prizes);
+            prize.Add<Animation>().clip = new AnimationClip { name = "prize", length = 1 };
+            prizeList.Add(prize.Add<ChestPrize>(p => { p.itemType = type; p.count = 1; p.probability = weight; }));
+        }
+        view.prizeWindow = chest.Add<ChestGame>(g => {
+            g.prizes = prizeList.ToArray();
+            g.keyCount = Label("Keys", chest);
+            g.moreKeysWindow = Obj("MoreKeys", chest, false);
+            g.exitButton = Click("Exit", chest, () => { chest.SetActive(false); Application.LoadLevel(0); });
+        });
+        for (int i = 1; i <= 3; i++) {
+            var box = Click("Chest" + i, chest, null);
+            box.onClick = new Button.ButtonClickedEvent();
+            box.onClick.AddListener(() => view.prizeWindow.OnChestClick((RectTransform)box.transform));
+        }
+        view.BackgroundMusic = Obj("Music", ui);
+        return view;
+    }
+
+    /// <summary>A level scene: board, controllers, camera, UI and the hero's spawner.</summary>
+    public static void Level(int number)
+    {
+        bool first = number == 1;
+        var map = first ? Board(6, 3) : Board(5, 4);
+        foreach (var (x, y) in first ? new[] { (1, 1), (3, 1), (3, 2) } : new[] { (1, 0), (1, 1), (3, 2), (3, 3) })
+            map.At(x, y).tileCost = Tile.BLOCKED_TILE;
+        var visualizer = new GameObject("PathVisualizer") { tag = "PathVisualizer" };
+        visualizer.Add<ParticleSystem>();
+        visualizer.Add<PathVisualizer>();
+
+        var game = new GameObject("GameController") { tag = "GameController" };
+        game.Add<Backpack>();
+        game.Add<GameController>();
+        var controller = game.Add<GameplayController>();
+        var view = View(controller);
+
+        var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        camera.Add<Camera>(c => c.orthographicSize = 6);
+        camera.Add<AudioSource>();
+        var track = camera.Add<CameraTrack>(t => t.direction = new Vector3(0, 10, 0));
+        var move = camera.Add<CameraMove>();
+        var back = camera.Add<CameraReturn>();
+        track.moveBehaviour = move;
+        move.returnBehaviour = track;
+        move.timeoutBehaviour = move.targetMovedBehaviour = move.homeBehaviour = back;
+        back.trackBehaviour = track;
+        back.moveBehaviour = move;
+        move.enabled = back.enabled = false;
+
+        var input = new GameObject("Input");
+        var search = input.Add<SearchPathComponent>();
+        var tap = input.Add<InputController>(i => i.pathfinder = search);
+        var drag = input.Add<PathfinderController>(p => { p.pathfinder = search; p.pointer = new GameObject("Pointer"); });
+        drag.enabled = false;
+
+        var start = first ? (0, 0) : (0, 3);
+        var respawn = new GameObject("Respawn") { tag = "Respawn" };
+        respawn.transform.position = Spot(start.Item1, start.Item2);
+        var spawner = new GameObject("PlayerSpawner");
+        spawner.transform.position = respawn.transform.position;
+        spawner.Add<PlayerSpawner>(s => {
+            s.view = view;
+            s.mainCamera = track;
+            s.pathfinder = drag;
+            s.controller = tap;
+            s.avatars = new[] { Hero("Lara"), Hero("Lars") };
+        });
+
+        if (first) {
+            Coin(1, 0, 10);
+            Coin(5, 0, 20);
+            Door(3, 0, 4, 0, Key(2, 0));
+            CheckpointAt(4, 0);
+            map.At(0, 2).gameObject.Add<PitTrap>();
+            Exit(5, 1);
+        } else {
+            Coin(0, 1, 10);
+            Coin(2, 0, 10);
+            Coin(4, 3, 10);
+            Door(2, 2, 2, 3, Key(0, 0));
+            CheckpointAt(2, 1);
+            map.At(4, 0).gameObject.Add<PitTrap>();
+            Exit(4, 2);
+        }
+    }
+}
