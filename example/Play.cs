@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public static class Play
 {
-    /// <summary>Invokes a button's onClick (when interactable), or flips a toggle.</summary>
+    /// <summary>Invokes a button's onClick (when interactable), or flips a toggle, then runs a frame.</summary>
     public static void Click(GameObject target)
     {
         var button = target.GetComponent<Button>();
@@ -19,6 +19,7 @@ public static class Play
             toggle.isOn = !toggle.isOn;
             toggle.onValueChanged.Invoke();
         } else throw new System.ArgumentException(target.name + " is neither a button nor a toggle");
+        Engine.Frame();
     }
 
     public static void Click(string path) => Click(GameObject.Find(path));

@@ -37,7 +37,6 @@ public static class Program
             var target = GameObject.Find(string.Join(" ", words.Skip(1)));
             if (target == null) throw new ArgumentException("no active object " + words[1]);
             Play.Click(target);
-            Engine.Frame();
             return true;
         case "tap":
             Play.Tap((int)Number(words[1]), (int)Number(words[2]));

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class BoardTests : EngineTest
+public class BoardTests : GameTest
 {
     static string Route(System.Collections.Generic.List<Node> path) =>
         string.Join(" ", path.Select(n => n.SelectedTile.locationX + "," + n.SelectedTile.locationY).Reverse());
