@@ -59,6 +59,32 @@ public static partial class Scenes
         return fsm;
     }
 
+    /// <summary>A trigger plate on a tile; stepping on and off it fires trapName Enter and Exit on the linked objects.</summary>
+    public static TriggerTile Plate(int x, int y, string trapName, params GameObject[] links)
+    {
+        var plate = Thing("Plate", x, y);
+        plate.Add<Animation>();
+        return plate.Add<TriggerTile>(t => { t.trapName = trapName; t.linkedObjects = links; });
+    }
+
+    /// <summary>A pair of teleport tiles, each the other's destination, with their effect objects.</summary>
+    public static TeleportTile[] Teleports(int x1, int y1, int x2, int y2)
+    {
+        var ends = new[] { Thing("Teleport", x1, y1), Thing("Teleport", x2, y2) };
+        var pair = new TeleportTile[2];
+        for (int i = 0; i < 2; i++) {
+            var fx = new GameObject("FX");
+            fx.transform.SetParent(ends[i].transform, false);
+            fx.SetActive(false);
+            ends[i].Add<MeshRenderer>();
+            pair[i] = ends[i].Add<TeleportTile>();
+            pair[i].Set("mFxObject", fx);
+        }
+        pair[0].destination = ends[1].transform;
+        pair[1].destination = ends[0].transform;
+        return pair;
+    }
+
     public static Checkpoint CheckpointAt(int x, int y)
     {
         var go = Thing("Checkpoint", x, y);

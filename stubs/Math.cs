@@ -125,7 +125,10 @@ namespace UnityEngine
         {
             angle %= 360;
             if (angle < 0) angle += 360;
-            return angle >= 359.9995f ? 0 : angle;
+            // Float noise from the quaternion is snapped away, so a quarter turn reads as 90.
+            float whole = (float)Math.Round(angle);
+            if (Math.Abs(angle - whole) < 1e-3f) angle = whole;
+            return angle >= 360 ? 0 : angle;
         }
 
         public static Quaternion LookRotation(Vector3 forward, Vector3 up)

@@ -113,6 +113,7 @@ namespace UnityEngine
         public Transform transform => collider?.transform;
     }
 
+    /// <summary>A ray that starts inside a collider does not hit it, as in the engine.</summary>
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
@@ -169,7 +170,7 @@ namespace UnityEngine
             float best = float.MaxValue;
             foreach (var c in Colliders()) {
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                if (c.bounds.IntersectRay(ray, out float d) && d <= maxDistance && d < best) {
+                if (c.bounds.IntersectRay(ray, out float d) && d > 0 && d <= maxDistance && d < best) {
                     best = d;
                     hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
                 }

@@ -14,6 +14,8 @@ public class LevelTests : GameTest
         Load("Level-1");
         var hero = Hero;
         Assert.Equal("Lars(Clone)", hero.name);
+        Assert.Same(hero.transform.Find("Shadow").gameObject, Fsm.shadow);
+        Assert.Same(hero.transform.Find("HiddenView").gameObject, Fsm.hiddenView);
         Assert.Same(hero, Object.FindObjectOfType<CameraTrack>().target);
         Assert.Same(hero, Object.FindObjectOfType<InputController>().player);
         Assert.Same(hero, Object.FindObjectOfType<PathfinderController>().player);
