@@ -23,20 +23,25 @@ public static partial class Scenes
         return go;
     }
 
+    /// <summary>A coin: the holder stays on the board, its child is the paid item that flies away when taken.</summary>
     public static GameObject Coin(int x, int y, int cost)
     {
-        var coin = Thing("Coin", x, y);
+        var holder = new GameObject("Coin");
+        holder.transform.position = Spot(x, y);
+        var coin = Thing("Gold", x, y);
+        coin.transform.SetParent(holder.transform);
         coin.Add<Item>(i => i.isPersonal = false);
-        coin.Add<MoneyItem>(m => m.cost = cost);
+        var money = coin.Add<MoneyItem>(m => m.cost = cost);
+        coin.Add<ItemFX>(f => f.moneyItem = money);
         coin.Add<Loot>(l => l.item = coin);
-        return coin;
+        return holder;
     }
 
     public static GameObject Key(int x, int y)
     {
         var key = Thing("Key", x, y);
         key.Add<Item>();
-        key.Add<Loot>(l => l.item = key);
+        key.Add<Loot>();
         return key;
     }
 
@@ -130,7 +135,13 @@ public static partial class Scenes
                 f.hiddenLayer = LayerMask.NameToLayer("Hidden");
             });
             hero.Add<PathManager>(p => p.characterFolderName = name);
-            hero.Add<MovementManager>().enabled = false;
+            hero.Add<MovementManager>(m => {
+                m.grassStepAudio = new[] { new AudioClip { name = "step_grass" } };
+                m.rockStepAudio = new[] { new AudioClip { name = "step_rock" } };
+                m.woodStepAudio = new[] { new AudioClip { name = "step_wood" } };
+                m.sandStepAudio = new[] { new AudioClip { name = "step_sand" } };
+                m.defaultStepAudio = new[] { new AudioClip { name = "step" } };
+            }).enabled = false;
             hero.Add<DrawPath>().enabled = false;
             hero.Add<PlayerPathFSM>();
             hero.Add<Backpack>();
@@ -235,6 +246,9 @@ public static partial class Scenes
         var map = first ? Board(6, 3) : Board(5, 4);
         foreach (var (x, y) in first ? new[] { (1, 1), (3, 1), (3, 2) } : new[] { (1, 0), (1, 1), (3, 2), (3, 3) })
             map.At(x, y).tileCost = Tile.BLOCKED_TILE;
+        foreach (var tile in map.tileList)
+            ((Tile)tile).tileType = (int)(tile.transform.position.z == 0 ? Tile.TileType.GRASS : Tile.TileType.SAND);
+        map.At(2, 0).tileType = (int)Tile.TileType.WOOD;
         var visualizer = new GameObject("PathVisualizer") { tag = "PathVisualizer" };
         visualizer.Add<ParticleSystem>();
         visualizer.Add<PathVisualizer>();

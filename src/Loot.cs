@@ -50,18 +50,16 @@ public class Loot : CommonBehaviour
             // play.
             if (other.gameObject.GetComponent<Backpack>() && !realItem.GetComponent<ItemFX>())
             {
-                mItem = item.GetComponent<Item>();
-                if (item.GetComponent<Item>())
-                    item.GetComponent<Item>().isActive = false;
+                mItem = realItem.GetComponent<Item>();
+                if (realItem.GetComponent<Item>())
+                    realItem.GetComponent<Item>().isActive = false;
                 sender.SendMessage("pickUpItem", realItem);
 
                 this.gameObject.SetActive(false);
             }
 
-            // item is dereferenced here before its null test, so an empty item field fails at this
-            // point.
-            MoneyItem iMoneyItem = item.GetComponent<MoneyItem>();
-            if ((item != null) && (iMoneyItem != null))
+            MoneyItem iMoneyItem = realItem.GetComponent<MoneyItem>();
+            if (iMoneyItem != null)
             {
                 GameController.sharedInstance().updateScore(iMoneyItem.cost);
             }
@@ -77,7 +75,7 @@ public class Loot : CommonBehaviour
             self.removeItemFactory(realItem);
 
             if (realItem.GetComponent<ItemFX>())
-                realItem.GetComponent<ItemFX>().startEffects(item.GetComponent<Item>(), sender, realItem, other.gameObject);
+                realItem.GetComponent<ItemFX>().startEffects(realItem.GetComponent<Item>(), sender, realItem, other.gameObject);
         }
     }
 
