@@ -48,7 +48,7 @@ public static partial class Scenes
     /// <summary>A door between two neighbouring tiles, opened by the key; its trigger covers the first tile.</summary>
     public static DoorFSM Door(int x1, int y1, int x2, int y2, GameObject key)
     {
-        var door = Thing("Door", x1, y1, 1.5f);
+        var door = Thing("Door", x1, y1);
         door.Add<Animation>();
         door.Add<AudioSource>();
         door.Add<DoorAnimationController>();
