@@ -164,7 +164,6 @@ public static partial class Scenes
     {
         var ui = Obj("GameplayUI", null);
         ui.Add<Canvas>();
-        ui.Add<PauseController>();
         var view = ui.Add<GameplayView>();
         view.controller = controller;
         Obj("AppodealAdPlayerForIdols", ui).Add<AdPlayer>();
@@ -256,6 +255,7 @@ public static partial class Scenes
         var game = new GameObject("GameController") { tag = "GameController" };
         game.Add<Backpack>();
         game.Add<GameController>();
+        game.Add<PauseController>();
         var controller = game.Add<GameplayController>();
         var view = View(controller);
 

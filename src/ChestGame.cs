@@ -32,8 +32,8 @@ public class ChestGame : CommonBehaviour
 	{
 		var isActive = gameObject.active;
 		var hasPrizes = prizes.Length > 0;
-		// True only while this level's chest flag is still zero.
-		var isEarned = 0 == PlayerPrefs.GetInt(RuntimeServices.op_Addition(Application.loadedLevelName, ".chest"), 0);
+		// True only while this level's prize is not yet marked.
+		var isEarned = !Persistance.GetLevelPrize(Application.loadedLevelName);
 		// The chest is offered only for a result above two stars.
 		var hasVictory = GameController.sharedInstance().score.stars > 2;
 		var isPlayable = !isActive && hasPrizes && isEarned && hasVictory;
@@ -46,6 +46,7 @@ public class ChestGame : CommonBehaviour
 			var oldcount = PlayerPrefs.GetInt("items.key", 0);
 			var newcount = oldcount + 1;
 			PlayerPrefs.SetInt("items.key", newcount);
+			Persistance.SetLevelPrize(Application.loadedLevelName);
 			gameObject.SetActive(true);
 		}
 		return active;

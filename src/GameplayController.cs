@@ -20,12 +20,12 @@ public class GameplayController : MonoBehaviour
 
 	public virtual void Pause()
 	{
-		Time.timeScale = (float)0;
+		GetComponent<PauseController>().Pause();
 	}
 
 	public virtual void Resume()
 	{
-		Time.timeScale = 1;
+		GetComponent<PauseController>().Resume();
 	}
 
 	public virtual void Restart()

@@ -208,7 +208,7 @@ public class GameplayView : MonoBehaviour
 		{
 			resurrectWindow.SetActive(false);
 			// After a successful resurrect the game resumes and the idol label is refreshed.
-			Time.timeScale = 1;
+			controller.Resume();
 			idolCount.text = PlayerPrefs.GetInt("items.idol").ToString();
 		}
 	}
