@@ -90,6 +90,78 @@ public static partial class Scenes
         return pair;
     }
 
+    /// <summary>A tile trap that charges, strikes and sends messageEvent to the hero standing on it.</summary>
+    public static TileTrap TileTrapAt(int x, int y, string messageEvent)
+    {
+        var trap = Thing("TileTrap", x, y);
+        var animator = trap.Add<Animator>();
+        return trap.Add<TileTrap>(t => { t.animator = animator; t.messageEvent = messageEvent; });
+    }
+
+    /// <summary>A shooting trap facing along yaw, with a pool of bullets that kill the hero they hit.</summary>
+    public static ShootingTrap Shooter(int x, int y, float yaw)
+    {
+        GameObject bullet;
+        using (Engine.Assets()) {
+            bullet = new GameObject("Bullet");
+            var box = bullet.Add<BoxCollider>();
+            box.isTrigger = true;
+            box.size = Vector3.one * 0.5f;
+            var main = new GameObject("MainFX");
+            main.transform.SetParent(bullet.transform);
+            var destroy = new GameObject("DestroyFX");
+            destroy.transform.SetParent(bullet.transform);
+            bullet.Add<TrapBullet>(b => {
+                b.speed = 4;
+                b.messageEvent = "MonsterKill";
+                b.mainFX = main.Add<ParticleSystem>();
+                b.destroyFX = destroy.Add<ParticleSystem>();
+                b.destroyOnHit = true;
+            });
+        }
+        var trap = new GameObject("ShootingTrap");
+        trap.transform.position = Spot(x, y);
+        trap.transform.rotation = Quaternion.Euler(0, yaw, 0);
+        trap.Add<AudioSource>();
+        var pool = new GameObject("BulletPool").Add<ObjectPool>(p => p.original = bullet);
+        return trap.Add<ShootingTrap>(s => { s.bulletPool = pool; s.chargeEffect = trap.Add<ParticleSystem>(); });
+    }
+
+    /// <summary>A wind trap blowing along yaw over length tiles; one effect object per reach.</summary>
+    public static WindTrap Wind(int x, int y, float yaw, int length)
+    {
+        var wind = Thing("WindTrap", x, y);
+        wind.transform.rotation = Quaternion.Euler(0, yaw, 0);
+        wind.Add<AudioSource>();
+        var effects = new GameObject[length];
+        for (int i = 0; i < length; i++) {
+            effects[i] = new GameObject("Wind" + (i + 1));
+            effects[i].transform.SetParent(wind.transform, false);
+            effects[i].SetActive(false);
+        }
+        return wind.Add<WindTrap>(w => { w.length = length; w.Effects = effects; });
+    }
+
+    /// <summary>A bridge over count tiles along x from (x, y) that collapses once its durability is used up.</summary>
+    public static BridgeTrap Bridge(int x, int y, int count, int durability)
+    {
+        var bridge = Thing("Bridge", x, y);
+        bridge.transform.position = Spot(x, y) + new Vector3((count - 1) * TileMapConstants.TILE_SIZE / 2, 0, 0);
+        bridge.GetComponent<BoxCollider>().size = new Vector3(count * TileMapConstants.TILE_SIZE, 1, 1);
+        var start = new GameObject("Start");
+        start.transform.position = Spot(x, y);
+        start.transform.SetParent(bridge.transform);
+        var model = new GameObject("Animated");
+        model.transform.SetParent(bridge.transform, false);
+        return bridge.Add<BridgeTrap>(b => {
+            b.tilesCount = count;
+            b.isHorizontalBridge = true;
+            b.durability = durability;
+            b.startPos = start;
+            b.animator = model.Add<Animator>();
+        });
+    }
+
     public static Checkpoint CheckpointAt(int x, int y)
     {
         var go = Thing("Checkpoint", x, y);
@@ -133,6 +205,7 @@ public static partial class Scenes
                 f.shadow = shadow;
                 f.hiddenView = hidden;
                 f.hiddenLayer = LayerMask.NameToLayer("Hidden");
+                f.fallingSeconds = 1.5f;
             });
             hero.Add<PathManager>(p => p.characterFolderName = name);
             hero.Add<MovementManager>(m => {
@@ -305,6 +378,8 @@ public static partial class Scenes
             Door(2, 2, 2, 3, Key(0, 0));
             CheckpointAt(2, 1);
             map.At(4, 0).gameObject.Add<PitTrap>();
+            TileTrapAt(0, 2, "FireTrap");
+            Bridge(2, 1, 2, 1);
             Exit(4, 2);
         }
     }

@@ -194,6 +194,7 @@ public class MainPlayerFSM : FiniteStateMachine
         PlayEffects (deathEffects, 2);
         PlayRandomSound (frightAudio);
         modifyPlayerPhysics (true);
+        ExecuteDelayed(killPlayer, fallingSeconds);
     }
 
 

@@ -46,6 +46,16 @@ public abstract class GameTest : IDisposable
     protected static GameObject Hero => GameObject.FindGameObjectWithTag("Player");
     protected static MainPlayerFSM Fsm => Hero.GetComponent<MainPlayerFSM>();
 
+    /// <summary>Runs frames for up to the given seconds; true once the hero's state machine is in that state.</summary>
+    protected static bool Saw(string state, float seconds)
+    {
+        for (float t = 0; t < seconds; t += Engine.step) {
+            Engine.Frame();
+            if (Fsm.state == state) return true;
+        }
+        return false;
+    }
+
     protected static void NoErrors() =>
         Assert.DoesNotContain(Engine.log, l => l.StartsWith("Exception") || l.StartsWith("Error"));
 }
