@@ -162,6 +162,57 @@ public static partial class Scenes
         });
     }
 
+    /// <summary>A savage on (x, y) patrolling the waypoint tiles, with its eyes looking 5 units ahead and a projectile that kills.</summary>
+    public static SavagePatrol Savage(int x, int y, params (int x, int y)[] waypoints)
+    {
+        GameObject projectile;
+        using (Engine.Assets()) {
+            projectile = new GameObject("Spear");
+            var box = projectile.Add<BoxCollider>();
+            box.isTrigger = true;
+            box.size = Vector3.one * 0.5f;
+            projectile.Add<IndianBullet>(b => { b.speed = 6; b.range = 8; b.messageEvent = "MonsterKill"; b.destroyOnHit = true; });
+        }
+        var savage = new GameObject("Savage");
+        savage.transform.position = Spot(x, y);
+        savage.Add<BoxCollider>().isTrigger = true;
+        savage.Add<Rigidbody>(r => { r.isKinematic = true; r.useGravity = false; });
+        savage.Add<AudioSource>();
+        savage.Add<DynamicCollision>();
+        var animator = savage.Add<Animator>();
+        var eyes = new GameObject("Eyes");
+        eyes.transform.SetParent(savage.transform, false);
+        var sight = eyes.Add<BoxCollider>();
+        sight.isTrigger = true;
+        sight.center = new Vector3(0, 0, 3);
+        sight.size = new Vector3(1, 1, 5);
+        eyes.Add<SavageEyes>();
+        var launcher = new GameObject("Launcher");
+        launcher.transform.SetParent(savage.transform, false);
+        var map = TileMap.getSingleton();
+        var patrol = savage.Add<SavagePatrol>(p => {
+            p.animator = animator;
+            p.pathfinder = savage.Add<SearchPathComponent>();
+            p.eyes = eyes;
+            p.waypoints = System.Array.ConvertAll(waypoints, w => map.At(w.x, w.y));
+        });
+        var walk = savage.Add<SavageWalk>(w => { w.animator = animator; w.pathVisualizer = Object.FindObjectOfType<PathVisualizer>(); });
+        var wait = savage.Add<SavageWait>(w => w.animator = animator);
+        var sleep = savage.Add<SavageSleep>(w => { w.animator = animator; w.eyes = eyes; });
+        var cast = savage.Add<SavageCast>(c => { c.animator = animator; c.eyes = eyes; c.projectile = projectile; c.launcher = launcher.transform; });
+        patrol.walkBehaviour = walk;
+        patrol.waitBehaviour = wait;
+        patrol.sleepBehaviour = sleep;
+        walk.staticCollisionBehaviour = walk.destinationReachedBehaviour = cast.castCompletedBehaviour = patrol;
+        walk.dynamicCollisionBehaviour = wait;
+        patrol.targetSpottedBehaviour = walk.targetSpottedBehaviour = wait.targetSpottedBehaviour = cast;
+        walk.enabled = wait.enabled = sleep.enabled = cast.enabled = false;
+        return patrol;
+    }
+
+    /// <summary>A hide area over a tile: the hero entering it hides.</summary>
+    public static HideArea Hide(int x, int y) => Thing("HideArea", x, y).Add<HideArea>();
+
     public static Checkpoint CheckpointAt(int x, int y)
     {
         var go = Thing("Checkpoint", x, y);

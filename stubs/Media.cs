@@ -84,7 +84,9 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
+        /// <summary>Triggers set and not yet reset, and every trigger ever set, in order.</summary>
         public readonly HashSet<int> triggers = new HashSet<int>();
+        public readonly List<int> fired = new List<int>();
         public readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
         public AnimatorStateInfo state;
 
@@ -96,7 +98,11 @@ namespace UnityEngine
                 return hash;
             }
         }
-        public void SetTrigger(int id) => triggers.Add(id);
+        public void SetTrigger(int id)
+        {
+            triggers.Add(id);
+            fired.Add(id);
+        }
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void ResetTrigger(int id) => triggers.Remove(id);
         public void SetBool(int id, bool value) => bools[id] = value;
