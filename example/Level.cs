@@ -242,8 +242,28 @@ public static partial class Scenes
             var hidden = new GameObject("HiddenView");
             hidden.transform.SetParent(hero.transform, false);
             hidden.SetActive(false);
+            hero.layer = LayerMask.NameToLayer("PlayerTouchZone");
             var box = hero.Add<BoxCollider>();
             box.isTrigger = true;
+            var sensor = new GameObject("Sensor");
+            sensor.transform.SetParent(hero.transform, false);
+            sensor.Add<BoxCollider>(b => { b.isTrigger = true; b.size = Vector3.one * 0.9f; });
+            var zone = new GameObject("TouchZone");
+            zone.transform.SetParent(hero.transform, false);
+            var sides = new GameObject[4];
+            var offsets = new[] { new Vector3(-2, 0, 0), new Vector3(0, 0, 2), new Vector3(2, 0, 0), new Vector3(0, 0, -2) };
+            for (int i = 0; i < 4; i++) {
+                sides[i] = new GameObject(new[] { "Left", "Top", "Right", "Bottom" }[i]) { layer = hero.layer };
+                sides[i].transform.SetParent(zone.transform, false);
+                sides[i].transform.localPosition = offsets[i];
+                sides[i].Add<BoxCollider>(b => { b.isTrigger = true; b.size = new Vector3(2, 0.2f, 2); });
+            }
+            var listener = zone.Add<TouchZoneListener>(t => {
+                t.leftObject = sides[0];
+                t.topObject = sides[1];
+                t.rightObject = sides[2];
+                t.bottomObject = sides[3];
+            });
             hero.Add<Rigidbody>(r => {
                 r.isKinematic = true;
                 r.useGravity = false;
@@ -266,7 +286,7 @@ public static partial class Scenes
                 m.sandStepAudio = new[] { new AudioClip { name = "step_sand" } };
                 m.defaultStepAudio = new[] { new AudioClip { name = "step" } };
             }).enabled = false;
-            hero.Add<DrawPath>().enabled = false;
+            hero.Add<DrawPath>(d => d.touchListener = listener).enabled = false;
             hero.Add<PlayerPathFSM>();
             hero.Add<Backpack>();
             hero.Add<DynamicCollision>();

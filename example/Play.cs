@@ -43,13 +43,22 @@ public static class Play
     /// <summary>Presses over one tile, moves over the tiles between in a straight line, releases over the other.</summary>
     public static void Drag(int x1, int y1, int x2, int y2)
     {
-        Engine.mousePosition = Screen(x1, y1);
+        int steps = Mathf.Max(Mathf.Abs(x2 - x1), Mathf.Abs(y2 - y1));
+        var tiles = new List<(int, int)>();
+        for (int i = 0; i <= steps; i++)
+            tiles.Add((x1 + (steps == 0 ? 0 : (x2 - x1) * i / steps), y1 + (steps == 0 ? 0 : (y2 - y1) * i / steps)));
+        Drag(tiles.ToArray());
+    }
+
+    /// <summary>Presses over the first tile, moves over each of the others in turn, releases over the last.</summary>
+    public static void Drag(params (int x, int y)[] tiles)
+    {
+        Engine.mousePosition = Screen(tiles[0].x, tiles[0].y);
         Engine.Frame();
         Engine.mouseHeld = true;
         Engine.Frames(2);
-        int steps = Mathf.Max(Mathf.Abs(x2 - x1), Mathf.Abs(y2 - y1));
-        for (int i = 1; i <= steps; i++) {
-            Engine.mousePosition = Screen(x1 + (x2 - x1) * i / steps, y1 + (y2 - y1) * i / steps);
+        foreach (var (x, y) in tiles.Skip(1)) {
+            Engine.mousePosition = Screen(x, y);
             Engine.Frames(2);
         }
         Engine.mouseHeld = false;

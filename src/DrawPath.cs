@@ -31,7 +31,7 @@ public class DrawPath : PathProtocol
     bool hitOnBranch = raycast .screenRaycast ( "PlayerTouchZone" ) ;
     if ( ! (bool) hitOnBranch || ! UnityEngine.Input .GetMouseButton ( (int) 0 ) )
       return ;
-    Tile point = (Tile) TileUtil .tileFromPosition ( ((Component) this) .transform .position ) ;
+    Tile point = (Tile) TileUtil .tileFromPosition ( raycast .hit .collider .transform .position ) ;
     List<Tile> currentPath = (List<Tile>) this .mPathManager .path ;
     if ( currentPath .Count > 1 && (UnityEngine.Object) currentPath [ currentPath .Count - 2 ] == (UnityEngine.Object) point )
     {

@@ -13,6 +13,7 @@ public class InputController : MonoBehaviour {
 	PathManager pathManager;
 	MainPlayerFSM automata;
 	bool touchWalk;
+	bool drawing;
 	
 	Vector3 inputPosition;
 	
@@ -102,6 +103,9 @@ public class InputController : MonoBehaviour {
 		trajectory = 0;
 		inputPosition = InputPosition();
 		touchWalk = true;
+		// A press on the hero's own tile starts drawing a path from it.
+		drawing = automata.state != "Run" && TileUtil.tileFromPosition(inputPosition) == TileUtil.tileFromPosition(player.transform.position);
+		if (drawing) pathManager.beginPath();
 	}
 
 	void OnPointerMoved() {
@@ -109,7 +113,7 @@ public class InputController : MonoBehaviour {
 		var dpos = pos - inputPosition;
 		inputPosition = pos;
 		touchWalk = false;
-		CameraShift.Send(this, Camera.main.gameObject, sensivity * dpos);
+		if (!drawing) CameraShift.Send(this, Camera.main.gameObject, sensivity * dpos);
 	}
 
 	/// <summary>
@@ -117,6 +121,9 @@ public class InputController : MonoBehaviour {
 	/// search result does nothing.
 	/// </summary>
 	void OnRelease() {
+		// A drawn path is walked on release.
+		if (drawing && !touchWalk) pathManager.walkPath();
+		drawing = false;
 		if (touchWalk) {
 			Tile currTile = TileUtil.tileFromPosition (player.transform.position);
 			Tile targetTile = TileUtil.tileFromPosition (InputPosition());

@@ -23,7 +23,7 @@ public class PathManager : PausableBehavior
 
 	private List<Tile> mPath = new List<Tile>();
 
-	private RaycastUtil mRaycastUtil;
+	private RaycastUtil mRaycastUtil = new RaycastUtil();
 
 	private Tile mTempTile;
 

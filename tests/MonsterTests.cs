@@ -71,7 +71,7 @@ public class MonsterTests : GameTest
 
         Play.Tap(2, 0);
         Assert.NotEqual("Hidden", fsm.state);
-        Assert.Equal(0, Hero.layer);
+        Assert.Equal(LayerMask.NameToLayer("PlayerTouchZone"), Hero.layer);
         Assert.True(fsm.model.enabled);
         Assert.False(fsm.hiddenView.activeSelf);
         NoErrors();

@@ -49,11 +49,14 @@ public class WalkTests : GameTest
         Play.Tap(0, 2);
         Engine.Seconds(0.2f);
         Assert.Equal("Run", Fsm.state);
-        var here = TileUtil.tileFromPosition(Hero.transform.position);
-        Play.Tap((int)here.locationX, (int)here.locationY);
-        Engine.Seconds(1);
-        Assert.Equal("Idle", Fsm.state);
-        Assert.Equal(here.transform.position, Hero.transform.position);
+        Engine.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(4, 0, 0));
+        Engine.mouseHeld = true;
+        Engine.Frame();
+        Assert.Equal("SearchPath", Fsm.state);
+        Engine.Frames(2);
+        Engine.mouseHeld = false;
+        Engine.Seconds(2);
+        Assert.Equal(new Vector3(4, 0, 0), Hero.transform.position);
         NoErrors();
     }
 
