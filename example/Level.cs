@@ -210,6 +210,16 @@ public static partial class Scenes
         return patrol;
     }
 
+    /// <summary>A totem on (x, y) that the hero pushes along its path; it locks the tile under it.</summary>
+    public static TotemController Totem(int x, int y)
+    {
+        var totem = Thing("Totem", x, y, 1.8f);
+        totem.Add<Rigidbody>(r => { r.isKinematic = true; r.useGravity = false; });
+        totem.Add<AudioSource>();
+        totem.Add<TotemDynamicCollision>();
+        return totem.Add<TotemController>();
+    }
+
     /// <summary>A hide area over a tile: the hero entering it hides.</summary>
     public static HideArea Hide(int x, int y) => Thing("HideArea", x, y).Add<HideArea>();
 

@@ -1,0 +1,55 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TotemTests : GameTest
+{
+    static Tile At(int x, int y) => TileMap.getSingleton().At(x, y);
+    static Tile Under(Component c) => TileUtil.tileFromPosition(c.transform.position);
+
+    [Fact]
+    public void J16_RunningIntoATotemPushesItAheadInALineAndStopsWhereTheLineBends()
+    {
+        Load("Level-1");
+        var totem = Scenes.Totem(2, 1);
+        Engine.Frame();
+        Assert.True(At(2, 1).totemLocked);
+        Play.Tap(2, 1);
+        Engine.Seconds(1);
+        Assert.Equal(Vector3.zero, Hero.transform.position);
+        Play.Tap(2, 0);
+        Engine.Seconds(2);
+        Play.Drag((2, 0), (2, 1), (2, 2));
+        Assert.True(Saw("MoveTotem", 1));
+        Engine.Seconds(2);
+        Assert.Same(At(2, 2), Under(totem));
+        Assert.Same(At(2, 1), Under(Hero.transform));
+        Assert.True(At(2, 2).totemLocked);
+        Assert.False(At(2, 1).totemLocked);
+
+        Play.Drag((2, 1), (2, 2), (1, 2));
+        Engine.Seconds(3);
+        Assert.Same(At(2, 2), Under(totem));
+        Assert.Same(At(2, 1), Under(Hero.transform));
+        Assert.Equal("SearchPath", Fsm.state);
+        NoErrors();
+    }
+
+    [Fact]
+    public void J16_TheExitRefusesToFinishWhileATotemStandsOnIt()
+    {
+        Load("Level-1");
+        var totem = Scenes.Totem(5, 1);
+        Play.Tap(3, 0);
+        Engine.Seconds(1.5f);
+        Play.Tap(5, 0);
+        Engine.Seconds(2);
+        Play.Drag((5, 0), (5, 1), (5, 2));
+        Engine.Seconds(5);
+        Assert.Same(At(5, 2), Under(totem));
+        Assert.Same(At(5, 1), Under(Hero.transform));
+        Assert.NotEqual("EnterExit", Fsm.state);
+        Assert.False(Shown("GameplayUI/VictoryWindow"));
+        Assert.Equal(-1, Persistance.GetLevelStars("Level-1"));
+    }
+}
