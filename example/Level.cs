@@ -75,7 +75,9 @@ public static partial class Scenes
     /// <summary>A pair of teleport tiles, each the other's destination, with their effect objects.</summary>
     public static TeleportTile[] Teleports(int x1, int y1, int x2, int y2)
     {
+        var holder = new GameObject("Teleports");
         var ends = new[] { Thing("Teleport", x1, y1), Thing("Teleport", x2, y2) };
+        foreach (var end in ends) end.transform.SetParent(holder.transform);
         var pair = new TeleportTile[2];
         for (int i = 0; i < 2; i++) {
             var fx = new GameObject("FX");
@@ -302,6 +304,7 @@ public static partial class Scenes
             hero.Add<DynamicCollision>();
             hero.Add<Player>();
             hero.Add<TotemMoving>(t => t.movementSpeed = 4);
+            hero.Add<TeleportableObject>();
             hero.Add<RandomAnimationSwitcher>();
             hero.Add<PlayerAnimationController>();
             return hero;

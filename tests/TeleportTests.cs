@@ -1,0 +1,31 @@
+using UnityEngine;
+using Xunit;
+
+public class TeleportTests : GameTest
+{
+    [Fact]
+    public void J17_TeleportSendsTheHeroToItsPartnerUnlessOccupiedAndRearms()
+    {
+        Load("Level-1");
+        Scenes.Teleports(0, 1, 2, 2);
+        Play.Tap(0, 1);
+        Engine.Seconds(1.5f);
+        Assert.Equal(new Vector3(4, 0, 4), Hero.transform.position);
+
+        Play.Tap(2, 1);
+        Engine.Seconds(1.5f);
+        Play.Tap(0, 1);
+        Engine.Seconds(4);
+        Assert.Equal(new Vector3(4, 0, 4), Hero.transform.position);
+
+        var blocker = new GameObject("Blocker");
+        Play.Tap(2, 1);
+        Engine.Seconds(1.5f);
+        blocker.transform.position = new Vector3(4, 0, 4);
+        blocker.AddComponent<DynamicCollision>();
+        Play.Tap(0, 1);
+        Engine.Seconds(4);
+        Assert.Equal(new Vector3(0, 0, 2), Hero.transform.position);
+        NoErrors();
+    }
+}
