@@ -421,7 +421,7 @@ public static partial class Scenes
         camera.Add<AudioSource>();
         var track = camera.Add<CameraTrack>(t => t.direction = new Vector3(0, 10, 0));
         var move = camera.Add<CameraMove>();
-        var back = camera.Add<CameraReturn>();
+        var back = camera.Add<CameraReturn>(r => r.speed = AnimationCurve.EaseInOut(0, 1, 1, 10));
         track.moveBehaviour = move;
         move.returnBehaviour = track;
         move.timeoutBehaviour = move.targetMovedBehaviour = move.homeBehaviour = back;

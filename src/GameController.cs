@@ -128,6 +128,7 @@ public class GameController : CommonBehaviour
 	
 	public virtual void pushMagic(GameObject target)
 	{
+		magicStack.Push(target.GetComponent<MagicObject>());
 	}
 	
 	public virtual void useMagic()

@@ -45,5 +45,7 @@ public class MagicObject : CommonBehaviour
 
     public virtual void UseMagic(bool verbose)
     {
+        PlayOneShot(magicAudio);
+        gameObject.SendMessage("magicItemActivated", verbose ? SendMessageOptions.RequireReceiver : SendMessageOptions.DontRequireReceiver);
     }
 }

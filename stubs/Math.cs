@@ -261,6 +261,8 @@ namespace UnityEngine
     {
         float t0, v0, t1, v1;
         bool ease;
+        /// <summary>An empty curve, as the engine's serializer makes for a field left unset; it evaluates to 0.</summary>
+        public AnimationCurve() { }
         AnimationCurve(float t0, float v0, float t1, float v1, bool ease)
         {
             this.t0 = t0; this.v0 = v0; this.t1 = t1; this.v1 = v1; this.ease = ease;

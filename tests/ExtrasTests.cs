@@ -1,0 +1,150 @@
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class CameraAndMagicTests : GameTest
+{
+    static Tile At(int x, int y) => TileMap.getSingleton().At(x, y);
+
+    [Fact]
+    public void J22_CameraFollowsTheHeroADragShiftsItUpToItsLimitAndItReturns()
+    {
+        Load("Level-1");
+        var camera = Camera.main.transform;
+        Assert.Equal(new Vector3(0, 10, 0), camera.position);
+        Play.Tap(2, 0);
+        Engine.Seconds(2);
+        Assert.True((camera.position - new Vector3(4, 10, 0)).magnitude < 0.01f);
+
+        Play.Drag((0, 2), (1, 2), (2, 2), (3, 2), (4, 2), (5, 2), (5, 2));
+        var move = camera.GetComponent<CameraMove>();
+        Assert.True(move.enabled);
+        Assert.False(camera.GetComponent<CameraTrack>().enabled);
+        float shifted = (camera.position - new Vector3(4, 10, 0)).magnitude;
+        Assert.InRange(shifted, 1, move.maxDistance + 0.01f);
+        Engine.Seconds(4);
+        Assert.True(move.enabled);
+        Engine.Seconds(12);
+        Assert.True(camera.GetComponent<CameraTrack>().enabled);
+        Assert.True((camera.position - new Vector3(4, 10, 0)).magnitude < 0.2f);
+
+        Play.Drag((0, 2), (1, 2), (2, 2));
+        Assert.True(move.enabled);
+        Play.Click("GameplayUI/Home");
+        Assert.True(camera.GetComponent<CameraReturn>().enabled);
+        Engine.Seconds(12);
+        Assert.True(camera.GetComponent<CameraTrack>().enabled);
+        NoErrors();
+    }
+
+    [Fact]
+    public void J23_MagicGlowsEveryMagicObjectAndUsingItOnAPlateOpensItsDoorForGood()
+    {
+        Load("Level-1");
+        var door = Scenes.Door(0, 1, 0, 2, null);
+        var plate = Scenes.Plate(2, 2, "DoorTrigger", door.gameObject);
+        var glow = new GameObject("Glow");
+        glow.transform.SetParent(plate.transform);
+        glow.AddComponent<MeshRenderer>();
+        glow.AddComponent<GlowEffectController>();
+        glow.SetActive(false);
+        var magic = plate.gameObject.AddComponent<MagicObject>();
+        magic.baseCost = 3;
+        magic.glowEffects = new[] { glow };
+        Engine.Frame();
+        var controller = Object.FindObjectOfType<GameplayController>();
+        controller.ToggleMagic(true);
+        Assert.True(glow.activeSelf);
+        Assert.True(GameController.sharedInstance().isMagicItemActivated);
+        controller.ToggleMagic(false);
+        Assert.False(glow.activeSelf);
+        controller.ToggleMagic(true);
+
+        var game = GameController.sharedInstance();
+        Assert.Equal(0, game.calculateMagicCost());
+        game.pushMagic(plate.gameObject);
+        Assert.Equal(3, game.calculateMagicCost());
+        game.useMagic();
+        Assert.Equal("Opened", door.state);
+        Assert.True(At(0, 1).isAccessibleTile(At(0, 2)));
+        Assert.Equal(0, game.calculateMagicCost());
+        Engine.Frame();
+        Assert.True(glow == null);
+        NoErrors();
+        game.useMagic();
+        Assert.Contains("Error: Can't use magic, no objects in stack!", Engine.log);
+    }
+}
+
+public class ModeTests : GameTest
+{
+    static Tile At(int x, int y) => TileMap.getSingleton().At(x, y);
+
+    [Fact]
+    public void J24_CrashTilesCrumbleStepByStepAsTheHeroFinishesRuns()
+    {
+        Load("Level-1");
+        GameController.sharedInstance().gameMode = GameModes.CrashTileGameMode;
+        new GameObject("Crash").AddComponent<TileDestroyController>();
+        At(1, 0).gameObject.AddComponent<TileDestroyer>().stepIndex = 0;
+        At(2, 1).gameObject.AddComponent<TileDestroyer>().stepIndex = 1;
+        Engine.Seconds(1.2f);
+        Play.Tap(0, 1);
+        Engine.Seconds(1);
+        Assert.True(At(1, 0).impassable);
+        Assert.False(At(2, 1).impassable);
+        Play.Tap(0, 0);
+        Engine.Seconds(1);
+        Assert.True(At(2, 1).impassable);
+        Play.Tap(2, 0);
+        Engine.Seconds(1);
+        Assert.Equal(Vector3.zero, Hero.transform.position);
+    }
+
+    static TileGeneratorController Treasures(int count)
+    {
+        Load("Level-1");
+        GameController.sharedInstance().gameMode = GameModes.TreasureGameMode;
+        foreach (var (x, y) in new[] { (0, 1), (2, 1) }) {
+            At(x, y).gameObject.AddComponent<TileGenerator>().number = 0;
+            var treasure = new GameObject("Treasure");
+            treasure.transform.position = At(x, y).transform.position;
+            treasure.AddComponent<BoxCollider>().isTrigger = true;
+            treasure.AddComponent<Item>().isPersonal = false;
+            treasure.AddComponent<Loot>();
+        }
+        var controller = new GameObject("Treasures").AddComponent<TileGeneratorController>();
+        controller.treasureCount = count;
+        controller.itemsOnSceneCount = 1;
+        controller.lifeTime = 2;
+        controller.randomMode = true;
+        Engine.Frame();
+        return controller;
+    }
+
+    [Fact]
+    public void J24_TreasureModeWinsWhenEnoughTreasuresAreCaught()
+    {
+        Treasures(1);
+        Assert.NotNull(new[] { 1, 2, 3 }.Select(i => GameObject.Find("GoldItem_" + i + "(Clone)")).FirstOrDefault(g => g != null));
+        Play.Tap(0, 1);
+        Engine.Seconds(1);
+        Assert.Single(GameController.sharedInstance().GetComponent<Backpack>().getItemMap());
+        Assert.True(Shown("GameplayUI/VictoryWindow"));
+        Assert.Equal(0, Persistance.GetLevelStars("Level-1"));
+    }
+
+    [Fact]
+    public void J24_TreasureModeEndsLostWhenTheTreasuresExpire()
+    {
+        Treasures(2);
+        Engine.Seconds(3);
+        Assert.False(Shown("GameplayUI/VictoryWindow"));
+        Engine.Seconds(4);
+        Assert.True(Shown("GameplayUI/VictoryWindow"));
+        Assert.Equal(-1, Persistance.GetLevelStars("Level-1"));
+        Assert.Empty(GameController.sharedInstance().GetComponent<Backpack>().getItemMap());
+    }
+}
