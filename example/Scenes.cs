@@ -74,6 +74,20 @@ public static partial class Scenes
         return level;
     }
 
+    /// <summary>The level select screen LoaderUtil opens: SimpleLoader lays out a copy of its sample button per level.</summary>
+    public static void Loader()
+    {
+        var canvas = Obj("Loader", null);
+        canvas.Add<Canvas>();
+        ((RectTransform)canvas.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+        var sample = Obj("Button", canvas);
+        ((RectTransform)sample.transform).sizeDelta = new Vector2(100, 40);
+        var button = sample.Add<Button>();
+        Label("Text", sample);
+        var loader = canvas.Add<SimpleLoader>(l => l.buttonSample = sample);
+        button.onClick.AddPersistentListener(loader, "LoadLevel", button);
+    }
+
     /// <summary>Scene 0: the main menu with its screens, shop windows, avatar window, debug panel and the level map.</summary>
     public static void Menu()
     {

@@ -97,9 +97,8 @@ public class Entity
 	
 	public virtual void ToXmlString(StreamWriter output)
 	{
-		// The XML declaration is written only at the very start of the stream, so only the
-		// outermost call adds it.
-		if(output.BaseStream.Position == 0)
+		// Only the outermost call, on a node without a parent, writes the XML declaration.
+		if(_parent == null)
 			output.Write(@"<?xml version=""1.1"" encoding=""UTF-8"" ?>");
 		
 		output.Write(@"<");

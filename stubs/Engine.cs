@@ -371,7 +371,8 @@ namespace UnityEngine
             case null: return null;
             case Object o: return map.TryGetValue(o, out var mapped) ? mapped : o;
             case string _: return value;
-            case Events.UnityEvent e: return e.CopyInto((Events.UnityEvent)Activator.CreateInstance(e.GetType()));
+            case Events.UnityEvent e: return e.CopyInto((Events.UnityEvent)Activator.CreateInstance(e.GetType()),
+                    o => o is null ? null : map.TryGetValue(o, out var m) ? m : o);
             case Array array: {
                     var copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
                     for (int i = 0; i < array.Length; i++) copy.SetValue(MapValue(array.GetValue(i), map, depth), i);

@@ -8,15 +8,29 @@ namespace UnityEngine.Events
     public class UnityEvent
     {
         readonly List<Action> listeners = new List<Action>();
+        readonly List<(Object target, string method, Object argument)> persistent = new List<(Object, string, Object)>();
+
         public void AddListener(Action call) => listeners.Add(call);
-        internal UnityEvent CopyInto(UnityEvent copy)
+
+        /// <summary>A call wired in the editor: a method by name on a target, with an optional object argument.</summary>
+        public void AddPersistentListener(Object target, string method, Object argument = null) =>
+            persistent.Add((target, method, argument));
+
+        /// <summary>Copies the calls; persistent targets and arguments go through map, as Instantiate remaps them.</summary>
+        internal UnityEvent CopyInto(UnityEvent copy, Func<Object, Object> map)
         {
             copy.listeners.AddRange(listeners);
+            foreach (var (target, method, argument) in persistent)
+                copy.persistent.Add((map(target), method, map(argument)));
             return copy;
         }
+
         public void Invoke()
         {
             foreach (var call in listeners.ToArray()) call();
+            foreach (var (target, method, argument) in persistent.ToArray())
+                if (target is Component c && c)
+                    Engine.Call(c, method, argument, argument is object);
         }
     }
 }
