@@ -305,6 +305,7 @@ public static partial class Scenes
             hero.Add<Player>();
             hero.Add<TotemMoving>(t => t.movementSpeed = 4);
             hero.Add<TeleportableObject>();
+            hero.Add<CharacterTexture>(c => c.sprite = new Sprite { name = name });
             hero.Add<RandomAnimationSwitcher>();
             hero.Add<PlayerAnimationController>();
             return hero;
