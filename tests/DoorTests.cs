@@ -4,8 +4,6 @@ using Xunit;
 
 public class DoorTests : GameTest
 {
-    static Tile At(int x, int y) => TileMap.getSingleton().At(x, y);
-
     [Fact]
     public void J12_DoorStaysShutUntilTheHeroBringsItsKeyWhichIsUsedUp()
     {

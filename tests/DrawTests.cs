@@ -4,8 +4,6 @@ using Xunit;
 
 public class DrawTests : GameTest
 {
-    static Tile At(int x, int y) => TileMap.getSingleton().At(x, y);
-
     static void Over(int x, int y)
     {
         Engine.mousePosition = Camera.main.WorldToScreenPoint(At(x, y).transform.position);

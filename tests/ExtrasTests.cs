@@ -6,8 +6,6 @@ using Xunit;
 
 public class CameraAndMagicTests : GameTest
 {
-    static Tile At(int x, int y) => TileMap.getSingleton().At(x, y);
-
     [Fact]
     public void J22_CameraFollowsTheHeroADragShiftsItUpToItsLimitAndItReturns()
     {
@@ -80,8 +78,6 @@ public class CameraAndMagicTests : GameTest
 
 public class ModeTests : GameTest
 {
-    static Tile At(int x, int y) => TileMap.getSingleton().At(x, y);
-
     [Fact]
     public void J24_CrashTilesCrumbleStepByStepAsTheHeroFinishesRuns()
     {

@@ -41,6 +41,9 @@ public abstract class GameTest : IDisposable
         return t.gameObject;
     }
 
+    protected static Tile At(int x, int y) => TileMap.getSingleton().At(x, y);
+    protected static Tile Under(Component c) => TileUtil.tileFromPosition(c.transform.position);
+
     protected static string Text(string path) => At(path).GetComponent<Text>().text;
     protected static bool Shown(string path) => At(path).activeSelf;
     protected static GameObject Hero => GameObject.FindGameObjectWithTag("Player");

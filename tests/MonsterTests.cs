@@ -4,9 +4,6 @@ using Xunit;
 
 public class MonsterTests : GameTest
 {
-    static Tile At(int x, int y) => TileMap.getSingleton().At(x, y);
-    static Tile Under(Component c) => TileUtil.tileFromPosition(c.transform.position);
-
     /// <summary>The tiles a walker stands on over the given seconds, each change once.</summary>
     static System.Collections.Generic.List<Tile> Visits(Component walker, float seconds)
     {

@@ -4,9 +4,6 @@ using Xunit;
 
 public class TotemTests : GameTest
 {
-    static Tile At(int x, int y) => TileMap.getSingleton().At(x, y);
-    static Tile Under(Component c) => TileUtil.tileFromPosition(c.transform.position);
-
     [Fact]
     public void J16_RunningIntoATotemPushesItAheadInALineAndStopsWhereTheLineBends()
     {

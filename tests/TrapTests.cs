@@ -4,8 +4,6 @@ using Xunit;
 
 public class TrapTests : GameTest
 {
-    static Tile At(int x, int y) => TileMap.getSingleton().At(x, y);
-
     [Fact]
     public void J13_PitOpensAfterItsDelayAndTheFallKillsTheHeroWhoRespawnsAtTheStart()
     {
@@ -72,8 +70,6 @@ public class TrapTests : GameTest
 
 public class TrapRuleTests : GameTest
 {
-    static Tile At(int x, int y) => TileMap.getSingleton().At(x, y);
-
     [Fact]
     public void J13_WindLocksTheSidesInItsReachUpToTheFirstThingThatStopsIt()
     {
