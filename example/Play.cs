@@ -78,12 +78,14 @@ public static class Play
             text.Append("\nmap " + level.id + ": " + state + ", stars " + level.stars.Count(s => s.activeSelf));
         }
         var hero = GameObject.FindGameObjectWithTag("Player");
-        var game = GameController.sharedInstance();
-        if (hero != null && game != null) {
+        if (hero != null) {
             var tile = TileUtil.tileFromPosition(hero.transform.position);
             text.Append("\nhero: tile " + tile.locationX + "," + tile.locationY + " state " + hero.GetComponent<MainPlayerFSM>().state);
-            text.Append("\nscore: " + game.playerScore + " of " + game.levelScore + ", stars " + game.score.stars);
         }
+        var game = GameController.sharedInstance();
+        if (game != null)
+            text.Append("\nscore: " + game.playerScore + " of " + game.levelScore + ", stars " + game.score.stars +
+                ", best stars " + Persistance.GetLevelStars(Application.loadedLevelName));
         return text.ToString();
     }
 }
