@@ -111,6 +111,8 @@ public class BridgeTrap : CommonBehaviour
         if (other.gameObject.GetComponent<Player>())
         {
             mPlayer = other.gameObject;
+            // Reported as the player's active trap, so a stop on the bridge reaches OnPlayerStop.
+            other.gameObject.SendMessage("OnTrapEnter", gameObject, SendMessageOptions.DontRequireReceiver);
             // Registers the reset handler with the checkpoint system, once per entry.
             GameController.checkpointRecord(OnCheckpointReset);
             // Every player entry uses up one durability; the bridge shakes while any durability
@@ -133,6 +135,7 @@ public class BridgeTrap : CommonBehaviour
 
     public virtual IEnumerator OnTriggerExit(Collider other)
     {        
+        other.gameObject.SendMessage("OnTrapExit", SendMessageOptions.DontRequireReceiver);
         if (durability < 1)
         {
             // A short wait lets monster-on-bridge flags from the same physics step settle before
@@ -161,6 +164,20 @@ public class BridgeTrap : CommonBehaviour
             blockTilesUnderBridge();
             instantiateBridge(DESTROYED_BRIDGE);
             mPlayer = null;
+        }
+    }
+
+    /// <summary>
+    /// A player that stops on a bridge with no durability left brings it down and falls with it.
+    /// </summary>
+    public virtual void OnPlayerStop(GameObject player)
+    {
+        if (durability < 1 && !isBridgeDestroyed)
+        {
+            PlayRandomSound(destroyAudio);
+            getBridgePathByType(DESTROYED_BRIDGE, false);
+            instantiateBridge(DESTROYED_BRIDGE);
+            FSMUtil.fireEvent(player, "BridgeTrap");
         }
     }
 

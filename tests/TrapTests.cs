@@ -149,6 +149,22 @@ public class TrapRuleTests : GameTest
     }
 
     [Fact]
+    public void J13_AHeroThatStopsOnAWornOutBridgeFallsWithItAndDies()
+    {
+        Load("Level-1");
+        var bridge = Scenes.Bridge(1, 0, 2, 1);
+        Play.Tap(2, 0);
+        Assert.True(Saw("FallingOnTheBridge", 2));
+        Assert.True(At(1, 0).impassable && At(2, 0).impassable);
+        Assert.Contains(Animator.StringToHash("DestroyTrigger"), bridge.animator.fired);
+        Engine.Seconds(0.5f);
+        Assert.True(Hero.transform.position.y < -0.5f);
+        Engine.Seconds(1.2f);
+        Assert.Equal("Idle", Fsm.state);
+        Assert.Equal(Vector3.zero, Hero.transform.position);
+    }
+
+    [Fact]
     public void J14_ResurrectionSpendsAnIdolAndRollsBackWhatChangedSinceTheCheckpoint()
     {
         PlayerPrefs.SetInt("items.idol", 2);
