@@ -165,7 +165,10 @@ public static partial class Scenes
     }
 
     /// <summary>A savage on (x, y) patrolling the waypoint tiles, with its eyes looking 5 units ahead and a projectile that kills.</summary>
-    public static SavagePatrol Savage(int x, int y, params (int x, int y)[] waypoints)
+    public static SavagePatrol Savage(int x, int y, params (int x, int y)[] waypoints) => Savage(x, y, null, waypoints);
+
+    /// <summary>A savage whose projectile the hero answers with the counter item from its backpack.</summary>
+    public static SavagePatrol Savage(int x, int y, GameObject counter, params (int x, int y)[] waypoints)
     {
         GameObject projectile;
         using (Engine.Assets()) {
@@ -174,6 +177,7 @@ public static partial class Scenes
             box.isTrigger = true;
             box.size = Vector3.one * 0.5f;
             projectile.Add<IndianBullet>(b => { b.speed = 6; b.range = 8; b.messageEvent = "MonsterKill"; b.destroyOnHit = true; });
+            projectile.Add<ItemTrap>().key = counter;
         }
         var savage = new GameObject("Savage");
         savage.transform.position = Spot(x, y);
@@ -220,6 +224,15 @@ public static partial class Scenes
         totem.Add<AudioSource>();
         totem.Add<TotemDynamicCollision>();
         return totem.Add<TotemController>();
+    }
+
+    /// <summary>An item the hero carries in its backpack when it walks over it.</summary>
+    public static GameObject Pickup(string name, int x, int y)
+    {
+        var item = Thing(name, x, y);
+        item.Add<Item>();
+        item.Add<Loot>();
+        return item;
     }
 
     /// <summary>A hide area over a tile: the hero entering it hides.</summary>
@@ -281,7 +294,7 @@ public static partial class Scenes
                 r.useGravity = false;
                 r.constraints = RigidbodyConstraints.FreezePositionY;
             });
-            hero.Add<Animation>();
+            hero.Add<Animation>().clip = new AnimationClip { name = "idle2", length = 1 };
             hero.Add<AudioSource>();
             hero.Add<MainPlayerFSM>(f => {
                 f.model = model.Add<MeshRenderer>();

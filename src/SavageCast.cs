@@ -70,6 +70,8 @@ public class SavageCast : CommonBehaviour
 		projectileObject.transform.forward = separatedForward;
 		// Locked projectiles stay attached to the launcher and move with it.
 		if(projectileLocked) projectileObject.transform.parent = launcher;
+		// The victim waits for the projectile, to answer it with an item or fall to it.
+		victim.SendMessage("attack", gameObject, SendMessageOptions.DontRequireReceiver);
 		yield return new WaitForSeconds(cooldownSeconds);
 		// Cleared before switching so the next start can cast again.
 		attack = null;

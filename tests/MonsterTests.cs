@@ -53,6 +53,21 @@ public class MonsterTests : GameTest
     }
 
     [Fact]
+    public void J15_TheCounterItemAnswersOneProjectileAndTheNextOneKills()
+    {
+        Load("Level-1");
+        var sling = Scenes.Pickup("Sling", 1, 0);
+        var patrol = Scenes.Savage(2, 2, sling, (2, 1), (2, 2));
+        Engine.Seconds(1.2f);
+        Play.Tap(2, 0);
+        Assert.True(Saw("WaiteForShoot", 3));
+        Assert.True(Saw("HitMonster", 2));
+        Assert.False(Hero.GetComponent<Backpack>().hasItem(sling));
+        Assert.True(Saw("DeathFromMonster", 5));
+        NoErrors();
+    }
+
+    [Fact]
     public void J18_HideAreaHidesTheHeroUntilItPlansANewPath()
     {
         Load("Level-1");
