@@ -223,6 +223,7 @@ public static partial class Scenes
         totem.Add<Rigidbody>(r => { r.isKinematic = true; r.useGravity = false; });
         totem.Add<AudioSource>();
         totem.Add<TotemDynamicCollision>();
+        totem.Add<TeleportableObject>();
         return totem.Add<TotemController>();
     }
 

@@ -28,4 +28,20 @@ public class TeleportTests : GameTest
         Assert.Equal(new Vector3(0, 0, 2), Hero.transform.position);
         NoErrors();
     }
+
+    [Fact]
+    public void J17_APushedTotemIsSentToThePartnerToo()
+    {
+        Load("Level-1");
+        Scenes.Teleports(2, 2, 5, 2);
+        var totem = Scenes.Totem(2, 1);
+        Play.Tap(2, 0);
+        Engine.Seconds(2);
+        Play.Drag((2, 0), (2, 1), (2, 2));
+        Engine.Seconds(3);
+        Assert.Same(At(5, 2), Under(totem));
+        Assert.True(At(5, 2).totemLocked);
+        Assert.False(At(2, 2).totemLocked);
+        NoErrors();
+    }
 }
