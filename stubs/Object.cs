@@ -90,7 +90,6 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(string type) =>
             components.FirstOrDefault(c => !c.isDestroyed && c.GetType().Name == type);
-        public T[] GetComponents<T>() => components.Where(c => !c.isDestroyed && c is T).Cast<T>().ToArray();
         public T GetComponentInChildren<T>()
         {
             if (!activeInHierarchy) return default;
@@ -208,7 +207,6 @@ namespace UnityEngine
             set => localRotation = mParent == null ? value : Quaternion.Inverse(mParent.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value, Vector3.up); }
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
