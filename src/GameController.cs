@@ -20,7 +20,6 @@ public class GameController : CommonBehaviour
 	bool mIsMagicItemActivated = false;
 	GameObject[] mBridge;
 	List<GameObject> mMagicObjectList;
-	float mGameTime;
 	bool isNonFinished;
 	
 	int mCurPictureIndex;

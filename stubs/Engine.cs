@@ -134,11 +134,7 @@ namespace UnityEngine
             }
             // As when a saved scene loads: every object exists before the first Awake runs.
             foreach (var b in Behaviours())
-                if (!b.awoken && !b.isDestroyed && b.gameObject.activeInHierarchy) {
-                    b.awoken = true;
-                    Call(b, "Awake");
-                    if (b.enabled && b.gameObject.activeInHierarchy) Call(b, "OnEnable");
-                }
+                if (!b.awoken && !b.isDestroyed && b.gameObject.activeInHierarchy) Wake(b);
         }
 
         internal static void Register(GameObject go)
@@ -179,11 +175,7 @@ namespace UnityEngine
             foreach (var b in go.components.OfType<Behaviour>().ToList()) {
                 if (b.isDestroyed || go.activeInHierarchy != now) continue;
                 if (now) {
-                    if (!b.awoken) {
-                        b.awoken = true;
-                        Call(b, "Awake");
-                    }
-                    if (b.enabled && go.activeInHierarchy) Call(b, "OnEnable");
+                    Wake(b);
                 } else if (b.enabled && b.awoken) {
                     Call(b, "OnDisable");
                 }
@@ -209,12 +201,18 @@ namespace UnityEngine
             c.gameObject = go;
             go.components.Add(c);
             FillSerialized(c);
-            if (c is Behaviour b && go.activeInHierarchy && loading == 0) {
+            if (c is Behaviour b && go.activeInHierarchy && loading == 0) Wake(b);
+            return c;
+        }
+
+        /// <summary>Awake once, then OnEnable if the behaviour is enabled and still active.</summary>
+        static void Wake(Behaviour b)
+        {
+            if (!b.awoken) {
                 b.awoken = true;
                 Call(b, "Awake");
-                if (b.enabled && go.activeInHierarchy && !b.isDestroyed) Call(b, "OnEnable");
             }
-            return c;
+            if (b.enabled && b.gameObject.activeInHierarchy && !b.isDestroyed) Call(b, "OnEnable");
         }
 
         internal static void Destroy(Object obj)
