@@ -206,6 +206,8 @@ public class GameController : CommonBehaviour
 	{
 		Persistance.SetLevelStars(Application.loadedLevelName, score.stars);
 		score.Commit();
+		Persistance.SetLevelScore(Application.loadedLevelName, score.totalScore);
+		Persistance.SetLevelTime(Application.loadedLevelName, score.gameTime);
 		view.OnVictory();
 
 		isNonFinished = true;

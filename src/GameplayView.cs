@@ -258,9 +258,9 @@ public class GameplayView : MonoBehaviour
 	public virtual void OnVictory()
 	{
 		var time = GameController.sharedInstance().gameTime;
-		// The values are rounded, not floored, so 59.6 s shows as 01:00 and 89 s as 01:29.
-		var min = Mathf.RoundToInt(time / 60).ToString("00");
-		var sec = Mathf.RoundToInt(time % 60).ToString("00");
+		// Whole minutes and the whole seconds left, so 59.6 s shows as 00:59 and 89 s as 01:29.
+		var min = Mathf.FloorToInt(time / 60).ToString("00");
+		var sec = Mathf.FloorToInt(time % 60).ToString("00");
 
 		controller.Pause();
 

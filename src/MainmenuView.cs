@@ -138,13 +138,13 @@ public class MainmenuView : CommonBehaviour
     {
         MainmenuView self = this;
         int starsNumber = Persistance.GetLevelStars(level);
-        var creationTime = PlayerPrefs.GetFloat(Application.loadedLevelName + ".time", 1234.5f);
+        var creationTime = Persistance.GetLevelTime(level);
         var minutes = Mathf.FloorToInt(creationTime / 60);
-        float seconds = (creationTime % 60);
+        var seconds = Mathf.FloorToInt(creationTime % 60);
 
         selectedLevel = level;
         levelNumber.text = self.LevelNumberString(selectedLevel);
-        levelScore.text = PlayerPrefs.GetInt(Application.loadedLevelName + ".score", 0).ToString();
+        levelScore.text = Persistance.GetLevelScore(level).ToString();
         levelTime.text = string.Format("{0:00.}:{1:00.}", minutes, seconds);
 
         for (int i = 0; i < stars.Length; i++)

@@ -14,6 +14,8 @@ public class Persistance
 	public static string			LevelUnlockedKey	= ".unlocked";
 	public static string			LevelStarsKey		= ".stars";
 	public static string			LevelPrizeKey		= ".prize";
+	public static string			LevelScoreKey		= ".score";
+	public static string			LevelTimeKey		= ".time";
 	
 	public static string			ItemsKey			= "items.";
 	public static string			LifeKey				= "items.hearts";
@@ -57,20 +59,31 @@ public class Persistance
 	
 	public static float GetLevelTime(string level)
 	{
-		return 0;
+		return PlayerPrefs.GetFloat(level + LevelTimeKey, 0);
 	}
 	
 	public static void SetLevelTime(string level, float seconds)
 	{
+		// Only a shorter time than the stored one replaces it.
+		if(!PlayerPrefs.HasKey(level + LevelTimeKey) || seconds < Persistance.GetLevelTime(level))
+		{
+			PlayerPrefs.SetFloat(level + LevelTimeKey, seconds);
+			PlayerPrefs.Save();
+		}
  	}
 	
 	public static int GetLevelScore(string level)
 	{
-		return 0;
+		return PlayerPrefs.GetInt(level + LevelScoreKey, 0);
 	}
 
 	public static void SetLevelScore(string level, int score)
 	{
+		if(score > Persistance.GetLevelScore(level))
+		{
+			PlayerPrefs.SetInt(level + LevelScoreKey, score);
+			PlayerPrefs.Save();
+		}
 	}
 
 	public static bool GetLevelPrize(string level)

@@ -149,7 +149,7 @@ public class MenuTests : GameTest
         Assert.True(Shown("MainMenu/AvatarWindow"));
         Assert.Equal("1", Text("MainMenu/AvatarWindow/Number"));
         Assert.Equal("0", Text("MainMenu/AvatarWindow/Score"));
-        Assert.Equal("20:35", Text("MainMenu/AvatarWindow/Time"));
+        Assert.Equal("00:00", Text("MainMenu/AvatarWindow/Time"));
         Assert.True(Shown("MainMenu/AvatarWindow/Star2") && !Shown("MainMenu/AvatarWindow/Star3"));
         Assert.Contains(Animator.StringToHash("Active"), At("MainMenu/AvatarWindow/Lara").GetComponent<Animator>().triggers);
         Play.Click("MainMenu/AvatarWindow/Lars");

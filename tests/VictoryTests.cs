@@ -5,10 +5,11 @@ using Xunit;
 
 public class VictoryTests : GameTest
 {
-    /// <summary>Plays Level-1 to its exit, with both coins or with the first only.</summary>
-    static void Finish(bool allCoins)
+    /// <summary>Plays Level-1 to its exit, with both coins or with the first only, after standing idle a while.</summary>
+    static void Finish(bool allCoins, float idle = 0)
     {
         Load("Level-1");
+        Engine.Seconds(idle);
         Play.Tap(3, 0);
         Engine.Seconds(1.5f);
         Play.Tap(allCoins ? 5 : 4, allCoins ? 0 : 1);
@@ -30,7 +31,10 @@ public class VictoryTests : GameTest
         Assert.InRange(time, 3, 30);
         Assert.Equal(Mathf.RoundToInt(100 * (30 - time) / 30), game.timeBonus);
         Assert.Equal(30 + game.timeBonus, game.totalScore);
-        Assert.Equal("00:" + Mathf.RoundToInt(time).ToString("00"), Text("GameplayUI/VictoryWindow/Time"));
+        Assert.Equal("00:" + Mathf.FloorToInt(time).ToString("00"), Text("GameplayUI/VictoryWindow/Time"));
+        int total = game.totalScore;
+        Assert.Equal(total, Persistance.GetLevelScore("Level-1"));
+        Assert.Equal(time, Persistance.GetLevelTime("Level-1"));
         Assert.Equal(game.timeBonus.ToString(), Text("GameplayUI/VictoryWindow/TimeBonus"));
         Engine.Seconds(12);
         Assert.Equal("30", Text("GameplayUI/VictoryWindow/LevelScore"));
@@ -39,14 +43,21 @@ public class VictoryTests : GameTest
         Assert.Equal("Level-1", Application.loadedLevelName);
         Assert.Equal(1, Time.timeScale);
 
-        Finish(false);
+        // A slower win with fewer coins keeps the stored score and time; 40-odd seconds read as 00:4x.
+        Finish(false, 40);
         Assert.Equal(1, GameController.sharedInstance().score.stars);
         Assert.Equal(3, Persistance.GetLevelStars("Level-1"));
+        float slow = GameController.sharedInstance().gameTime;
+        Assert.InRange(slow, 40, 59);
+        Assert.Equal("00:" + Mathf.FloorToInt(slow), Text("GameplayUI/VictoryWindow/Time"));
         Play.Click("GameplayUI/VictoryWindow/Next");
         Assert.Equal("Level-1", Persistance.GetLevelCompleted());
         Engine.Frame();
         Assert.Equal("Menu", Application.loadedLevelName);
         Assert.True(Shown("MainMenu/Map"));
+        Play.Click("MainMenu/Map/Scroll/Content/Level-1");
+        Assert.Equal(total.ToString(), Text("MainMenu/AvatarWindow/Score"));
+        Assert.Equal("00:" + Mathf.FloorToInt(time).ToString("00"), Text("MainMenu/AvatarWindow/Time"));
         NoErrors();
     }
 
