@@ -37,6 +37,15 @@ public static partial class Scenes
         return holder;
     }
 
+    /// <summary>A treasure prefab that treasure mode spawns on its generators: caught by walking over it, as a coin is.</summary>
+    static GameObject Treasure(string name)
+    {
+        var treasure = Thing(name, 0, 0);
+        treasure.Add<Item>(i => i.isPersonal = false);
+        treasure.Add<Loot>();
+        return treasure;
+    }
+
     public static GameObject Key(int x, int y)
     {
         var key = Thing("Key", x, y);
@@ -354,6 +363,8 @@ public static partial class Scenes
             t.star3 = Obj("Star3", bar).Add<Toggle>();
         });
         Click("Pause", ui, view.OnPauseClick);
+        var magic = Obj("Magic", ui).Add<Toggle>();
+        magic.onValueChanged.AddListener(() => controller.ToggleMagic(magic.isOn));
         Click("Home", ui, view.OnCameraHomeClick);
         Click("IdolAdd", ui, view.OnIdolAddClick);
         Click("RubyAdd", ui, view.OnRubyAddClick);
@@ -399,7 +410,7 @@ public static partial class Scenes
             g.prizes = prizeList.ToArray();
             g.keyCount = Label("Keys", chest);
             g.moreKeysWindow = Obj("MoreKeys", chest, false);
-            g.exitButton = Click("Exit", chest, () => { chest.SetActive(false); Application.LoadLevel(0); });
+            g.exitButton = Click("Exit", chest, view.OnMapClick);
         });
         for (int i = 1; i <= 3; i++) {
             var box = Click("Chest" + i, chest, null);

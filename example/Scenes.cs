@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    /// <summary>The levels in build order, as the host registers them.</summary>
+    /// <summary>The levels in build order, then the loader screen, and the prefabs resources hold, as the host registers them.</summary>
     public static void Register()
     {
         LayerMask.Define(8, "PlayerTouchZone");
@@ -15,6 +15,11 @@ public static partial class Scenes
         Engine.AddLevel("Menu", Menu);
         Engine.AddLevel("Level-1", () => Level(1));
         Engine.AddLevel("Level-2", () => Level(2));
+        Engine.AddLevel("Loader", Loader);
+        for (int i = 1; i <= 3; i++) {
+            var name = "GoldItem_" + i;
+            Engine.AddResource("Core/Essentials/GoldItems/" + name, () => Treasure(name));
+        }
     }
 
     public static GameObject Obj(string name, GameObject parent, bool active = true)

@@ -71,6 +71,8 @@ namespace UnityEngine
         }
 
         public static void AddLevel(string name, Action build) => levels.Add((name, build));
+        /// <summary>Registers the prefab that Resources.Load gives for a path; it is built on first load, as an asset.</summary>
+        public static void AddResource(string path, Func<GameObject> build) => Resources.builders[path] = build;
         internal static int levelCount => levels.Count;
         internal static string LevelName(int index) => index >= 0 && index < levels.Count ? levels[index].name : "";
         internal static int LevelIndex(string name) => levels.FindIndex(l => l.name == name);

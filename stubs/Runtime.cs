@@ -123,18 +123,25 @@ namespace UnityEngine
         public static void SetString(string key, string value) => Values[key] = value;
     }
 
-    /// <summary>The art is missing: every path gives a blank placeholder object named after it.</summary>
+    /// <summary>A path gives the prefab the host registered for it (Engine.AddResource), built once; the art is
+    /// missing, so any other path gives a blank placeholder object named after it.</summary>
     public static class Resources
     {
         static readonly Dictionary<string, GameObject> placeholders = new Dictionary<string, GameObject>();
+        internal static readonly Dictionary<string, Func<GameObject>> builders = new Dictionary<string, Func<GameObject>>();
 
-        internal static void Reset() => placeholders.Clear();
+        internal static void Reset()
+        {
+            placeholders.Clear();
+            builders.Clear();
+        }
 
         public static Object Load(string path)
         {
             if (!placeholders.TryGetValue(path, out var placeholder))
                 using (Engine.Assets())
-                    placeholders[path] = placeholder = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+                    placeholders[path] = placeholder = builders.TryGetValue(path, out var build) ? build()
+                        : new GameObject(path.Substring(path.LastIndexOf('/') + 1));
             return placeholder;
         }
     }

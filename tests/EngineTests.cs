@@ -110,7 +110,7 @@ public class EngineTests : GameTest
     public void LevelsLoadAtTheEndOfTheFrameAndKeepWhatDontDestroyOnLoadMarks()
     {
         Load("Menu");
-        Assert.Equal(3, Application.levelCount);
+        Assert.Equal(4, Application.levelCount);
         var listener = new GameObject("Listener").AddComponent<PauseListener>();
         var menu = GameObject.Find("MainMenu");
         Engine.Frame();

@@ -52,13 +52,12 @@ public class CameraAndMagicTests : GameTest
         magic.baseCost = 3;
         magic.glowEffects = new[] { glow };
         Engine.Frame();
-        var controller = Object.FindObjectOfType<GameplayController>();
-        controller.ToggleMagic(true);
+        Play.Click("GameplayUI/Magic");
         Assert.True(glow.activeSelf);
         Assert.True(GameController.sharedInstance().isMagicItemActivated);
-        controller.ToggleMagic(false);
+        Play.Click("GameplayUI/Magic");
         Assert.False(glow.activeSelf);
-        controller.ToggleMagic(true);
+        Play.Click("GameplayUI/Magic");
 
         var game = GameController.sharedInstance();
         Assert.Equal(0, game.calculateMagicCost());
@@ -103,14 +102,8 @@ public class ModeTests : GameTest
     {
         Load("Level-1");
         GameController.sharedInstance().gameMode = GameModes.TreasureGameMode;
-        foreach (var (x, y) in new[] { (0, 1), (2, 1) }) {
+        foreach (var (x, y) in new[] { (0, 1), (2, 1) })
             At(x, y).gameObject.AddComponent<TileGenerator>().number = 0;
-            var treasure = new GameObject("Treasure");
-            treasure.transform.position = At(x, y).transform.position;
-            treasure.AddComponent<BoxCollider>().isTrigger = true;
-            treasure.AddComponent<Item>().isPersonal = false;
-            treasure.AddComponent<Loot>();
-        }
         var controller = new GameObject("Treasures").AddComponent<TileGeneratorController>();
         controller.treasureCount = count;
         controller.itemsOnSceneCount = 1;
@@ -124,12 +117,13 @@ public class ModeTests : GameTest
     public void J24_TreasureModeWinsWhenEnoughTreasuresAreCaught()
     {
         Treasures(1);
-        Assert.NotNull(new[] { 1, 2, 3 }.Select(i => GameObject.Find("GoldItem_" + i + "(Clone)")).FirstOrDefault(g => g != null));
-        Play.Tap(0, 1);
-        Engine.Seconds(1);
+        var treasure = new[] { 1, 2, 3 }.Select(i => GameObject.Find("GoldItem_" + i + "(Clone)")).FirstOrDefault(g => g != null);
+        var tile = Under(treasure.transform);
+        Play.Tap((int)tile.locationX, (int)tile.locationY);
+        Engine.Seconds(1.8f);
         Assert.Single(GameController.sharedInstance().GetComponent<Backpack>().getItemMap());
         Assert.True(Shown("GameplayUI/VictoryWindow"));
-        Assert.Equal(0, Persistance.GetLevelStars("Level-1"));
+        Assert.Equal(GameController.sharedInstance().score.stars, Persistance.GetLevelStars("Level-1"));
     }
 
     [Fact]

@@ -10,7 +10,6 @@ public class ProgressTests : GameTest
     [Fact]
     public void J25_LoaderKeepsTheWantedSceneAndItsButtonsLoadEachLevel()
     {
-        Engine.AddLevel("Loader", Scenes.Loader);
         Load("Menu");
         LoaderUtil.loadScene("Level-2");
         Engine.Frames(2);

@@ -90,6 +90,10 @@ public class VictoryTests : GameTest
         Play.Click("GameplayUI/ChestWindow/Chest2");
         Assert.True(Shown("GameplayUI/ChestWindow/MoreKeys"));
         Assert.Equal(1, prizes());
+        Play.Click("GameplayUI/ChestWindow/Exit");
+        Engine.Frame();
+        Assert.Equal("Menu", Application.loadedLevelName);
+        Assert.True(Shown("MainMenu/Map"));
 
         Finish(true);
         Play.Click("GameplayUI/VictoryWindow/Next");
