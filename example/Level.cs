@@ -280,13 +280,18 @@ public static partial class Scenes
             hero.layer = LayerMask.NameToLayer("PlayerTouchZone");
             var box = hero.Add<BoxCollider>();
             box.isTrigger = true;
+            // The body collider is the one that traps, teleports and loot count. The totem's push
+            // sensor (a child, as TotemController expects) and the touch zone's sides sit above the
+            // board's unit-high triggers, so that only the tall totem meets the sensor.
             var sensor = new GameObject("Sensor");
             sensor.transform.SetParent(hero.transform, false);
-            sensor.Add<BoxCollider>(b => { b.isTrigger = true; b.size = Vector3.one * 0.9f; });
+            sensor.transform.localPosition = new Vector3(0, 0.7f, 0);
+            sensor.Add<BoxCollider>(b => { b.isTrigger = true; b.size = new Vector3(0.9f, 0.2f, 0.9f); });
             var zone = new GameObject("TouchZone");
             zone.transform.SetParent(hero.transform, false);
+            zone.Add<SquareToBoard>();
             var sides = new GameObject[4];
-            var offsets = new[] { new Vector3(-2, 0, 0), new Vector3(0, 0, 2), new Vector3(2, 0, 0), new Vector3(0, 0, -2) };
+            var offsets = new[] { new Vector3(-2, 1.5f, 0), new Vector3(0, 1.5f, 2), new Vector3(2, 1.5f, 0), new Vector3(0, 1.5f, -2) };
             for (int i = 0; i < 4; i++) {
                 sides[i] = new GameObject(new[] { "Left", "Top", "Right", "Bottom" }[i]) { layer = hero.layer };
                 sides[i].transform.SetParent(zone.transform, false);
@@ -493,4 +498,14 @@ public static partial class Scenes
             Exit(4, 2);
         }
     }
+}
+
+/// <summary>
+/// Host-side, on the hero's touch zone: keeps it square to the board while the hero turns, since
+/// TouchZoneListener's left, top, right and bottom sides never turn.
+/// </summary>
+public class SquareToBoard : MonoBehaviour
+{
+    void OnEnable() => transform.rotation = Quaternion.identity;
+    void LateUpdate() => transform.rotation = Quaternion.identity;
 }

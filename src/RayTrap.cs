@@ -61,8 +61,8 @@ public class RayTrap : MonoBehaviour
 		
 		mPosition = newPosition;
 		// On a hit the beam is shortened to the hit object's coordinate on the travel axis, used
-		// as the end point next frame.
-		if(mRaycast.raycastFromObject(gameObject, rayDirection))
+		// as the end point next frame. A hidden beam hits nothing.
+		if(line.gameObject.activeInHierarchy && mRaycast.raycastFromObject(gameObject, rayDirection))
 		{
 			switch (angle) 
 			{

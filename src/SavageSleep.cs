@@ -20,6 +20,7 @@ public class SavageSleep : SavageWait {
 
     public override void OnBehaviourStop() {
         base.OnBehaviourStop();
+        eyes.SetActive(true);
         // An empty trigger name skips the wakeup animation.
         if(wakeupTrigger.Length > 0)
             animator.SetTrigger(wakeupTrigger);

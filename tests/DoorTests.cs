@@ -99,9 +99,15 @@ public class DoorTests : GameTest
         Engine.Seconds(1);
         Assert.True(At(2, 2).impassable);
         Assert.False(At(4, 0).isAccessibleTile(At(4, 1)));
-        Hero.GetComponent<Backpack>().pickUpItem(charm);
+        var backpack = Hero.GetComponent<Backpack>();
+        backpack.pickUpItem(charm);
         Play.Tap(0, 0);
         Engine.Seconds(1);
+        Assert.False(At(2, 2).impassable);
+        // With the item the hero passes: the item is used up and the tiles stay free.
+        Play.Tap(0, 1);
+        Engine.Seconds(1);
+        Assert.False(backpack.hasItem(charm));
         Assert.False(At(2, 2).impassable);
         NoErrors();
     }

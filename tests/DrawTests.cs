@@ -35,6 +35,15 @@ public class DrawTests : GameTest
         Engine.Seconds(1);
         Assert.Equal(new Vector3(2, 0, 0), Hero.transform.position);
         Assert.Equal("Idle", Fsm.state);
+
+        // The sides keep their names whichever way the hero last walked: north after walking south.
+        Play.Tap(2, 2);
+        Engine.Seconds(2);
+        Play.Tap(2, 0);
+        Engine.Seconds(2);
+        Play.Drag(2, 0, 2, 2);
+        Engine.Seconds(2);
+        Assert.Same(At(2, 2), Under(Hero.transform));
         NoErrors();
     }
 

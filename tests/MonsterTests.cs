@@ -36,6 +36,16 @@ public class MonsterTests : GameTest
         Assert.Contains(Animator.StringToHash("WakeupTrigger"), animator.fired);
         Assert.NotSame(At(4, 0), Under(patrol));
         NoErrors();
+
+        // Every waypoint behind the closed door: it sleeps; the hero opens the door, the savage
+        // wakes seeing again, spots the hero and casts.
+        Load("Level-1");
+        patrol = Scenes.Savage(4, 1, (2, 0), (1, 0));
+        Engine.Seconds(4);
+        Assert.True(patrol.GetComponent<SavageSleep>().enabled);
+        Play.Tap(3, 0);
+        Assert.True(Saw("DeathFromMonster", 6));
+        Assert.Contains(Animator.StringToHash("AttackTrigger"), patrol.animator.fired);
     }
 
     [Fact]

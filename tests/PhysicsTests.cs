@@ -80,5 +80,21 @@ public class PhysicsTests : GameTest
         Engine.Seconds(2.5f);
         Assert.Equal("Idle", Fsm.state);
         Assert.Equal(Vector3.zero, Hero.transform.position);
+
+        // A beam that can't turn is hidden by its plate and kills nobody; shown again, it kills.
+        ray.canRotate = false;
+        Scenes.Plate(1, 0, "DoorTrigger", trap);
+        Play.Tap(1, 0);
+        Engine.Seconds(1);
+        Assert.False(line.gameObject.activeSelf);
+        Play.Tap(2, 0);
+        Engine.Seconds(1.2f);
+        Assert.Equal("Idle", Fsm.state);
+        Assert.Equal(new Vector3(4, 0, 0), Hero.transform.position);
+        Play.Tap(1, 0);
+        Engine.Seconds(1);
+        Assert.True(line.gameObject.activeSelf);
+        Play.Tap(2, 0);
+        Assert.True(Saw("DeathFromElectric", 1.2f));
     }
 }

@@ -42,6 +42,18 @@ public class TeleportTests : GameTest
         Assert.Same(At(5, 2), Under(totem));
         Assert.True(At(5, 2).totemLocked);
         Assert.False(At(2, 2).totemLocked);
+
+        // The hero beside the resting totem presses on its own tile, lets go and walks off: the
+        // totem stays.
+        Play.Tap(3, 0);
+        Engine.Seconds(2);
+        Play.Tap(4, 2);
+        Engine.Seconds(3);
+        Play.Tap(4, 2);
+        Play.Tap(4, 1);
+        Engine.Seconds(3);
+        Assert.Same(At(4, 1), Under(Hero.transform));
+        Assert.Same(At(5, 2), Under(totem));
         NoErrors();
     }
 }
