@@ -114,10 +114,7 @@ public static partial class Scenes
     {
         GameObject bullet;
         using (Engine.Assets()) {
-            bullet = new GameObject("Bullet");
-            var box = bullet.Add<BoxCollider>();
-            box.isTrigger = true;
-            box.size = Vector3.one * 0.5f;
+            bullet = Thing("Bullet", 0, 0, 0.5f);
             var main = new GameObject("MainFX");
             main.transform.SetParent(bullet.transform);
             var destroy = new GameObject("DestroyFX");
@@ -181,10 +178,7 @@ public static partial class Scenes
     {
         GameObject projectile;
         using (Engine.Assets()) {
-            projectile = new GameObject("Spear");
-            var box = projectile.Add<BoxCollider>();
-            box.isTrigger = true;
-            box.size = Vector3.one * 0.5f;
+            projectile = Thing("Spear", 0, 0, 0.5f);
             projectile.Add<IndianBullet>(b => { b.speed = 6; b.range = 8; b.messageEvent = "MonsterKill"; b.destroyOnHit = true; });
             projectile.Add<ItemTrap>().key = counter;
         }

@@ -83,11 +83,11 @@ public static class Play
             text.Append("\nhero: tile " + tile.locationX + "," + tile.locationY + " state " + hero.GetComponent<MainPlayerFSM>().state);
         }
         var game = GameController.sharedInstance();
-        if (game != null && Camera.main != null)
-            text.Append("\ncamera: " + Camera.main.transform.position);
-        if (game != null)
+        if (game != null) {
+            if (Camera.main != null) text.Append("\ncamera: " + Camera.main.transform.position);
             text.Append("\nscore: " + game.playerScore + " of " + game.levelScore + ", stars " + game.score.stars +
                 ", best stars " + Persistance.GetLevelStars(Application.loadedLevelName));
+        }
         return text.ToString();
     }
 }

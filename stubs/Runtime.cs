@@ -127,22 +127,22 @@ namespace UnityEngine
     /// missing, so any other path gives a blank placeholder object named after it.</summary>
     public static class Resources
     {
-        static readonly Dictionary<string, GameObject> placeholders = new Dictionary<string, GameObject>();
+        static readonly Dictionary<string, GameObject> loaded = new Dictionary<string, GameObject>();
         internal static readonly Dictionary<string, Func<GameObject>> builders = new Dictionary<string, Func<GameObject>>();
 
         internal static void Reset()
         {
-            placeholders.Clear();
+            loaded.Clear();
             builders.Clear();
         }
 
         public static Object Load(string path)
         {
-            if (!placeholders.TryGetValue(path, out var placeholder))
+            if (!loaded.TryGetValue(path, out var asset))
                 using (Engine.Assets())
-                    placeholders[path] = placeholder = builders.TryGetValue(path, out var build) ? build()
+                    loaded[path] = asset = builders.TryGetValue(path, out var build) ? build()
                         : new GameObject(path.Substring(path.LastIndexOf('/') + 1));
-            return placeholder;
+            return asset;
         }
     }
 
