@@ -195,7 +195,7 @@ public static partial class Scenes
         sight.isTrigger = true;
         sight.center = new Vector3(0, 0, 3);
         sight.size = new Vector3(1, 1, 5);
-        eyes.Add<SavageEyes>();
+        eyes.Add<SavageEyes>().ignoreCollisions = 1 << LayerMask.NameToLayer("Hidden");
         var launcher = new GameObject("Launcher");
         launcher.transform.SetParent(savage.transform, false);
         var map = TileMap.getSingleton();

@@ -97,5 +97,24 @@ public class MonsterTests : GameTest
         Assert.True(fsm.model.enabled);
         Assert.False(fsm.hiddenView.activeSelf);
         NoErrors();
+
+        // A savage patrolling beside the hide area passes over the hidden hero; once the hero
+        // leaves it for (2,1) behind the savage, the savage turns, spots it and casts.
+        Load("Level-1");
+        Scenes.Hide(2, 0);
+        var patrol = Scenes.Savage(2, 2, (2, 1), (2, 2));
+        Engine.Seconds(0.5f);
+        Play.Tap(2, 0);
+        Assert.True(Saw("Hidden", 3));
+        var route = Visits(patrol, 6);
+        Assert.DoesNotContain(Animator.StringToHash("AttackTrigger"), patrol.animator.fired);
+        Assert.Contains(At(2, 1), route);
+        Assert.Contains(At(2, 2), route);
+        Assert.Equal("Hidden", Fsm.state);
+        for (int i = 0; i < 90 && Under(patrol) != At(2, 2); i++) Engine.Frame();
+        Play.Tap(2, 1);
+        Assert.True(Saw("DeathFromMonster", 6));
+        Assert.Contains(Animator.StringToHash("AttackTrigger"), patrol.animator.fired);
+        NoErrors();
     }
 }
