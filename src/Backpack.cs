@@ -39,7 +39,7 @@ public class Backpack : MonoBehaviour
             if (objectCount == 1)
                 mItemMap.Remove(item);
             else
-                mItemMap[item] -= (objectCount - 1);
+                mItemMap[item] -= 1;
             useItemEvent = "ItemUsed";
         }
         else

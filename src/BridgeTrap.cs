@@ -146,7 +146,7 @@ public class BridgeTrap : CommonBehaviour
                 if (canDestroyUnderIndian && ((!mIsMonsterOnTheBridge && mPlayer) || (!mIsMonsterOnTheBridge && !mPlayer)) || (!mIsMonsterOnTheBridge && mPlayer))
                 {
                     PlayRandomSound(destroyAudio);
-                    blockTilesUnderBridge();
+                    getBridgePathByType(DESTROYED_BRIDGE, false);
                     instantiateBridge(DESTROYED_BRIDGE);
                     mPlayer = null;
                 }
@@ -161,7 +161,7 @@ public class BridgeTrap : CommonBehaviour
         if (!isBridgeDestroyed && !mIsMonsterOnTheBridge && mPlayer)
         {
             PlayRandomSound(destroyAudio);
-            blockTilesUnderBridge();
+            getBridgePathByType(DESTROYED_BRIDGE, false);
             instantiateBridge(DESTROYED_BRIDGE);
             mPlayer = null;
         }
@@ -285,6 +285,7 @@ public class BridgeTrap : CommonBehaviour
         if (mCurrentBridge == "DestroyedBridge" || durability != initialDurability)
         {
 
+            getBridgePathByType(RECOVERY_BRIDGE, false);
             instantiateBridge(RECOVERY_BRIDGE);
             durability = initialDurability;
             gameObject.BroadcastMessage("OnSwitchMaterial", durability - 1, SendMessageOptions.DontRequireReceiver);

@@ -32,7 +32,8 @@ public class CameraTrack : CommonBehaviour
   private  void Start ()
   {
     ((Component) this) .transform .position = (UnityEngine.Vector3) this .CalculatePosition () ;
-    ((Component) this) .transform .LookAt ( (UnityEngine.Transform) this .target .transform , (UnityEngine.Vector3) UnityEngine.Vector3 .up ) ;
+    if ( (bool) ((UnityEngine.Object) this .target) )
+      ((Component) this) .transform .LookAt ( (UnityEngine.Transform) this .target .transform , (UnityEngine.Vector3) UnityEngine.Vector3 .up ) ;
   }
 
   private  void LateUpdate ()

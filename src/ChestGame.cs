@@ -77,12 +77,13 @@ public class ChestGame : CommonBehaviour
 				}
 			}
 
-			// If no prize was chosen, the key count is left unchanged.
+			// If no prize was chosen, or the chosen one is still playing, the key count is left
+			// unchanged.
 			if (prize != null)
 			{
 				exitButton.interactable = true;
-				prize.PlayOnce(chestTransform);
-				PlayerPrefs.SetInt("items.key", newcount);
+				if (prize.PlayOnce(chestTransform))
+					PlayerPrefs.SetInt("items.key", newcount);
 			}
 		}
 		else if (moreKeysWindow) moreKeysWindow.SetActive(true);

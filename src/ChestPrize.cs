@@ -28,7 +28,7 @@ public class ChestPrize : CommonBehaviour
 			animation[animation.clip.name].time = animation[animation.clip.name].time + deltaTime(true);
 	}
 
-	public virtual void PlayOnce(RectTransform chest)
+	public virtual bool PlayOnce(RectTransform chest)
 	{
 		// Caches the storage key, transform and original parent on the first play, since
 		// rectTransform stays null until then.
@@ -39,7 +39,8 @@ public class ChestPrize : CommonBehaviour
 			hideout = (RectTransform)rectTransform.parent;
 		}
 
-		// Ignores clicks while a play is running, so one play never grants its reward twice.
+		// Ignores clicks while a play is running, so one play never grants its reward twice; only a
+		// play that starts answers true.
 		if (!isPlaying)
 		{
 			isPlaying = true;
@@ -65,6 +66,8 @@ public class ChestPrize : CommonBehaviour
 
 					isPlaying = false;
 				}, animation.clip.length);
+			return true;
 		}
+		return false;
 	}
 }

@@ -13,7 +13,8 @@ public class DoorAnimationController : CommonBehaviour
     {
         if (animation)
         {
-            audio.PlayOneShot(openAudio);
+            if (mCanPlaySound)
+                audio.PlayOneShot(openAudio);
             // Speeds the open clip up to openDoorAnimationSpeed.
             animation["Door_slide_open"].speed = openDoorAnimationSpeed;
             animation.Play("Door_slide_open");
@@ -24,14 +25,15 @@ public class DoorAnimationController : CommonBehaviour
     {
         if (animation)
         {
-            PlayOneShot(closeAudio);
+            if (mCanPlaySound)
+                PlayOneShot(closeAudio);
             animation["Door_slide_close"].wrapMode = WrapMode.Once;
             animation.Play("Door_slide_close");
         }
     }
 
     /// <summary>
-    /// Sets mCanPlaySound; neither animation method reads it.
+    /// Sets mCanPlaySound, so the door's sounds play only after its start.
     /// </summary>
     public virtual void startSoundEffects()
     {

@@ -43,7 +43,7 @@ public class DoorFSM : FiniteStateMachine
         addTransition("Closed", "DoorTriggerMagic", "Opened");
 
         addTransition("Opened", "DoorTriggerEnter", "TemporaryClosed");
-        addTransition("Opened", "DoorTriggerExit", "TemporaryOpened");
+        addTransition("Opened", "DoorTriggerExit", "TemporaryClosed");
 
         addTransition("TemporaryOpened", "DoorTriggerExit", "TemporaryClosed");
         addTransition("TemporaryOpened", "DoorTriggerEnter", "TemporaryClosed");

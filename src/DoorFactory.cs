@@ -89,7 +89,7 @@ public class DoorFactory : BasicFactory
 			// Item objects count only while they are active and not used; every other linked
 			// object always counts.
 			bool linkedObjectIsActive = true;
-			if (linkedObject.GetComponent<Item> ())
+			if (linkedObject && linkedObject.GetComponent<Item> ())
 					linkedObjectIsActive = !linkedObject.GetComponent<Item> ().isUsed && linkedObject.GetComponent<Item> ().isActive;
 			
 			if (linkedObject) {

@@ -94,7 +94,7 @@ public class DynamicCollision : MonoBehaviour
 	private void ExitTile(Tile tile)
 	{
 		tile.Exit (this);
-		if (tile.dynamicsCount > 1) {
+		if (tile.dynamicsCount > 0) {
 			// if another dynamic object was on 
 			tile.DynamicsSendMessage ("OnDynamicCollisionExit", this, SendMessageOptions.DontRequireReceiver);
 		}

@@ -99,7 +99,7 @@ public class Entity
 	{
 		// Only the outermost call, on a node without a parent, writes the XML declaration.
 		if(_parent == null)
-			output.Write(@"<?xml version=""1.1"" encoding=""UTF-8"" ?>");
+			output.Write(@"<?xml version=""1.0"" encoding=""UTF-8"" ?>");
 		
 		output.Write(@"<");
 		output.Write(_name);
@@ -118,7 +118,7 @@ public class Entity
 					output.Write(@" ");
 					output.Write(key);
 					output.Write(@"=""");
-					output.Write(_attributes[key]);
+					output.Write(System.Security.SecurityElement.Escape(_attributes[key]));
 					output.Write(@"""");
 				}
 			}

@@ -39,13 +39,13 @@ public class FinishTile : CommonBehaviour
  */
 	public virtual void OnTriggerStay (Collider other)
 	{
-		checkPlayerState (other.collider.gameObject);
+		if (other.collider.gameObject.GetComponent<Player>())
+			checkPlayerState (other.collider.gameObject);
 	}
 	
 	private void checkPlayerState (GameObject @object)
 	{
-		// Every object reaching this tile must carry a Player component, otherwise this line
-		// throws.
+		// Only objects with a Player component reach here; OnTriggerStay passes over the rest.
 		var playerTile = @object.GetComponent<Player>().currentTile;
 		var finishTile = TileUtil.tileFromPosition (gameObject.transform.position);
 		var stateMachine = @object.GetComponent<MainPlayerFSM>();
@@ -79,9 +79,13 @@ public class FinishTile : CommonBehaviour
 			}
 			
 			FSMUtil.fireEvent (@object, "GoToExit");
-			// OnTriggerStay fires every physics step, so this guard keeps each player listed once.
+			// OnTriggerStay fires every physics step, so this guard keeps each player listed, and
+			// its exit sound played, once.
 			if (!mPlayerList.Contains (@object))
+			{
 				mPlayerList.Add(@object);
+				StartCoroutine(playEnterAudio());
+			}
 			// Called again on every stay, so several delayed finishGame calls can be queued for
 			// the same arrival.
 			CoroutineUtil.runWithDelay(this, 3, "finishGame");
@@ -93,8 +97,6 @@ public class FinishTile : CommonBehaviour
 				gameObject.GetComponent<Animator>().SetBool("exit", true);
 				CoroutineUtil.runWithDelay(this, 0.91f, "exit");
 			}
-
-		    StartCoroutine(playEnterAudio());
         }
 	}
 	

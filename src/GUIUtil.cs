@@ -65,7 +65,7 @@ public class GUIUtil
                 r.x = rect.x;
                 float width = (1024 - (rect.x + rect.width));
                 width = ScreenController.convertWidth(width);
-                r.width = Screen.width - (width - r.x) ;
+                r.width = Screen.width - width - r.x;
             }
             if (validateMask(anchor, 2) && validateMask(anchor, 8))
             {

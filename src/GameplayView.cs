@@ -72,8 +72,8 @@ public class GameplayView : MonoBehaviour
 
 	void Update()
 	{
-		// About once a second it shows the average fps. Dividing timeScale by deltaTime means the
-		// figure reads zero while paused.
+		// About once a second it shows the average fps. A paused frame, with no deltaTime, adds
+		// zero, so the figure reads zero while paused.
 		if (Time.time - timestamp > 1)
 		{
 			debugString = "fps: " + (fps / framecount).ToString("00.0") + " scene: " + Application.loadedLevelName;
@@ -84,7 +84,7 @@ public class GameplayView : MonoBehaviour
 		else
 		{
 			framecount++;
-			fps += Time.timeScale / Time.deltaTime;
+			fps += Time.deltaTime > 0 ? Time.timeScale / Time.deltaTime : 0;
 		}
 
 		// The resurrect countdown runs on unscaled time because the game is paused while this

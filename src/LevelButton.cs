@@ -205,8 +205,9 @@ public class LevelButton : CommonBehaviour
 
 	void AnimateActive()
 	{
-		// A fresh Animation component is added on each call.
-		gameObject.AddComponent<Animation>();
+		// The Animation component is added on the first call only.
+		if (!animation)
+			gameObject.AddComponent<Animation>();
 		animation.AddClip(activeMotion, activeMotion.name);
 		animation.Play(activeMotion.name);
 	}

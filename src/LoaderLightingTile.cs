@@ -37,17 +37,16 @@ public class LoaderLightingTile : MonoBehaviour
         if (mLightingStack.Count > 0)
         {
             mLightingStack.RemoveAt(mLightingStack.Count - 1);
-            // With two or more entries left, the entry below the new top is rebuilt, while the
-            // recorded path stays at the top.
-            if (mLightingStack.Count > 1)
+            // With an entry left, the new top is rebuilt and recorded.
+            if (mLightingStack.Count > 0)
             {
                 mExistingPath = mLightingStack[mLightingStack.Count - 1];
                 Destroy(mLightingTile);
-                self.setupTile(mLightingStack[mLightingStack.Count - 2]);
+                self.setupTile(mLightingStack[mLightingStack.Count - 1]);
             }
             else
             {
-                // One or zero entries left: no tile is shown and the recorded path is cleared.
+                // No entries left: no tile is shown and the recorded path is cleared.
                 mExistingPath = string.Empty;
                 Destroy(mLightingTile);
             }

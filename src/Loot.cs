@@ -45,7 +45,7 @@ public class Loot : CommonBehaviour
             GameObject realItem = this.realItem;
             // Non-personal items go to the game controller's backpack, personal ones to the player
             // touching it.
-            GameObject sender = !realItem.GetComponent<Item>().isPersonal ? GameController.sharedInstance().gameObject : other.gameObject;
+            GameObject sender = realItem.GetComponent<Item>() && !realItem.GetComponent<Item>().isPersonal ? GameController.sharedInstance().gameObject : other.gameObject;
             // Items with a pick-up effect skip the backpack and stay active so the effect can
             // play.
             if (other.gameObject.GetComponent<Backpack>() && !realItem.GetComponent<ItemFX>())

@@ -182,7 +182,7 @@ public class PathfinderController : MonoBehaviour
 		Tile currentTile = player.GetComponent<Player>().currentTile;
 		Tile tile = TileUtil.tileFromPosition(base.gameObject.transform.position);
 		// Stopping on a bridge is ignored; the hero keeps walking.
-		if (!tile.isBridge)
+		if (!tile || !tile.isBridge)
 		{
 			((Behaviour)this.player.GetComponent<DrawPath>()).enabled = true;
 			player.GetComponent<RandomAnimationSwitcher>().restartMoving = true;

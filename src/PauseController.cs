@@ -51,7 +51,9 @@ public class PauseController : MonoBehaviour
 
     public virtual void OnDestroy()
     {
-        // Restores the time scale when the controller goes, so a paused game does not stay frozen.
-        Time.timeScale = timeScale;
+        // Restores the time scale when the controller goes while paused, so the game does not stay
+        // frozen.
+        if (queryNumber > 0)
+            Time.timeScale = timeScale;
     }
 }

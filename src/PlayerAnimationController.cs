@@ -46,9 +46,8 @@ public class PlayerAnimationController : MonoBehaviour
 	public virtual void onEnterStateHitMonster()
 	{
 		base.animation.CrossFade("shoot", PlayerAnimationController.ANIMATION_FADE_TIME);
-		// Waits for the default clip's length, not the shoot clip's, before restoring the previous
-		// state.
-		CoroutineUtil.runWithDelay(this, base.animation.clip.length, "restorePreviousState");
+		// Waits for the shoot clip's length before restoring the previous state.
+		CoroutineUtil.runWithDelay(this, base.animation["shoot"].length, "restorePreviousState");
 	}
 
 	public virtual void onEnterStateBridgeTrap()

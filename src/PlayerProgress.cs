@@ -32,7 +32,8 @@ public class PlayerProgress
 			display = new GZipStream(stream, CompressionMode.Compress);
 			buffer = new StreamWriter(display, Encoding.UTF8);
 			this.root.ToXmlString(buffer);
-			PlayerPrefs.SetString(this.prefId, Convert.ToBase64String(stream.GetBuffer()));
+			buffer.Close();
+			PlayerPrefs.SetString(this.prefId, Convert.ToBase64String(stream.ToArray()));
 		}
 		catch(Exception e)
 		{
@@ -80,11 +81,11 @@ public class PlayerProgress
 						// Root is the element with id "root"; elements before it get themselves as
 						// root.
 						if(id == "root") root = current;
-						// load attributes
+						// load attributes; the id is the entity's own, and ToXmlString writes it again
 						for(var n = 0; n < rdr.AttributeCount; n++)
 						{
 							rdr.MoveToAttribute(n);
-							current.SetAttribute(rdr.Name, rdr.Value);
+							if(rdr.Name != "id") current.SetAttribute(rdr.Name, rdr.Value);
 						}
 					}
 					break;

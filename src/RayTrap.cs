@@ -31,9 +31,9 @@ public class RayTrap : MonoBehaviour
 		Vector3 newPosition 	= mPosition;
 		Vector3 rayDirection 	= new Vector3(0, 0, 0);
 		
-		// Only exact right angles are handled; any other yaw keeps the previous end point and a
-		// zero direction.
-		int angle = (int)gameObject.transform.rotation.eulerAngles.y; 
+		// Only right angles, to the nearest degree, are handled; any other yaw keeps the previous
+		// end point and a zero direction.
+		int angle = Mathf.RoundToInt(gameObject.transform.rotation.eulerAngles.y) % 360; 
 		switch (angle) 
 		{
 			case 0:
@@ -61,7 +61,8 @@ public class RayTrap : MonoBehaviour
 		
 		mPosition = newPosition;
 		// On a hit the beam is shortened to the hit object's coordinate on the travel axis, used
-		// as the end point next frame. A hidden beam hits nothing.
+		// as the end point next frame (negated when facing 180 or 270, as the end point negates
+		// it back). A hidden beam hits nothing.
 		if(line.gameObject.activeInHierarchy && mRaycast.raycastFromObject(gameObject, rayDirection))
 		{
 			switch (angle) 
@@ -73,10 +74,10 @@ public class RayTrap : MonoBehaviour
 					mRayDistance = mRaycast.hit.collider.gameObject.transform.position.x;
 					break;
 				case 180:
-					mRayDistance = mRaycast.hit.collider.gameObject.transform.position.z;
+					mRayDistance = -mRaycast.hit.collider.gameObject.transform.position.z;
 					break;
 				case 270:
-					mRayDistance = mRaycast.hit.collider.gameObject.transform.position.x;
+					mRayDistance = -mRaycast.hit.collider.gameObject.transform.position.x;
 					break;
 				default:
 					break;	

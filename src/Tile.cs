@@ -60,7 +60,7 @@ public class Tile : MonoBehaviour {
         // A blocked tile with no children is deactivated here, so only tiles that stay active get
         // a collider.
         if (!deleteEmptyTile() && gameObject.GetComponent<Collider>() == null)
-			gameObject.AddComponent(typeof(Collider));
+			gameObject.AddComponent(typeof(BoxCollider));
     }
 
 	bool deleteEmptyTile()

@@ -48,11 +48,13 @@ public class TileGenerator : MonoBehaviour {
 	public void startDisplay()
 	{
 		// Any item still shown is removed before a new one is spawned, so at most one item exists
-		// per generator.
+		// per generator; the controller counts a removed one as hidden.
 		if(mCurrentObject != null)
 		{
 			mCurrentObject.SetActive(false);
 			Destroy(mCurrentObject);
+			if (mDisplayed)
+				mController.itemHided(this);
 		}
 
 		// Random.Range with int bounds excludes the upper bound, so each of the three paths is

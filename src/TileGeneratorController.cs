@@ -73,8 +73,9 @@ public class TileGeneratorController : UnityEngine.MonoBehaviour
         // mCurrentTime starts from realtimeSinceStartup but then advances by scaled deltaTime.
         mCurrentTime += UnityEngine.Time.deltaTime;
 
-        // Spawns at most one treasure per frame until itemsOnSceneCount are visible.
-        if (!mDisplayed || mCurrentItemsCount < itemsOnSceneCount)
+        // Spawns at most one treasure per frame, awakeTime after the last spawn, catch or hide, until
+        // itemsOnSceneCount are visible.
+        if ((!mDisplayed || mCurrentItemsCount < itemsOnSceneCount) && mStartTime <= mCurrentTime)
         {
             mStartTime = mCurrentTime + awakeTime;
             mDisplayed = true;

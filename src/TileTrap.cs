@@ -140,6 +140,7 @@ public class TileTrap : CommonBehaviour {
 				victim = null;
 			}
 		} else {
+			action = null;
 			CancelAction(false);
 		}
 	}

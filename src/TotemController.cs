@@ -94,7 +94,7 @@ public class TotemController : MonoBehaviour
 			{
 				// The tween asks nextTile for each new target, so the push follows the player's
 				// path.
-				mMovementTween = new MovementTween(transform,() => nextTile(),movementSpeed);
+				mMovementTween = new MovementTween(transform,() => { var next = nextTile(); if (next != null) audio.PlayOneShot(moveAudio,1); return next; },movementSpeed);
 				mMovementTween.isTotem = true;
 			}
 		}
@@ -183,7 +183,6 @@ public class TotemController : MonoBehaviour
 		{
 			mNextTileFail = true;
 		}
-		if (t != null){audio.PlayOneShot(moveAudio,1);}
 	
 		return t;
 	}

@@ -44,6 +44,9 @@ public class TriggerAnimationFSM : FiniteStateMachine
 				animation["disabled"].speed = -1;
 			}
 			animation.Play(name);
+			// Backwards play starts from the clip's end.
+			if (name == "disabled")
+				animation["disabled"].time = animation["disabled"].length;
 		}
 	}
 }

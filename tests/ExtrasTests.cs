@@ -117,7 +117,12 @@ public class ModeTests : GameTest
     public void J24_TreasureModeWinsWhenEnoughTreasuresAreCaught()
     {
         Treasures(1);
-        var treasure = new[] { 1, 2, 3 }.Select(i => GameObject.Find("GoldItem_" + i + "(Clone)")).FirstOrDefault(g => g != null);
+        GameObject Treasure() => new[] { 1, 2, 3 }.Select(i => GameObject.Find("GoldItem_" + i + "(Clone)")).FirstOrDefault(g => g != null);
+        // The first treasure waits out the awake time.
+        Engine.Seconds(1.5f);
+        Assert.Null(Treasure());
+        Engine.Seconds(0.6f);
+        var treasure = Treasure();
         var tile = Under(treasure.transform);
         Play.Tap((int)tile.locationX, (int)tile.locationY);
         Engine.Seconds(1.8f);
@@ -130,9 +135,9 @@ public class ModeTests : GameTest
     public void J24_TreasureModeEndsLostWhenTheTreasuresExpire()
     {
         Treasures(2);
-        Engine.Seconds(3);
+        Engine.Seconds(7);
         Assert.False(Shown("GameplayUI/VictoryWindow"));
-        Engine.Seconds(4);
+        Engine.Seconds(2);
         Assert.True(Shown("GameplayUI/VictoryWindow"));
         Assert.Equal(-1, Persistance.GetLevelStars("Level-1"));
         Assert.Empty(GameController.sharedInstance().GetComponent<Backpack>().getItemMap());

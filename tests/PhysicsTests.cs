@@ -24,7 +24,7 @@ public class PhysicsTests : GameTest
     }
 
     [Fact]
-    public void ABareColliderIsAUnitBoxScaledByItsTransform()
+    public void ATileGetsAUnitBoxColliderScaledByItsTransform()
     {
         Load("Level-1");
         var go = new GameObject("Tile");
@@ -34,7 +34,7 @@ public class PhysicsTests : GameTest
         Engine.Frame();
         var bounds = go.GetComponent<Collider>().bounds;
         Assert.Equal(new Vector3(2, 0.5f, 3), bounds.size);
-        Assert.Equal(typeof(Collider), go.GetComponent<Collider>().GetType());
+        Assert.Equal(typeof(BoxCollider), go.GetComponent<Collider>().GetType());
     }
 
     [Fact]

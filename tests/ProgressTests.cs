@@ -1,4 +1,5 @@
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -67,10 +68,11 @@ public class ProgressTests : GameTest
         var root = new Entity("progress", "root", null, null);
         var level = new Entity("level", "Level-1", root, root);
         level.SetAttribute("stars", 3);
+        level.SetAttribute("title", "<Jungle & \"Ruins\">");
         new Entity("avatar", "avatar", root, root).SetAttribute("name", "Lara");
         var stream = new MemoryStream();
         using (var writer = new StreamWriter(stream, new UTF8Encoding(false))) root.ToXmlString(writer);
-        Assert.Equal("<?xml version=\"1.1\" encoding=\"UTF-8\" ?><progress id=\"root\"><level id=\"Level-1\" stars=\"3\" /><avatar name=\"Lara\" /></progress>",
+        Assert.Equal("<?xml version=\"1.0\" encoding=\"UTF-8\" ?><progress id=\"root\"><level id=\"Level-1\" stars=\"3\" title=\"&lt;Jungle &amp; &quot;Ruins&quot;&gt;\" /><avatar name=\"Lara\" /></progress>",
             Encoding.UTF8.GetString(stream.ToArray()));
         Assert.Same(level, root.GetChild("Level-1"));
         Assert.Equal(3, level.GetInteger("stars"));
@@ -78,6 +80,11 @@ public class ProgressTests : GameTest
 
         new PlayerProgress("progress");
         PlayerPrefs.SetString("progress", "not base64!");
+        new PlayerProgress("progress");
+        // The tree written above, stored as PlayerProgress keeps it, reads back without a fault.
+        var zipped = new MemoryStream();
+        using (var zip = new GZipStream(zipped, CompressionMode.Compress)) zip.Write(stream.ToArray());
+        PlayerPrefs.SetString("progress", System.Convert.ToBase64String(zipped.ToArray()));
         new PlayerProgress("progress");
         Assert.Equal(2, Engine.log.Count(l => l.StartsWith("Exception")));
         SharedPreferences.setProperty("hint", 7);
