@@ -303,7 +303,9 @@ public static partial class Scenes
                 r.useGravity = false;
                 r.constraints = RigidbodyConstraints.FreezePositionY;
             });
-            hero.Add<Animation>().clip = new AnimationClip { name = "idle2", length = 1 };
+            var clips = hero.Add<Animation>();
+            clips.clip = new AnimationClip { name = "idle2", length = 1 };
+            clips.AddClip(new AnimationClip { name = "shoot", length = 0.5f }, "shoot");
             hero.Add<AudioSource>();
             hero.Add<MainPlayerFSM>(f => {
                 f.model = model.Add<MeshRenderer>();

@@ -109,6 +109,13 @@ public class DoorTests : GameTest
         Engine.Seconds(1);
         Assert.False(backpack.hasItem(charm));
         Assert.False(At(2, 2).impassable);
+        // Three copies of the item: passing uses up one.
+        for (int i = 0; i < 3; i++) backpack.pickUpItem(charm);
+        Play.Tap(0, 0);
+        Engine.Seconds(1);
+        Play.Tap(0, 1);
+        Engine.Seconds(1);
+        Assert.Equal(2u, backpack.getItemMap()[charm]);
         NoErrors();
     }
 }

@@ -34,6 +34,12 @@ public class CameraAndMagicTests : GameTest
         Assert.True(camera.GetComponent<CameraReturn>().enabled);
         Engine.Seconds(12);
         Assert.True(camera.GetComponent<CameraTrack>().enabled);
+
+        // A track with no target yet starts at its offset from the origin.
+        var spare = new GameObject("SpareCamera").AddComponent<CameraTrack>();
+        spare.direction = new Vector3(0, 10, 0);
+        Engine.Frame();
+        Assert.Equal(new Vector3(0, 10, 0), spare.transform.position);
         NoErrors();
     }
 

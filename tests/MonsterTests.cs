@@ -72,6 +72,9 @@ public class MonsterTests : GameTest
         Play.Tap(2, 0);
         Assert.True(Saw("WaiteForShoot", 3));
         Assert.True(Saw("HitMonster", 2));
+        // The shot lasts the shoot clip's length.
+        Engine.Seconds(0.6f);
+        Assert.NotEqual("HitMonster", Fsm.state);
         Assert.False(Hero.GetComponent<Backpack>().hasItem(sling));
         Assert.True(Saw("DeathFromMonster", 5));
         NoErrors();

@@ -71,9 +71,23 @@ public class PhysicsTests : GameTest
         var line = new GameObject("Beam").AddComponent<LineRenderer>();
         var ray = trap.AddComponent<RayTrap>();
         ray.line = line;
+        // The beam ends where it hits, facing back along z as well.
+        var post = new GameObject("Post");
+        post.transform.position = new Vector3(4, 0, 2);
+        post.AddComponent<BoxCollider>();
+        Engine.Seconds(0.2f);
+        Assert.Equal(new Vector3(4, 1.1f, 2), line.positions[1]);
+        Object.Destroy(post);
+        // A yaw a hair off a right angle still aims the beam.
+        var skewed = new GameObject("SkewedTrap");
+        skewed.transform.position = new Vector3(0, 0.3f, 6);
+        skewed.transform.rotation = Quaternion.Euler(0, 89.99f, 0);
+        var skewedLine = new GameObject("SkewedBeam").AddComponent<LineRenderer>();
+        skewed.AddComponent<RayTrap>().line = skewedLine;
         Engine.Seconds(0.5f);
         Assert.Equal("Idle", Fsm.state);
         Assert.Equal(new Vector3(4, 1.1f, 0), line.positions[1]);
+        Assert.Equal(new Vector3(100, 1.1f, 6), skewedLine.positions[1]);
         Play.Tap(2, 0);
         Engine.Seconds(1.2f);
         Assert.Equal("DeathFromElectric", Fsm.state);

@@ -23,6 +23,11 @@ public class ProgressTests : GameTest
         Play.Click(second);
         Engine.Frame();
         Assert.Equal("Level-2", Application.loadedLevelName);
+        // Leaving a level that was never paused keeps time running.
+        LoaderUtil.loadScene("Level-1");
+        Engine.Frames(2);
+        Assert.Equal("Loader", Application.loadedLevelName);
+        Assert.Equal(1, Time.timeScale);
 
         var first = LoadingPrefabsUtil.createGameObjectFromPrefab("Core/prefabs/UI/ChooseLevel", "ChooseLevel");
         Assert.Equal("ChooseLevel", first.name);

@@ -26,6 +26,16 @@ public class TeleportTests : GameTest
         Play.Tap(0, 1);
         Engine.Seconds(4);
         Assert.Equal(new Vector3(0, 0, 2), Hero.transform.position);
+
+        // An end lit as an entry, then as an exit, shows its entry lighting again when the exit one goes.
+        var end = At(2, 2).gameObject;
+        const string entry = "Core/prefabs/LightingTile/green_anim_tile";
+        end.SendMessage("loadLightingTileForObject", entry);
+        end.SendMessage("loadLightingTileForObject", "Core/prefabs/LightingTile/BlockedGreenLightingTileWithArrow");
+        end.SendMessage("deleteObjectLightingTile");
+        Engine.Frame();
+        Assert.Equal(entry, end.GetComponent<LoaderLightingTile>().currentLighting);
+        Assert.NotNull(end.transform.Find("green_anim_tile(Clone)"));
         NoErrors();
     }
 

@@ -21,6 +21,7 @@ public class TotemTests : GameTest
         Engine.Seconds(2);
         Assert.Same(At(2, 2), Under(totem));
         Assert.Same(At(2, 1), Under(Hero.transform));
+        Assert.Single(totem.GetComponent<AudioSource>().played);
         Assert.True(At(2, 2).totemLocked);
         Assert.False(At(2, 1).totemLocked);
 
@@ -37,6 +38,12 @@ public class TotemTests : GameTest
     {
         Load("Level-1");
         var totem = Scenes.Totem(5, 1);
+        // A finish tile with a trigger of its own passes over the totem standing in it.
+        var trigger = Object.FindObjectOfType<FinishTile>().gameObject.AddComponent<BoxCollider>();
+        trigger.isTrigger = true;
+        Engine.Seconds(0.5f);
+        NoErrors();
+        Object.Destroy(trigger);
         Play.Tap(3, 0);
         Engine.Seconds(1.5f);
         Play.Tap(5, 0);

@@ -90,6 +90,12 @@ public class VictoryTests : GameTest
         Play.Click("GameplayUI/ChestWindow/Chest2");
         Assert.True(Shown("GameplayUI/ChestWindow/MoreKeys"));
         Assert.Equal(1, prizes());
+        // Chests clicked while a prize still plays spend a key only for a prize that plays.
+        PlayerPrefs.SetInt("items.key", 2);
+        Play.Click("GameplayUI/ChestWindow/Chest2");
+        Play.Click("GameplayUI/ChestWindow/Chest3");
+        Engine.Seconds(1.1f);
+        Assert.Equal(2 - PlayerPrefs.GetInt("items.key"), prizes() - 1);
         Play.Click("GameplayUI/ChestWindow/Exit");
         Engine.Frame();
         Assert.Equal("Menu", Application.loadedLevelName);

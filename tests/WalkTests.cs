@@ -87,6 +87,14 @@ public class WalkTests : GameTest
         Assert.Equal(3, game.score.stars);
         Assert.Equal(1, bar.slider.value);
         Assert.True(bar.star3.isOn);
+
+        // A loot that is its own item with no Item flags goes to the hero's backpack.
+        var gem = Scenes.Pickup("Gem", 4, 0);
+        Object.Destroy(gem.GetComponent<Item>());
+        Play.Tap(4, 0);
+        Engine.Seconds(1);
+        Assert.True(Hero.GetComponent<Backpack>().hasItem(gem));
+        Assert.False(gem.activeSelf);
         NoErrors();
     }
 }
