@@ -104,7 +104,7 @@ public class ModeTests : GameTest
         Assert.Equal(Vector3.zero, Hero.transform.position);
     }
 
-    static TileGeneratorController Treasures(int count)
+    static TileGeneratorController Treasures(int count, int onScene = 1, int lifeTime = 2, bool random = true)
     {
         Load("Level-1");
         GameController.sharedInstance().gameMode = GameModes.TreasureGameMode;
@@ -112,9 +112,9 @@ public class ModeTests : GameTest
             At(x, y).gameObject.AddComponent<TileGenerator>().number = 0;
         var controller = new GameObject("Treasures").AddComponent<TileGeneratorController>();
         controller.treasureCount = count;
-        controller.itemsOnSceneCount = 1;
-        controller.lifeTime = 2;
-        controller.randomMode = true;
+        controller.itemsOnSceneCount = onScene;
+        controller.lifeTime = lifeTime;
+        controller.randomMode = random;
         Engine.Frame();
         return controller;
     }
@@ -140,6 +140,12 @@ public class ModeTests : GameTest
     [Fact]
     public void J24_TreasureModeEndsLostWhenTheTreasuresExpire()
     {
+        // Numbered mode with room for two treasures: a generator picked again while it shows one
+        // replaces it, and the other one's treasure still shows beside it.
+        Treasures(100, 2, 5, false);
+        Engine.Seconds(10);
+        Assert.Equal(2, Object.FindObjectsOfType<Loot>().Count(l => l.name.StartsWith("GoldItem")));
+
         Treasures(2);
         Engine.Seconds(7);
         Assert.False(Shown("GameplayUI/VictoryWindow"));

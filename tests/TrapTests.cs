@@ -162,6 +162,11 @@ public class TrapRuleTests : GameTest
         Engine.Seconds(1.2f);
         Assert.Equal("Idle", Fsm.state);
         Assert.Equal(Vector3.zero, Hero.transform.position);
+        // The bridge is back after the respawn and falls again under a hero that stops on it.
+        Engine.Seconds(1.5f);
+        Assert.False(At(1, 0).impassable);
+        Play.Tap(2, 0);
+        Assert.True(Saw("FallingOnTheBridge", 2));
     }
 
     [Fact]
