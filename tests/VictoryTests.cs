@@ -6,9 +6,10 @@ using Xunit;
 public class VictoryTests : GameTest
 {
     /// <summary>Plays Level-1 to its exit, with both coins or with the first only, after standing idle a while.</summary>
-    static void Finish(bool allCoins, float idle = 0)
+    static void Finish(bool allCoins, float idle = 0, System.Action<FinishTile> dress = null)
     {
         Load("Level-1");
+        dress?.Invoke(Object.FindObjectOfType<FinishTile>());
         Engine.Seconds(idle);
         Play.Tap(3, 0);
         Engine.Seconds(1.5f);
@@ -64,7 +65,14 @@ public class VictoryTests : GameTest
     [Fact]
     public void J19_MapAndNextLevelLoadTheirScenes()
     {
-        Finish(false);
+        // A finish tile with a trigger of its own plays its exit sound once while the hero stays in it.
+        AudioSource sound = null;
+        Finish(false, 0, exit => {
+            exit.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            sound = exit.gameObject.AddComponent<AudioSource>();
+            exit.exitAudio = new[] { new AudioClip { name = "exit" } };
+        });
+        Assert.Single(sound.played);
         Play.Click("GameplayUI/VictoryWindow/NextLevel");
         Assert.Equal("Level-2", Application.loadedLevelName);
         Play.Click("GameplayUI/Pause");
