@@ -142,7 +142,7 @@ public class ModeTests : GameTest
     {
         // Numbered mode with room for two treasures: a generator picked again while it shows one
         // replaces it, and the other one's treasure still shows beside it.
-        Treasures(100, 2, 5, false);
+        Treasures(100, onScene: 2, lifeTime: 5, random: false);
         Engine.Seconds(10);
         Assert.Equal(2, Object.FindObjectsOfType<Loot>().Count(l => l.name.StartsWith("GoldItem")));
 
