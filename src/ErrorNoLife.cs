@@ -6,7 +6,7 @@ using UnityEngine;
 [System.Serializable]
 public class ErrorNoLife : UnityMessage
 {
-    public CompilerGenerated.bw operation;
+    public System.Action operation;
     private ErrorNoLife() :
             base("OnErrorNoLife")
     {
@@ -14,7 +14,7 @@ public class ErrorNoLife : UnityMessage
 
     [System.NonSerialized]
     private static ErrorNoLife msg = new ErrorNoLife();
-    public static void Send(CompilerGenerated.bw operation, GameObject receiver, Component sender)
+    public static void Send(System.Action operation, GameObject receiver, Component sender)
     {
         msg.operation = operation;
         // The sender must be a MonoBehaviour, or the cast throws.

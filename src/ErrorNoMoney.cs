@@ -6,7 +6,7 @@ using UnityEngine;
 [System.Serializable]
 public class ErrorNoMoney : UnityMessage
 {
-    public CompilerGenerated.bw operation;
+    public System.Action operation;
     private ErrorNoMoney() :
             base("OnErrorNoMoney")
     {
@@ -14,7 +14,7 @@ public class ErrorNoMoney : UnityMessage
 
     [System.NonSerialized]
     private static ErrorNoMoney msg = new ErrorNoMoney();
-    public static void Send(CompilerGenerated.bw operation, Component sender, GameObject receiver)
+    public static void Send(System.Action operation, Component sender, GameObject receiver)
     {
         msg.operation = operation;
         // The sender must be a MonoBehaviour, or the cast throws.
