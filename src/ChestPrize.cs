@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 public class ChestPrize : CommonBehaviour
@@ -34,7 +33,7 @@ public class ChestPrize : CommonBehaviour
 		// rectTransform stays null until then.
 		if (rectTransform == null)
 		{
-			storageKey = RuntimeServices.op_Addition("items.", itemType);
+			storageKey = "items." + itemType;
 			rectTransform = GetComponent<RectTransform>();
 			hideout = (RectTransform)rectTransform.parent;
 		}

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class MainmenuView : CommonBehaviour

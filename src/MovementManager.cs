@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityScript.Lang;
 using Boo.Lang.Runtime;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityScript.Lang;
 using Boo.Lang.Runtime;
 
 [Serializable]
@@ -341,6 +340,6 @@ public class PathManager : PausableBehavior
 
 	public virtual void LogPath()
 	{
-		Debug.Log(new UnityScript.Lang.Array(this.mPath).Join("-"));
+		Debug.Log(string.Join("-", this.mPath));
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityScript.Lang;
 using Boo.Lang.Runtime;
 
 [Serializable]
@@ -52,7 +51,7 @@ public class Player : MonoBehaviour
 	{
 		get
 		{
-			UnityEngine.Debug.Log(RuntimeServices.op_Addition("path.count = ", base.GetComponent<PathManager>().path.Count));
+			UnityEngine.Debug.Log("path.count = " + base.GetComponent<PathManager>().path.Count);
 			// True once every path tile has been consumed.
 			return base.GetComponent<PathManager>().path.Count == 0;
 		}

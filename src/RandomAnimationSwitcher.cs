@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
@@ -170,8 +169,8 @@ public class RandomAnimationSwitcher : FiniteStateMachine
 		mTime = mTimeToNextEvent = ITERATION_TIME * Random.value;
 	}
 
-	public virtual object restartMoving
+	public virtual bool restartMoving
 	{
-		set { mIsRestartRun = RuntimeServices.ToBool(value); }
+		set { mIsRestartRun = value; }
 	}
 }

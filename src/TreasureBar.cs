@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class TreasureBar : CommonBehaviour
