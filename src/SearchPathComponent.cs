@@ -21,7 +21,7 @@ public class Node
   public virtual  void updateParent ( Node newParent )
   {
     this.Parent = newParent ;
-    this.G = (int) (newParent .G + 1) ;
+    this.G = newParent .G + 1 ;
   }
 
   /// <summary>
@@ -30,11 +30,11 @@ public class Node
   /// </summary>
   public virtual  void copyParameters ( Node fromNode )
   {
-    this.F = (int) fromNode .F ;
-    this.G = (int) fromNode .G ;
-    this.H = (int) fromNode .H ;
-    this.Parent = (Node) fromNode .Parent ;
-    this.SelectedTile = (Tile) fromNode .SelectedTile ;
+    this.F = fromNode .F ;
+    this.G = fromNode .G ;
+    this.H = fromNode .H ;
+    this.Parent = fromNode .Parent ;
+    this.SelectedTile = fromNode .SelectedTile ;
   }
 }
 /// <summary>
@@ -46,10 +46,9 @@ public class SearchPathComponent : MonoBehaviour
 {
   public SearchPathComponent ()
   {
-    this.mCloseList = (List<Node>) new List<Node>() ;
-    this.mOpenList = (List<Node>) new List<Node>() ;
-    this.mPathList = (List<Node>) new List<Node>() ;
-    return;
+    this.mCloseList = new List<Node>() ;
+    this.mOpenList = new List<Node>() ;
+    this.mPathList = new List<Node>() ;
   }
 
   /// <summary>
@@ -64,13 +63,13 @@ public class SearchPathComponent : MonoBehaviour
   /// </summary>
   public virtual  List<Node> StartForceSearch ( Tile startTile ,  Tile finishTile )
   {
-    this.mIsForce = (bool) true ;
-    return (List<Node>) this .StartSearch ( (Tile) startTile , (Tile) finishTile , (bool) true ) ;
+    this.mIsForce = true ;
+    return this .StartSearch ( startTile , finishTile , true ) ;
   }
 
   public virtual  List<Node> StartSearch ( Tile startTile ,  Tile finishTile )
   {
-    return (List<Node>) this .StartSearch ( (Tile) startTile , (Tile) finishTile , (bool) false ) ;
+    return this .StartSearch ( startTile , finishTile , false ) ;
   }
 
   /// <summary>
@@ -80,17 +79,16 @@ public class SearchPathComponent : MonoBehaviour
   /// </summary>
   public virtual  List<Node> StartSearch ( Tile startTile ,  Tile finishTile ,  bool isForce )
   {
-    SearchPathComponent searchPathComponent = this;
-    this.mIsForce = (bool) isForce ;
+    this.mIsForce = isForce ;
     // Clearing must come before the tiles are assigned, because cleanVariables nulls the start and
     // finish tiles.
-    searchPathComponent .cleanVariables () ;
-    this.mStartTile = (Tile) startTile ;
-    this.mFinishTile = (Tile) finishTile ;
-    this.mLastSearchTile = (Tile) this .mFinishTile ;
-    this.mPathFinded = (bool) false ;
-    searchPathComponent .doSearching () ;
-    return (List<Node>) this .mPathList ;
+    this .cleanVariables () ;
+    this.mStartTile = startTile ;
+    this.mFinishTile = finishTile ;
+    this.mLastSearchTile = this .mFinishTile ;
+    this.mPathFinded = false ;
+    this .doSearching () ;
+    return this .mPathList ;
   }
 
   /// <summary>
@@ -99,27 +97,26 @@ public class SearchPathComponent : MonoBehaviour
   /// </summary>
   private  bool doSearching ()
   {
-    SearchPathComponent searchPathComponent = this;
-    this.mCurrentNode = (Node) searchPathComponent .createNodeForTile ( null , this .mStartTile ) ;
-    this.mOpenList .Add ( (Node) this .mCurrentNode ) ;
-    while ( !(bool) this .mPathFinded )
+    this.mCurrentNode = this .createNodeForTile ( null , this .mStartTile ) ;
+    this.mOpenList .Add ( this .mCurrentNode ) ;
+    while ( !this .mPathFinded )
     {
       if ( this .mOpenList .Count == 0 )
         break ;
-      searchPathComponent .sortOpenList () ;
-      this.mCurrentNode = (Node) this .mOpenList [ 0 ] ;
+      this .sortOpenList () ;
+      this.mCurrentNode = this .mOpenList [ 0 ] ;
       // The node moves to the closed list before its successors are checked, so it cannot be
       // re-added as its own neighbour.
-      searchPathComponent .swapNode ( (Node) this .mCurrentNode ) ;
-      searchPathComponent .appendSuccessors ( (Node) this .mCurrentNode ) ;
+      this .swapNode ( this .mCurrentNode ) ;
+      this .appendSuccessors ( this .mCurrentNode ) ;
       // The finish test runs after expansion, so the finish tile's neighbours are added to the
       // open list as well.
-      if ( !searchPathComponent .checkForFinish ( (Node) this .mCurrentNode ) )
+      if ( !this .checkForFinish ( this .mCurrentNode ) )
         continue ;
-      searchPathComponent .formPath ( (Node) this .mCurrentNode ) ;
-      this.mPathFinded = (bool) true ;
+      this .formPath ( this .mCurrentNode ) ;
+      this.mPathFinded = true ;
     }
-    return (bool) this .mPathFinded ;
+    return this .mPathFinded ;
   }
 
   private  List<Node> mCloseList ;
@@ -150,8 +147,8 @@ public class SearchPathComponent : MonoBehaviour
     while ( curNode != null )
     {
       if ( curNode .Parent != null )
-        this.mPathList .Add ( (Node) curNode ) ;
-      curNode = (Node) curNode .Parent ;
+        this.mPathList .Add ( curNode ) ;
+      curNode = curNode .Parent ;
     }
   }
 
@@ -161,11 +158,11 @@ public class SearchPathComponent : MonoBehaviour
   private  void sortOpenList ()
   {
     this.mOpenList .Sort ( (first, second) => {
-      int t = (int) first .F ;
-      int u = (int) second .F ;
-      if ( t >= u )
+      int firstF = first .F ;
+      int secondF = second .F ;
+      if ( firstF >= secondF )
       {
-        return (int) (t > u ? 1 : 0) ;
+        return firstF > secondF ? 1 : 0 ;
       }
       return -1 ;
     }
@@ -178,29 +175,28 @@ public class SearchPathComponent : MonoBehaviour
   /// </summary>
   private  void appendSuccessors ( Node selectedNode )
   {
-    SearchPathComponent searchPathComponent = this;
-    Tile tile = (Tile) selectedNode .SelectedTile ;
-    uint locationX = (uint) tile .locationX ;
-    uint locationY = (uint) tile .locationY ;
+    Tile tile = selectedNode .SelectedTile ;
+    uint locationX = tile .locationX ;
+    uint locationY = tile .locationY ;
     if ( locationX > 0 )
     {
-      Tile selectedTile = (Tile) TileMap .getSingleton () .getTileAt ( (uint) (locationX - 1 ) , (uint) locationY ) ;
-      searchPathComponent .checkTile ( (Tile) selectedTile , (Node) selectedNode ) ;
+      Tile selectedTile = TileMap .getSingleton () .getTileAt ( locationX - 1 , locationY ) ;
+      this .checkTile ( selectedTile , selectedNode ) ;
     }
     if ( locationY > 0 )
     {
-      Tile selectedTile = (Tile) TileMap .getSingleton () .getTileAt ( (uint) locationX , (uint) (locationY - 1 ) ) ;
-      searchPathComponent .checkTile ( (Tile) selectedTile , (Node) selectedNode ) ;
+      Tile selectedTile = TileMap .getSingleton () .getTileAt ( locationX , locationY - 1 ) ;
+      this .checkTile ( selectedTile , selectedNode ) ;
     }
     if ( locationX < 99L )
     {
-      Tile selectedTile = (Tile) TileMap .getSingleton () .getTileAt ( (uint) (locationX + 1 ) , (uint) locationY ) ;
-      searchPathComponent .checkTile ( (Tile) selectedTile , (Node) selectedNode ) ;
+      Tile selectedTile = TileMap .getSingleton () .getTileAt ( locationX + 1 , locationY ) ;
+      this .checkTile ( selectedTile , selectedNode ) ;
     }
     if ( locationY < 99L )
     {
-      Tile selectedTile = (Tile) TileMap .getSingleton () .getTileAt ( (uint) locationX , (uint) (locationY + 1 ) ) ;
-      searchPathComponent .checkTile ( (Tile) selectedTile , (Node) selectedNode ) ;
+      Tile selectedTile = TileMap .getSingleton () .getTileAt ( locationX , locationY + 1 ) ;
+      this .checkTile ( selectedTile , selectedNode ) ;
     }
   }
 
@@ -210,23 +206,22 @@ public class SearchPathComponent : MonoBehaviour
   /// </summary>
   private  void checkTile ( Tile selectedTile ,  Node parentNode )
   {
-    SearchPathComponent searchPathComponent = this;
     if ( !this .mIsForce )
     {
-      if ( !((UnityEngine.Object) selectedTile) || (bool) selectedTile .impassable || (bool) selectedTile .totemLocked )
+      if ( !selectedTile || selectedTile .impassable || selectedTile .totemLocked )
         return ;
-      if ( !((Tile) parentNode .SelectedTile) .isAccessibleTile ( (Tile) selectedTile ) )
+      if ( !parentNode .SelectedTile .isAccessibleTile ( selectedTile ) )
       {
         return ;
       }
-      if ( (bool) searchPathComponent .checkNodeForTile ( (Tile) selectedTile ) )
+      if ( this .checkNodeForTile ( selectedTile ) )
         return ;
-      searchPathComponent .updateOpenList ( (Node) searchPathComponent .createNodeForTile ( (Node) parentNode , (Tile) selectedTile ) ) ;
+      this .updateOpenList ( this .createNodeForTile ( parentNode , selectedTile ) ) ;
       return ;
     }
-    if ( !((UnityEngine.Object) selectedTile) || (bool) selectedTile .impassable || (bool) searchPathComponent .checkNodeForTile ( (Tile) selectedTile ) )
+    if ( !selectedTile || selectedTile .impassable || this .checkNodeForTile ( selectedTile ) )
       return ;
-    searchPathComponent .updateOpenList ( (Node) searchPathComponent .createNodeForTile ( (Node) parentNode , (Tile) selectedTile ) ) ;
+    this .updateOpenList ( this .createNodeForTile ( parentNode , selectedTile ) ) ;
   }
 
   /// <summary>
@@ -235,22 +230,22 @@ public class SearchPathComponent : MonoBehaviour
   /// </summary>
   private  void updateOpenList ( Node node )
   {
-    Node openTile = (Node) this .mOpenList .Find ( (match) => {
-      if ( (UnityEngine.Object) match .SelectedTile == (UnityEngine.Object) ((Node) node) .SelectedTile )
+    Node openTile = this .mOpenList .Find ( (match) => {
+      if ( match .SelectedTile == node .SelectedTile )
       {
-        return (bool) true ;
+        return true ;
       }
-      return (bool) false ;
+      return false ;
     }
       ) ;
     if ( openTile == null )
     {
-      this.mOpenList .Add ( (Node) node ) ;
+      this.mOpenList .Add ( node ) ;
       return ;
     }
     if ( openTile .G <= node .G )
       return ;
-    openTile .copyParameters ( (Node) node ) ;
+    openTile .copyParameters ( node ) ;
   }
 
   /// <summary>
@@ -258,29 +253,29 @@ public class SearchPathComponent : MonoBehaviour
   /// </summary>
   private  bool checkNodeForTile ( Tile selectedTile )
   {
-    bool checkFlag = (bool) false ;
+    bool checkFlag = false ;
     for ( int i = 0 ;
     i < this .mCloseList .Count ; ++ i ) {
-      Node workNode = (Node) (this .mCloseList [ i ] as Node) ;
-      if ( (UnityEngine.Object) workNode .SelectedTile == (UnityEngine.Object) selectedTile )
+      Node workNode = this .mCloseList [ i ] ;
+      if ( workNode .SelectedTile == selectedTile )
       {
-        checkFlag = (bool) true ;
+        checkFlag = true ;
         break ;
       }
     }
-    return (bool) checkFlag ;
+    return checkFlag ;
   }
 
   private  void swapNode ( Node selectedNode )
   {
-    this.mOpenList .Remove ( (Node) selectedNode ) ;
-    this.mCloseList .Add ( (Node) selectedNode ) ;
+    this.mOpenList .Remove ( selectedNode ) ;
+    this.mCloseList .Add ( selectedNode ) ;
   }
 
   private  bool checkForFinish ( Node selectedNode )
   {
-    Tile tile = (Tile) selectedNode .SelectedTile ;
-    return (bool) (tile .locationX == ((Tile) this .mFinishTile) .locationX && tile .locationY == ((Tile) this .mFinishTile) .locationY) ;
+    Tile tile = selectedNode .SelectedTile ;
+    return tile .locationX == this .mFinishTile .locationX && tile .locationY == this .mFinishTile .locationY ;
   }
 
   /// <summary>
@@ -290,25 +285,25 @@ public class SearchPathComponent : MonoBehaviour
   private  Node createNodeForTile ( Node parentNode ,  Tile selectedTile )
   {
     Node createdNode = new Node() ;
-    createdNode .SelectedTile = (Tile) selectedTile ;
-    createdNode .Parent = (Node) parentNode ;
+    createdNode .SelectedTile = selectedTile ;
+    createdNode .Parent = parentNode ;
     if ( parentNode != null )
     {
-      createdNode .G = (int) (parentNode .G + 1) ;
+      createdNode .G = parentNode .G + 1 ;
     }
     else
     {
-      createdNode .G = (int) 1 ;
+      createdNode .G = 1 ;
     }
-    createdNode .H = (int) (int) TileUtil .distanceBetween ( (Tile) selectedTile , (Tile) this .mFinishTile ) ;
-    createdNode .F = (int) (createdNode .G + createdNode .H) ;
-    return (Node) createdNode ;
+    createdNode .H = (int) TileUtil .distanceBetween ( selectedTile , this .mFinishTile ) ;
+    createdNode .F = createdNode .G + createdNode .H ;
+    return createdNode ;
   }
 
   private  void cleanVariables ()
   {
-    this.mStartTile = (Tile) null ;
-    this.mFinishTile = (Tile) null ;
+    this.mStartTile = null ;
+    this.mFinishTile = null ;
     this.mCloseList .Clear () ;
     this.mOpenList .Clear () ;
     this.mPathList .Clear () ;
