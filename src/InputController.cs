@@ -185,7 +185,7 @@ public class InputController : MonoBehaviour {
 	void StopPlayer(Tile tile) {
 		player.GetComponent<DrawPath>().enabled = true;
 		player.GetComponent<RandomAnimationSwitcher>().restartMoving = true;
-		player.animation.CrossFade ("idle2", 0.2f);
+		player.animation.CrossFade ("idle2", PlayerAnimationController.ANIMATION_FADE_TIME);
 		automata.fireEvent ("SearchPath");
 		
 		if (tile)

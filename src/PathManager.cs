@@ -7,7 +7,7 @@ using Boo.Lang.Runtime;
 [Serializable]
 public class PathManager : PausableBehavior
 {
-	private readonly Vector3 MARKER_OFFSET = new Vector3((float)0f, 0.164062f, (float)0f);
+	private readonly Vector3 MARKER_OFFSET = new Vector3(0f, 0.164062f, 0f);
 	public GameObject pathMarker;
 
 	public string appendTileMessage = "AddPathFrom*CharacterName*";
@@ -39,9 +39,9 @@ public class PathManager : PausableBehavior
 		// The current tile goes first, then nodes are added in reverse because the search returns
 		// them goal-first.
 		this.pushBack(tile, isSilence);
-		for (int num = nodes.Count - 1; num > -1; num--)
+		for (int i = nodes.Count - 1; i > -1; i--)
 		{
-			this.pushBack(nodes[num].SelectedTile);
+			this.pushBack(nodes[i].SelectedTile);
 		}
 	}
 
@@ -53,7 +53,7 @@ public class PathManager : PausableBehavior
 	public virtual void walkPath()
 	{
 		TouchZoneListener touchListener = base.gameObject.GetComponent<DrawPath>().touchListener;
-		if ((bool)touchListener)
+		if (touchListener)
 		{
 			touchListener.gameObject.SetActive(false);
 		}
@@ -103,7 +103,7 @@ public class PathManager : PausableBehavior
 
 	public virtual bool beginPath()
 	{
-		this.beginPath((Tile)null);
+		this.beginPath(null);
 		// Always reports false, whatever the raycast found.
 		return false;
 	}
@@ -112,37 +112,36 @@ public class PathManager : PausableBehavior
 	{
 		this.drawLineMgr.canContinue = true;
 		bool touchZoneHit = this.mRaycastUtil.screenRaycast("PlayerTouchZone");
-		int num;
+		bool begun;
 		if (!touchZoneHit && !this.mRaycastUtil.screenRaycast())
 		{
-			num = 0;
+			begun = false;
 		}
 		else
 		{
-			Tile tile = ((!(selectedTile == null)) ? selectedTile : TileUtil.tileFromPosition(base.transform.position));
+			Tile tile = ((selectedTile != null) ? selectedTile : TileUtil.tileFromPosition(base.transform.position));
 			// A raycast on the player's touch zone is enough; otherwise the ray must hit the tile
 			// the player stands on.
-			if ((bool)tile && ((tile.gameObject == this.mRaycastUtil.hit.collider.gameObject && !touchZoneHit) || (touchZoneHit && (bool)tile)))
+			if (tile && ((tile.gameObject == this.mRaycastUtil.hit.collider.gameObject && !touchZoneHit) || (touchZoneHit && tile)))
 			{
 				TouchZoneListener touchListener = base.gameObject.GetComponent<DrawPath>().touchListener;
-				if ((bool)touchListener)
+				if (touchListener)
 				{
 					base.gameObject.GetComponent<DrawPath>().touchListener.gameObject.SetActive(true);
 					base.gameObject.GetComponent<DrawPath>().touchListener.gameObject.transform.position = base.gameObject.transform.position;
 				}
 				this.clearPath();
-				Tile tile2 = tile;
-				this.pushBack(tile2);
-				((PlayerPathFSM)base.gameObject.GetComponent(typeof(PlayerPathFSM))).startPath(tile2);
+				this.pushBack(tile);
+				base.gameObject.GetComponent<PlayerPathFSM>().startPath(tile);
 				FSMUtil.fireEvent(base.gameObject, "SearchPath");
-				num = 1;
+				begun = true;
 			}
 			else
 			{
-				num = 0;
+				begun = false;
 			}
 		}
-		return num != 0;
+		return begun;
 	}
 
 	public virtual RaycastUtil raycast
@@ -157,11 +156,11 @@ public class PathManager : PausableBehavior
 	{
 		base.enabled = true;
 		this.mNeedDestroyLast = false;
-		((Behaviour)this.drawLineMgr).enabled = true;
+		this.drawLineMgr.enabled = true;
 		this.drawLineMgr.canContinue = true;
 		this.clearPath();
 		Tile tile = TileUtil.tileFromPosition(base.transform.position);
-		if ((bool)tile)
+		if (tile)
 		{
 			// Snaps to the tile centre in X and Z, keeping the height, so the new path starts from
 			// a grid-aligned position.
@@ -172,21 +171,21 @@ public class PathManager : PausableBehavior
 	public virtual void onLeaveStateSearchPath()
 	{
 		base.enabled = false;
-		((Behaviour)this.drawLineMgr).enabled = false;
+		this.drawLineMgr.enabled = false;
 	}
 
 	private DrawPath drawLineMgr
 	{
 		get
 		{
-			return base.gameObject.GetComponent(typeof(DrawPath)) as DrawPath;
+			return base.gameObject.GetComponent<DrawPath>();
 		}
 	}
 
 	public virtual void onEnterStateIdle()
 	{
 		Tile tile = TileUtil.tileFromPosition(base.transform.position);
-		if ((bool)tile)
+		if (tile)
 		{
 			base.transform.position = new Vector3(tile.transform.position.x, base.transform.position.y, tile.transform.position.z);
 		}
@@ -199,7 +198,7 @@ public class PathManager : PausableBehavior
 		{
 			// When a re-plan was requested, Idle goes straight back to SearchPath instead of
 			// clearing the path.
-			base.animation.CrossFade("idle2", 0.2f);
+			base.animation.CrossFade("idle2", PlayerAnimationController.ANIMATION_FADE_TIME);
 			FSMUtil.fireEvent(base.gameObject, "SearchPath");
 		}
 	}
@@ -219,7 +218,7 @@ public class PathManager : PausableBehavior
 
 	public virtual void clearPath()
 	{
-		this.clearPath((Tile)null);
+		this.clearPath(null);
 	}
 
 	public virtual void clearPath(Tile newTile)
@@ -237,18 +236,18 @@ public class PathManager : PausableBehavior
 				tileFactory.deselectTile();
 			}
 			tile.transform.BroadcastMessage("deleteObjectLightingTile", SendMessageOptions.DontRequireReceiver);
-			if ((bool)playerPathFSM)
+			if (playerPathFSM)
 			{
 				playerPathFSM.removeTile(tile, false);
 			}
 			tile.gameObject.BroadcastMessage("forceDropLighting", SendMessageOptions.DontRequireReceiver);
 		}
 		this.mPath.Clear();
-		if ((bool)this.drawLineMgr)
+		if (this.drawLineMgr)
 		{
 			this.drawLineMgr.canContinue = true;
 		}
-		if ((bool)newTile)
+		if (newTile)
 		{
 			// The replacement tile is added silently after the clear.
 			this.pushBack(newTile, true);
@@ -268,7 +267,7 @@ public class PathManager : PausableBehavior
 	public virtual void pushFront(Tile tile)
 	{
 		// Re-inserts the tile last taken by popFront; the argument is not used.
-		if ((bool)this.mTempTile)
+		if (this.mTempTile)
 		{
 			this.mPath.Insert(0, this.mTempTile);
 		}
@@ -277,17 +276,16 @@ public class PathManager : PausableBehavior
 	public virtual Tile popFront()
 	{
 		Tile tile = null;
-		int num = 0;
-		if (this.mPath.Count > num)
+		if (this.mPath.Count > 0)
 		{
 			// Remembers the taken tile so pushFront can put it back.
-			tile = (this.mTempTile = this.mPath[num]);
-			this.mPath.RemoveAt(num);
+			tile = (this.mTempTile = this.mPath[0]);
+			this.mPath.RemoveAt(0);
 		}
 		else if (base.gameObject.GetComponent<TotemMoving>().totem == null && this.mPath.Count == 1 && this.mPath[0].isBridge)
 		{
 			tile = null;
-			this.mPath.RemoveAt(num);
+			this.mPath.RemoveAt(0);
 		}
 		return tile;
 	}
@@ -302,14 +300,14 @@ public class PathManager : PausableBehavior
 		Tile item = null;
 		if (this.mPath.Count > 0)
 		{
-			int num = this.mPath.Count - 1;
-			item = this.mPath[num];
-			((PlayerPathFSM)(base.gameObject.GetComponent(typeof(PlayerPathFSM)) as PlayerPathFSM)).removeTile(this.mPath[num], isSilence);
-			FSMUtil.fireEvent(this.mPath[num].gameObject, this.removeTileMessage);
-			this.mPath.RemoveAt(num);
+			int last = this.mPath.Count - 1;
+			item = this.mPath[last];
+			base.gameObject.GetComponent<PlayerPathFSM>().removeTile(this.mPath[last], isSilence);
+			FSMUtil.fireEvent(this.mPath[last].gameObject, this.removeTileMessage);
+			this.mPath.RemoveAt(last);
 		}
 		// Removing the last tile puts it back, so the path is never left empty by popBack.
-		if (this.mPath.Count == 0 && (bool)item)
+		if (this.mPath.Count == 0 && item)
 		{
 			this.pushBack(item);
 		}

@@ -185,7 +185,7 @@ public class PathfinderController : MonoBehaviour
 		{
 			((Behaviour)this.player.GetComponent<DrawPath>()).enabled = true;
 			player.GetComponent<RandomAnimationSwitcher>().restartMoving = true;
-			player.animation.CrossFade("idle2", 0.2f);
+			player.animation.CrossFade("idle2", PlayerAnimationController.ANIMATION_FADE_TIME);
 			((FiniteStateMachine)this.automata).fireEvent("SearchPath");
 			this.pathManager.clearPath();
 			// If the hero was between tiles, it is sent to the tile under this object so it ends

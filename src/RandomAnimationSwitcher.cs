@@ -73,7 +73,7 @@ public class RandomAnimationSwitcher : FiniteStateMachine
 		// crossfade again.
 		if (!mIsRestartRun)
 		{
-			animation.CrossFade("idle2", 0.2f);
+			animation.CrossFade("idle2", PlayerAnimationController.ANIMATION_FADE_TIME);
 		}
 
 		mIsRestartRun = false;
@@ -83,7 +83,7 @@ public class RandomAnimationSwitcher : FiniteStateMachine
 	{
 		if (!mIsRestartRun)
     {
-			animation.CrossFade("idle2", 0.2f);
+			animation.CrossFade("idle2", PlayerAnimationController.ANIMATION_FADE_TIME);
     }
 
 		mIsRestartRun = false;
@@ -101,7 +101,7 @@ public class RandomAnimationSwitcher : FiniteStateMachine
 	{
 		if (enabled)
 		{
-			animation.CrossFade("idle2", 0.2f);
+			animation.CrossFade("idle2", PlayerAnimationController.ANIMATION_FADE_TIME);
 		}
 	}
 
@@ -154,7 +154,7 @@ public class RandomAnimationSwitcher : FiniteStateMachine
 	{
 		if (enabled)
 		{
-			animation.CrossFade(name, 0.2f);
+			animation.CrossFade(name, PlayerAnimationController.ANIMATION_FADE_TIME);
 			// Waits the clip's full length before finishing; when disabled, it finishes at once so
 			// the machine never sticks.
 			yield return new WaitForSeconds(animation[name].length);
