@@ -32,9 +32,9 @@ public class MovementManager : PathProtocol
 
 	public virtual void Awake()
 	{
-		this.pathVisualizer = (PathVisualizer)GameObject.FindGameObjectWithTag("PathVisualizer").GetComponent<PathVisualizer>();
-		this.mainPlayerFSM = (MainPlayerFSM)base.GetComponent<MainPlayerFSM>();
-		this.dynamicCollision = (DynamicCollision)base.GetComponent<DynamicCollision>();
+		this.pathVisualizer = GameObject.FindGameObjectWithTag("PathVisualizer").GetComponent<PathVisualizer>();
+		this.mainPlayerFSM = base.GetComponent<MainPlayerFSM>();
+		this.dynamicCollision = base.GetComponent<DynamicCollision>();
 	}
 
 	public override void Start()
@@ -82,30 +82,29 @@ public class MovementManager : PathProtocol
 		}
 		if (this.mMovementTween == null)
 		{
-			Func<Tile> func = null;
 			// Each call consumes one tile from the path; the step sound plays when the tile is
 			// taken, before the hero walks onto it.
-			func = delegate
+			Func<Tile> func = delegate
 			{
 				Tile tile = this.mPathManager.popFront();
 				if (tile)
 				{
 					// Surface codes: 1 grass, 2 rock, 3 wood, 4 sand; any other value uses the
 					// default set.
-					int num = tile.tileType;
-					if (num == 1)
+					int tileType = tile.tileType;
+					if (tileType == Tile.TILE_TYPE_GRASS)
 					{
 						this.PlayRandomSound(this.grassStepAudio);
 					}
-					else if (num == 2)
+					else if (tileType == Tile.TILE_TYPE_ROCK)
 					{
 						this.PlayRandomSound(this.rockStepAudio);
 					}
-					else if (num == 3)
+					else if (tileType == Tile.TILE_TYPE_WOOD)
 					{
 						this.PlayRandomSound(this.woodStepAudio);
 					}
-					else if (num == 4)
+					else if (tileType == Tile.TILE_TYPE_SAND)
 					{
 						this.PlayRandomSound(this.sandStepAudio);
 					}

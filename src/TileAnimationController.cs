@@ -4,7 +4,7 @@ using UnityEngine;
 [Serializable]
 public class TileAnimationController : MonoBehaviour {
 
-	private bool mIsFadeIn;
+	private bool mIsFadingOut;
 	private float mCoef;
 	private float mStartAlpha = 0;
 	private float mFinishAlpha = 0.5f;
@@ -16,25 +16,21 @@ public class TileAnimationController : MonoBehaviour {
 	}
 	
 	public virtual void Update () {
-		float num;
 		Color color;
 		
-		// Despite its name, this flag marks a fade-out in progress.
-		if(mIsFadeIn)
+		if(mIsFadingOut)
 		{			
-			num = this.renderer.material.color.a - mCoef;
 			color = this.renderer.material.color;
-			color.a = num;
+			color.a -= mCoef;
 			this.renderer.material.color = color;
 			
 			if(this.renderer.material.color.a <= mStartAlpha)
 			{
-				float num2 = mStartAlpha;
-				Color color2 = this.renderer.material.color;
-				color2.a = num2;
-				this.renderer.material.color = color2;
+				color = this.renderer.material.color;
+				color.a = mStartAlpha;
+				this.renderer.material.color = color;
 				
-				mIsFadeIn = false;
+				mIsFadingOut = false;
 				
 				// Destroys the parent when there is one, so the whole highlight object goes, not
 				// only this renderer.
@@ -49,28 +45,25 @@ public class TileAnimationController : MonoBehaviour {
 		else
 		if(!mAnimated)
 		{
-			float num3 = mFinishAlpha;
-			Color color3 = this.renderer.material.color;
-			color3.a = num3;
-			this.renderer.material.color = color3;
+			color = this.renderer.material.color;
+			color.a = mFinishAlpha;
+			this.renderer.material.color = color;
 			
 			enabled = false;
 		}
 		else 
 		{
-			num= this.renderer.material.color.a + mCoef;
 			color = this.renderer.material.color;
-			color.a = num;
+			color.a += mCoef;
 			this.renderer.material.color = color;
 			
 			if(this.renderer.material.color.a >= mFinishAlpha)
 			{
-				float num2 = mFinishAlpha;
-				Color color2 = this.renderer.material.color;
-				color2.a = num2;
-				this.renderer.material.color = color2;
+				color = this.renderer.material.color;
+				color.a = mFinishAlpha;
+				this.renderer.material.color = color;
 				
-				mIsFadeIn = false;
+				mIsFadingOut = false;
 			}
 		}
 	}
@@ -78,23 +71,21 @@ public class TileAnimationController : MonoBehaviour {
 	public virtual void fadeOut ()
 	{
 		enabled = true;
-		float num = mFinishAlpha;
 		Color color = this.renderer.material.color;
-		color.a = num;
+		color.a = mFinishAlpha;
 		this.renderer.material.color = color;
 		
 		// Starts from the finish alpha so the fade-out always takes the full number of steps.
-		mIsFadeIn = true;
+		mIsFadingOut = true;
 	}
 
 	public virtual void fadeIn ()
 	{
-		float num = mStartAlpha;
 		Color color = this.renderer.material.color;
-		color.a = num;
+		color.a = mStartAlpha;
 		this.renderer.material.color = color;
 		
-		mIsFadeIn = false;
+		mIsFadingOut = false;
 	}
 
 	public virtual float startAlpha {
