@@ -17,47 +17,47 @@ public class CheckPlayer : MonoBehaviour
     UnityEngine.GameObject[] playerList = UnityEngine.GameObject .FindGameObjectsWithTag ( "Player" ) ;
     {
       for ( int i = 0 ;
-      i < ((System.Array) playerList) .Length ; ++ i )
+      i < playerList .Length ; ++ i )
       {
-        Player character = (Player) ((UnityEngine.GameObject) playerList [ i ]) .GetComponent< Player >() ;
-        Tile currentTile = (Tile) character .currentTile ;
+        Player character = playerList [ i ] .GetComponent< Player >() ;
+        Tile currentTile = character .currentTile ;
         // A player is also matched by the tile under its transform, which can differ from its
         // currentTile while it is moving.
-        Tile orginTile = (Tile) TileUtil .tileFromPosition ( ((Component) character) .transform .position ) ;
+        Tile originTile = TileUtil .tileFromPosition ( character .transform .position ) ;
         bool checkFlag ;
         // In accessor mode, a tile reachable from the player's current tile also counts as a
         // match.
-        if ( (bool) isAccessor )
+        if ( isAccessor )
         {
-          bool checkAccess = (bool) currentTile .isAccessibleTile ( (Tile) targetTile ) ;
+          bool checkAccess = currentTile .isAccessibleTile ( targetTile ) ;
           if ( !checkAccess )
           {
-            checkAccess = (bool) ((UnityEngine.Object) currentTile == (UnityEngine.Object) targetTile) ;
+            checkAccess = currentTile == targetTile ;
             if ( !checkAccess )
             {
-              checkAccess = (bool) ((UnityEngine.Object) targetTile == (UnityEngine.Object) orginTile) ;
+              checkAccess = targetTile == originTile ;
             }
           }
-          checkFlag = (bool) checkAccess ;
+          checkFlag = checkAccess ;
         }
         else
         {
-          bool checkAccess = (bool) ((UnityEngine.Object) currentTile == (UnityEngine.Object) targetTile) ;
+          bool checkAccess = currentTile == targetTile ;
           if ( !checkAccess )
           {
-            checkAccess = (bool) ((UnityEngine.Object) targetTile == (UnityEngine.Object) orginTile) ;
+            checkAccess = targetTile == originTile ;
           }
-          checkFlag = (bool) checkAccess ;
+          checkFlag = checkAccess ;
         }
-        if ( (bool) checkFlag )
+        if ( checkFlag )
         {
-          currentTarget = (UnityEngine.GameObject) ((Component) character) .gameObject ;
-          this .gameObject .SendMessage ( "setTarget" , (object) ((Component) character) .gameObject ) ;
-          return (bool) true ;
+          currentTarget = character .gameObject ;
+          this .gameObject .SendMessage ( "setTarget" , character .gameObject ) ;
+          return true ;
         }
       }
     }
-    return (bool) false ;
+    return false ;
   }
 
   /// <summary>
@@ -66,9 +66,9 @@ public class CheckPlayer : MonoBehaviour
   /// </summary>
   public virtual  void rotateCharacter ( UnityEngine.GameObject target )
   {
-    UnityEngine.GameObject characterTarget = (UnityEngine.GameObject) ((UnityEngine.Object) target == (UnityEngine.Object) null ? this .gameObject : target) ;
-    Tile touchedTile = (Tile) TileUtil .tileFromPosition ( characterTarget .transform .position ) ;
-    this .gameObject .transform .LookAt ( (UnityEngine.Vector3) ((Component) touchedTile) .gameObject .transform .position ) ;
+    UnityEngine.GameObject characterTarget = target == null ? this .gameObject : target ;
+    Tile touchedTile = TileUtil .tileFromPosition ( characterTarget .transform .position ) ;
+    this .gameObject .transform .LookAt ( touchedTile .gameObject .transform .position ) ;
   }
 
 }

@@ -59,7 +59,7 @@ public class PlayerAnimationController : MonoBehaviour
 	public virtual void onEnterStateFright()
 	{
 		base.animation.CrossFade("fright", PlayerAnimationController.ANIMATION_FADE_TIME);
-		CoroutineUtil.runWithDelay(this, base.animation["fright"].length, new Action(this.onFrightFinished));
+		CoroutineUtil.runWithDelay(this, base.animation["fright"].length, this.onFrightFinished);
 	}
 
 	public virtual void onEnterStateFallingOnTheBridge()
@@ -77,9 +77,9 @@ public class PlayerAnimationController : MonoBehaviour
 		MainPlayerFSM component = base.GetComponent<MainPlayerFSM>();
 		// Returns to Idle only if still frightened, so a state entered during the animation is not
 		// overridden.
-		if ((bool)component && ((FiniteStateMachine)component).state == "Fright")
+		if (component && component.state == "Fright")
 		{
-			((FiniteStateMachine)component).fireEvent("Idle");
+			component.fireEvent("Idle");
 		}
 	}
 }
