@@ -12,9 +12,8 @@ public class DrawPath : PathProtocol
 
   public DrawPath ()
   {
-    this.mDoorTiles = (List<Tile>) new List<Tile>() ;
-    this.mCanContinue = (bool) true ;
-    return;
+    this.mDoorTiles = new List<Tile>() ;
+    this.mCanContinue = true ;
   }
 
   private  List<Tile> mDoorTiles ;
@@ -27,67 +26,67 @@ public class DrawPath : PathProtocol
   /// </summary>
   public virtual  void Update ()
   {
-    RaycastUtil raycast = (RaycastUtil) this .mPathManager .raycast ;
+    RaycastUtil raycast = this .mPathManager .raycast ;
     bool hitOnBranch = raycast .screenRaycast ( "PlayerTouchZone" ) ;
-    if ( ! (bool) hitOnBranch || ! UnityEngine.Input .GetMouseButton ( (int) 0 ) )
+    if ( ! hitOnBranch || ! UnityEngine.Input .GetMouseButton ( (int) MOUSE_BUTTON.LEFT ) )
       return ;
-    Tile point = (Tile) TileUtil .tileFromPosition ( raycast .hit .collider .transform .position ) ;
-    List<Tile> currentPath = (List<Tile>) this .mPathManager .path ;
-    if ( currentPath .Count > 1 && (UnityEngine.Object) currentPath [ currentPath .Count - 2 ] == (UnityEngine.Object) point )
+    Tile point = TileUtil .tileFromPosition ( raycast .hit .collider .transform .position ) ;
+    List<Tile> currentPath = this .mPathManager .path ;
+    if ( currentPath .Count > 1 && currentPath [ currentPath .Count - 2 ] == point )
     {
       this .mPathManager .popBack () ;
-      if ( (bool) this .touchListener )
+      if ( this .touchListener )
       {
-        this .touchListener .activateTile ( (Tile) point ) ;
+        this .touchListener .activateTile ( point ) ;
       }
     }
     // A path of 0 or 1 tiles always allows extension again.
-    if ( (object) currentPath != null && currentPath .Count <= 1 )
+    if ( currentPath != null && currentPath .Count <= 1 )
     {
-      this.mCanContinue = (bool) true ;
+      this.mCanContinue = true ;
     }
     // After the first step, each new tile must pass the FSM check.
-    bool canGo = !(bool) this .mCanContinue ? (bool) ((PlayerPathFSM) ((Component) this) .gameObject .GetComponent< PlayerPathFSM >()) .validateNextTile ( (Tile) point ) : (bool) this .mCanContinue ;
-    if ( (bool) point && ! (bool) point .impassable && (bool) canGo )
+    bool canGo = !this .mCanContinue ? this .gameObject .GetComponent< PlayerPathFSM >() .validateNextTile ( point ) : this .mCanContinue ;
+    if ( point && ! point .impassable && canGo )
     {
-      Tile parentTile = (Tile) (currentPath .Count <= 0 ? point : currentPath [ currentPath .Count - 1 ]) ;
+      Tile parentTile = currentPath .Count <= 0 ? point : currentPath [ currentPath .Count - 1 ] ;
       // New tiles must be neighbours of the path end. An empty or single-tile path also accepts
       // the touched tile.
-      if ( ((UnityEngine.Object) parentTile != (UnityEngine.Object) point && (bool) parentTile .isSuccessor ( (Tile) point )) || currentPath .Count == 0 || currentPath .Count == 1 )
+      if ( (parentTile != point && parentTile .isSuccessor ( point )) || currentPath .Count == 0 || currentPath .Count == 1 )
       {
-        if ( (bool) this .touchListener )
+        if ( this .touchListener )
         {
-          this .touchListener .activateTile ( (Tile) point ) ;
+          this .touchListener .activateTile ( point ) ;
         }
         // The add sound plays only from the third tile on, so the starting tile is silent.
         if ( currentPath .Count > 1 )
         {
-          this .PlayOneShot ( (AudioClip) this .addAudioClip ) ;
+          this .PlayOneShot ( this .addAudioClip ) ;
         }
-        this .mPathManager .pushBack ( (Tile) point ) ;
-        ((Component) this) .gameObject .GetComponent< PlayerPathFSM >() .addTile ( (Tile) point ) ;
+        this .mPathManager .pushBack ( point ) ;
+        this .gameObject .GetComponent< PlayerPathFSM >() .addTile ( point ) ;
       }
     }
     else
     {
       // Listen zones are switched off only when the next tile is refused on a path of 1 or 2 tiles
       // and the touched tile is not already its end.
-      if ( (bool) canGo || currentPath .Count <= 0 || currentPath .Count > 2 || (UnityEngine.Object) currentPath [ currentPath .Count - 1 ] == (UnityEngine.Object) point )
+      if ( canGo || currentPath .Count <= 0 || currentPath .Count > 2 || currentPath [ currentPath .Count - 1 ] == point )
       {
-        if ( (object) currentPath != null && currentPath .Count > 0 && (UnityEngine.Object) currentPath [ currentPath .Count - 1 ] == (UnityEngine.Object) point )
-          this .touchListener .activateTile ( (Tile) point ) ;
+        if ( currentPath != null && currentPath .Count > 0 && currentPath [ currentPath .Count - 1 ] == point )
+          this .touchListener .activateTile ( point ) ;
         return ;
       }
-      this .touchListener .deactivateListenZones ( (Tile) (currentPath .Count <= 0 ? null : (object) currentPath [ currentPath .Count - 1 ]) ) ;
+      this .touchListener .deactivateListenZones ( currentPath .Count <= 0 ? null : currentPath [ currentPath .Count - 1 ] ) ;
     }
   }
 
   public virtual  bool canContinue {
     get {
-      return (bool) this .mCanContinue ;
+      return this .mCanContinue ;
     }
     set {
-      this.mCanContinue = (bool) value ;
+      this.mCanContinue = value ;
     }
   }
 

@@ -65,7 +65,7 @@ public class InputController : MonoBehaviour {
 	bool InputBegin() {
 		return Input.touchSupported ? 
 			(Input.touchCount > 0 && Input.touches[0].phase == TouchPhase.Began)
-			: (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject() && Input.GetMouseButtonDown(0));
+			: (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject() && Input.GetMouseButtonDown((int)MOUSE_BUTTON.LEFT));
 	}
 
 	/// <summary>
@@ -74,7 +74,7 @@ public class InputController : MonoBehaviour {
 	/// </summary>
 	bool InputMoving() {
 		bool isMoving = false;
-		if (Input.GetMouseButton(0) || (Input.touchCount > 0)) {
+		if (Input.GetMouseButton((int)MOUSE_BUTTON.LEFT) || (Input.touchCount > 0)) {
 			if (UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject == null){
 				var dx = Input.GetAxis("Mouse X");
 				var dy = Input.GetAxis("Mouse Y");
@@ -91,7 +91,7 @@ public class InputController : MonoBehaviour {
 	/// On touch devices a release is a tracked touch with no fingers left.
 	/// </summary>
 	bool InputReleased() {
-		bool released = Input.GetMouseButtonUp(0);
+		bool released = Input.GetMouseButtonUp((int)MOUSE_BUTTON.LEFT);
 		if (Input.touchSupported && touch && Input.touchCount == 0) {
 			released = true;
 			touch = false;

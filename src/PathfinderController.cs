@@ -107,7 +107,7 @@ public class PathfinderController : MonoBehaviour
 			result = !EventSystem.current.IsPointerOverGameObject(-1);
 			if (result)
 			{
-				result = Input.GetMouseButtonDown(0);
+				result = Input.GetMouseButtonDown((int)MOUSE_BUTTON.LEFT);
 			}
 		}
 		return result;
@@ -129,7 +129,7 @@ public class PathfinderController : MonoBehaviour
 			result = !EventSystem.current.IsPointerOverGameObject(-1);
 			if (result)
 			{
-				result = Input.GetMouseButton(0);
+				result = Input.GetMouseButton((int)MOUSE_BUTTON.LEFT);
 			}
 		}
 		return result;
@@ -155,7 +155,7 @@ public class PathfinderController : MonoBehaviour
 			result = !EventSystem.current.IsPointerOverGameObject(-1);
 			if (result)
 			{
-				result = Input.GetMouseButtonUp(0);
+				result = Input.GetMouseButtonUp((int)MOUSE_BUTTON.LEFT);
 			}
 		}
 		return result;
