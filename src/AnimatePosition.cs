@@ -10,13 +10,12 @@ public class AnimatePosition : CommonBehaviour
 {
   public AnimatePosition ()
   {
-    this.y = (UnityEngine.AnimationCurve) UnityEngine.AnimationCurve .Linear ( (float) 0 , (float) 0 , (float) 1 , (float) 1 ) ;
-    this.scale = (UnityEngine.Vector3) UnityEngine.Vector3 .one ;
-    this.length = (float) 1 ;
-    this.loop = (bool) true ;
+    this.y = UnityEngine.AnimationCurve .Linear ( 0f , 0f , 1f , 1f ) ;
+    this.scale = UnityEngine.Vector3 .one ;
+    this.length = 1f ;
+    this.loop = true ;
     // MaxValue keeps Update idle until OnEnable sets t to 0.
-    this.t = (float) float.MaxValue ;
-    return;
+    this.t = float.MaxValue ;
   }
 
   public  UnityEngine.AnimationCurve x ;
@@ -35,33 +34,32 @@ public class AnimatePosition : CommonBehaviour
 
   private  void OnEnable ()
   {
-    this.t = (float) 0 ;
+    this.t = 0f ;
   }
 
   private  void Update ()
   {
-    AnimatePosition animatePosition = this;
     // A non-looping run stops once t passes length, leaving the last evaluated frame.
     if ( this .t >= this .length )
       return ;
-    animatePosition .UpdateTime () ;
-    animatePosition .UpdatePosition () ;
+    this .UpdateTime () ;
+    this .UpdatePosition () ;
   }
 
   private  void UpdateTime ()
   {
-    this.t = (float) (this .t + UnityEngine.Time .deltaTime) ;
-    if ( ! (bool) this .loop )
+    this.t = this .t + UnityEngine.Time .deltaTime ;
+    if ( ! this .loop )
       return ;
     // A looping run resets to 0 rather than wrapping, so the overshoot past length is dropped.
     if ( this .t <= this .length )
       return ;
-    this.t = (float) 0 ;
+    this.t = 0f ;
   }
 
   private  void UpdatePosition ()
   {
-    ((Component) this) .transform .localPosition = (UnityEngine.Vector3) new UnityEngine.Vector3 ( (float) ((float) (this .scale .x * ((UnityEngine.AnimationCurve) this .x) .Evaluate ( (float) this .t )) ) , (float) ((float) (this .scale .y * ((UnityEngine.AnimationCurve) this .y) .Evaluate ( (float) this .t )) ) , (float) ((float) (this .scale .z * ((UnityEngine.AnimationCurve) this .z) .Evaluate ( (float) this .t )) ) ) ;
+    this .transform .localPosition = new UnityEngine.Vector3 ( this .scale .x * this .x .Evaluate ( this .t ) , this .scale .y * this .y .Evaluate ( this .t ) , this .scale .z * this .z .Evaluate ( this .t ) ) ;
   }
 
 }

@@ -10,13 +10,12 @@ public class AnimatePosition2D : CommonBehaviour
 {
   public AnimatePosition2D ()
   {
-    this.y = (UnityEngine.AnimationCurve) UnityEngine.AnimationCurve .Linear ( (float) 0 , (float) 0 , (float) 1 , (float) 1 ) ;
-    this.scale = (UnityEngine.Vector2) UnityEngine.Vector2 .one ;
-    this.length = (float) 1 ;
-    this.loop = (bool) true ;
-    this.realtime = (bool) true ;
-    this.t = (float) float.MaxValue ;
-    return;
+    this.y = UnityEngine.AnimationCurve .Linear ( 0f , 0f , 1f , 1f ) ;
+    this.scale = UnityEngine.Vector2 .one ;
+    this.length = 1f ;
+    this.loop = true ;
+    this.realtime = true ;
+    this.t = float.MaxValue ;
   }
 
   public  UnityEngine.AnimationCurve x ;
@@ -37,35 +36,33 @@ public class AnimatePosition2D : CommonBehaviour
 
   private  void OnEnable ()
   {
-    AnimatePosition2D animatePosition2D = this;
-    this.rectTransform = (UnityEngine.RectTransform) ((Component) this) .GetComponent< UnityEngine.RectTransform >() ;
-    this.t = (float) 0 ;
+    this.rectTransform = this .GetComponent< UnityEngine.RectTransform >() ;
+    this.t = 0f ;
     // Applies frame 0 at once so the element does not show a stale position for a frame.
-    animatePosition2D .UpdatePosition () ;
+    this .UpdatePosition () ;
   }
 
   private  void Update ()
   {
-    AnimatePosition2D animatePosition2D = this;
     if ( this .t >= this .length )
       return ;
-    animatePosition2D .UpdateTime () ;
-    animatePosition2D .UpdatePosition () ;
+    this .UpdateTime () ;
+    this .UpdatePosition () ;
   }
 
   private  void UpdateTime ()
   {
-    this.t = (float) (this .t + (! (bool) this .realtime ? UnityEngine.Time .deltaTime : UnityEngine.Time .unscaledDeltaTime)) ;
-    if ( ! (bool) this .loop )
+    this.t = this .t + (! this .realtime ? UnityEngine.Time .deltaTime : UnityEngine.Time .unscaledDeltaTime) ;
+    if ( ! this .loop )
       return ;
     if ( this .t <= this .length )
       return ;
-    this.t = (float) 0 ;
+    this.t = 0f ;
   }
 
   private  void UpdatePosition ()
   {
-    this.rectTransform .anchoredPosition = (UnityEngine.Vector2) new UnityEngine.Vector2 ( (float) ((float) (this .scale .x * ((UnityEngine.AnimationCurve) this .x) .Evaluate ( (float) this .t )) ) , (float) ((float) (this .scale .y * ((UnityEngine.AnimationCurve) this .y) .Evaluate ( (float) this .t )) ) ) ;
+    this.rectTransform .anchoredPosition = new UnityEngine.Vector2 ( this .scale .x * this .x .Evaluate ( this .t ) , this .scale .y * this .y .Evaluate ( this .t ) ) ;
   }
 
 }

@@ -16,26 +16,26 @@ public class BridgeAnimationController : MonoBehaviour
   /// </summary>
   public virtual  IEnumerator playDestroyingBridgeAnimation ()
   {
-    if ( ! ((UnityEngine.Object) ((Component) this) .animation) )
+    if ( ! this .animation )
       yield break ;
-    ((Component) this) .animation .Play () ;
-    yield return (object) new UnityEngine.WaitForSeconds ( (float) ((Component) this) .animation .clip .length ) ;
-    if ( ((UnityEngine.Object) ((Component) this) .gameObject .GetComponent< BridgeDestroying >()) != (UnityEngine.Object) null )
+    this .animation .Play () ;
+    yield return new UnityEngine.WaitForSeconds ( this .animation .clip .length ) ;
+    if ( this .gameObject .GetComponent< BridgeDestroying >() != null )
     {
-      ((Component) this) .gameObject .GetComponent< BridgeDestroying >() .destroyBridge () ;
+      this .gameObject .GetComponent< BridgeDestroying >() .destroyBridge () ;
     }
     else
     {
-      ((Component) this) .gameObject .SendMessage ( "destroyBridge" ) ;
-      UnityEngine.Debug .Log ( (object) "Send message Destroy" ) ;
+      this .gameObject .SendMessage ( "destroyBridge" ) ;
+      UnityEngine.Debug .Log ( "Send message Destroy" ) ;
     }
   }
 
   public virtual  void playRecoveringBridgeAnimation ()
   {
-    if ( ! ((UnityEngine.Object) ((Component) this) .animation) )
+    if ( ! this .animation )
       return ;
-    ((Component) this) .animation .Play () ;
+    this .animation .Play () ;
   }
 
 }

@@ -22,10 +22,9 @@ public class CameraFollow : MonoBehaviour
 
   public CameraFollow ()
   {
-    this.shiftSmoothness = (float) 0.1f ;
-    this.maxDistance = (float) 10f ;
-    this.minDistance = (float) 0.1f ;
-    return;
+    this.shiftSmoothness = 0.1f ;
+    this.maxDistance = 10f ;
+    this.minDistance = 0.1f ;
   }
 
   private  void OnValidate ()
@@ -35,8 +34,8 @@ public class CameraFollow : MonoBehaviour
 
   private  void Start ()
   {
-    ((Component) this) .transform .position = (UnityEngine.Vector3) (this .target .transform .position + this .direction) ;
-    ((Component) this) .transform .LookAt ( (UnityEngine.Transform) this .target .transform , (UnityEngine.Vector3) UnityEngine.Vector3 .up ) ;
+    this .transform .position = this .target .transform .position + this .direction ;
+    this .transform .LookAt ( this .target .transform , UnityEngine.Vector3 .up ) ;
   }
 
   private  void LateUpdate ()
@@ -46,33 +45,32 @@ public class CameraFollow : MonoBehaviour
 
   private  void OnCameraShift ( CameraShift msg )
   {
-    CameraShift message = (CameraShift) (msg as CameraShift) ;
-    if ( ! ((Behaviour) this) .enabled )
+    if ( ! this .enabled )
       return ;
     // clear resets the shift. Y is always dropped, so shifts stay horizontal. Example: with
     // maxDistance 10, a shift of (8,0,8) becomes about (7.07,0,7.07).
-    this .shift = !(bool) message .clear ? (UnityEngine.Vector3) new UnityEngine.Vector3 ( (float) (this .shift .x + message .shift .x) , (float) 0 , (float) (this .shift .z + message .shift .z) ) : (UnityEngine.Vector3) UnityEngine.Vector3 .zero ;
+    this .shift = !msg .clear ? new UnityEngine.Vector3 ( this .shift .x + msg .shift .x , 0f , this .shift .z + msg .shift .z ) : UnityEngine.Vector3 .zero ;
     if ( this .shift .magnitude <= this .maxDistance )
       return ;
-    this .shift = (UnityEngine.Vector3) (this .maxDistance * this .shift .normalized) ;
+    this .shift = this .maxDistance * this .shift .normalized ;
   }
 
   private  void MoveCamera ()
   {
-    if ( ! ((UnityEngine.Object) this .target) )
+    if ( ! this .target )
       return ;
-    UnityEngine.Vector3 desiredLocation = (UnityEngine.Vector3) (this .target .transform .position + this .direction) ;
-    UnityEngine.Vector3 currentDistance = (UnityEngine.Vector3) (((Component) this) .transform .position - desiredLocation) ;
+    UnityEngine.Vector3 desiredLocation = this .target .transform .position + this .direction ;
+    UnityEngine.Vector3 currentDistance = this .transform .position - desiredLocation ;
     // Snaps and re-aims only when there is no shift and the camera is already within minDistance.
     // Otherwise it eases toward the goal without re-aiming.
     if ( this .shift == UnityEngine.Vector3 .zero && ! (currentDistance .magnitude >= this .minDistance) )
     {
-      ((Component) this) .transform .position = (UnityEngine.Vector3) desiredLocation ;
-      ((Component) this) .transform .LookAt ( (UnityEngine.Transform) this .target .transform , (UnityEngine.Vector3) UnityEngine.Vector3 .up ) ;
+      this .transform .position = desiredLocation ;
+      this .transform .LookAt ( this .target .transform , UnityEngine.Vector3 .up ) ;
     }
     else
     {
-      ((Component) this) .transform .position = (UnityEngine.Vector3) UnityEngine.Vector3 .Lerp ( (UnityEngine.Vector3) ((Component) this) .transform .position , (UnityEngine.Vector3) (desiredLocation + this .shift) , (float) this .shiftSmoothness ) ;
+      this .transform .position = UnityEngine.Vector3 .Lerp ( this .transform .position , desiredLocation + this .shift , this .shiftSmoothness ) ;
     }
   }
 
