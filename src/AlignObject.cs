@@ -17,10 +17,10 @@ public class AlignObject : MonoBehaviour
   /// </summary>
   public virtual  void Start ()
   {
-    Tile tileUnder = (Tile) TileUtil .tileFromPosition ( ((Component) this) .transform .position ) ;
-    if ( ! ((UnityEngine.Object) tileUnder) )
+    Tile tileUnder = TileUtil .tileFromPosition ( this .transform .position ) ;
+    if ( ! tileUnder )
       return ;
-    ((Component) this) .transform .position = (UnityEngine.Vector3) new UnityEngine.Vector3 ( (float) ((Component) tileUnder) .transform .position .x , (float) this .objectPosY , (float) ((Component) tileUnder) .transform .position .z ) ;
+    this .transform .position = new UnityEngine.Vector3 ( tileUnder .transform .position .x , this .objectPosY , tileUnder .transform .position .z ) ;
   }
 
   public virtual  void Main ()

@@ -13,19 +13,18 @@ public class BasicFactory : MonoBehaviour, ITileFactory
 
   public BasicFactory ()
   {
-    this.innerState = (string) string.Empty ;
-    this.outPutState = (string) string.Empty ;
-    return;
+    this.innerState = string.Empty ;
+    this.outPutState = string.Empty ;
   }
 
   public virtual  ITileFactory create ()
   {
-    return (ITileFactory) null ;
+    return null ;
   }
 
   public virtual  PlayerState proccessState ( PlayerState state ,  UnityEngine.GameObject sender ,  bool isUpdate )
   {
-    return (PlayerState) null ;
+    return null ;
   }
 
   public virtual  void deselectTile ()
@@ -37,9 +36,9 @@ public class BasicFactory : MonoBehaviour, ITileFactory
   /// </summary>
   public virtual  void refreshLightingScript ( Tile tile )
   {
-    if ( (bool) ((UnityEngine.Object) ((Component) tile) .gameObject .GetComponent< LoaderLightingTile >()) )
+    if ( tile .gameObject .GetComponent< LoaderLightingTile >() )
       return ;
-    ((Component) tile) .gameObject .AddComponent ( (System.Type) typeof(LoaderLightingTile) ) ;
+    tile .gameObject .AddComponent ( typeof(LoaderLightingTile) ) ;
   }
 
 }

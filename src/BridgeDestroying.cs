@@ -13,7 +13,7 @@ public class BridgeDestroying : MonoBehaviour
   /// </summary>
   public virtual  void destroyBridge ()
   {
-    UnityEngine.Object .Destroy ( (UnityEngine.Object) ((Component) this) .gameObject ) ;
+    UnityEngine.Object .Destroy ( this .gameObject ) ;
   }
 
 }

@@ -16,44 +16,43 @@ public class BridgeFSM : MonoBehaviour
 
   public BridgeFSM ()
   {
-    this.trapTimeOut = (float) 1.5 ;
-    return;
+    this.trapTimeOut = 1.5f ;
   }
 
   public virtual  void onBridgeEnter ( UnityEngine.GameObject bridge )
   {
-    this.mBridgeTrap = (UnityEngine.GameObject) bridge ;
-    this.mBridgeTrapComponent = (BridgeTrap) this .mBridgeTrap .GetComponent< BridgeTrap >() ;
+    this.mBridgeTrap = bridge ;
+    this.mBridgeTrapComponent = this .mBridgeTrap .GetComponent< BridgeTrap >() ;
   }
 
   public virtual  void onBridgeLeave ( UnityEngine.GameObject bridge )
   {
     // Every leave schedules its own delayed check, so a quick re-entry can still run the earlier
     // one.
-    CoroutineUtil .runWithDelay ( (UnityEngine.MonoBehaviour) this , (float) this .trapTimeOut , this .trapAction ) ;
+    CoroutineUtil .runWithDelay ( this , this .trapTimeOut , this .trapAction ) ;
   }
 
   private  void trapAction ()
   {
     // The check runs only if durability has dropped below 1, the bridge still exists, and no
     // monster is on it. The component is read before the null check on the object.
-    if ( this .mBridgeTrapComponent .durability >= 1 || !((UnityEngine.Object) this .mBridgeTrap) || (bool) this .mBridgeTrapComponent .getIsMonsterOnTheBridge () )
+    if ( this .mBridgeTrapComponent .durability >= 1 || !this .mBridgeTrap || this .mBridgeTrapComponent .getIsMonsterOnTheBridge () )
       return ;
-    ((Component) this) .GetComponent< Player >() .isDied = (bool) true ;
+    this .GetComponent< Player >() .isDied = true ;
     this .mBridgeTrapComponent .blockTilesUnderBridge () ;
   }
 
   public virtual  void onEnterStateFallingOnTheBridge ()
   {
-    if ( ! ((UnityEngine.Object) this .mBridgeTrap) )
+    if ( ! this .mBridgeTrap )
       return ;
     // Swaps the bridge for its destroyed variant.
-    this .mBridgeTrap .SendMessage ( "instantiateBridge" , (object) "Destroyed" ) ;
+    this .mBridgeTrap .SendMessage ( "instantiateBridge" , "Destroyed" ) ;
   }
 
   public virtual  void onEnterStateEnterExit ()
   {
-    if ( ! ((UnityEngine.Object) this .mBridgeTrap) )
+    if ( ! this .mBridgeTrap )
       return ;
     this .mBridgeTrap .BroadcastMessage ( "playerExit" , UnityEngine.SendMessageOptions .DontRequireReceiver ) ;
   }

@@ -36,64 +36,63 @@ public class CameraMove : CommonBehaviour
     this.minDistance = 0.1f ;
     this.smoothness = 0.5f ;
     this.timeout = 5f ;
-    return;
   }
 
   public override  void OnBehaviourStart ()
   {
     // Home position measured when this behaviour starts. If the target moves more than 0.1 away
     // from it, control passes to targetMovedBehaviour.
-    this.initialPosition = (UnityEngine.Vector3) this.returnBehaviour .CalculatePosition () ;
-    this.timestamp = (float) UnityEngine.Time .time ;
+    this.initialPosition = this.returnBehaviour .CalculatePosition () ;
+    this.timestamp = UnityEngine.Time .time ;
   }
 
   private  void OnCameraShift ( CameraShift msg )
   {
-    if ( ! ((Behaviour) this) .enabled )
+    if ( ! this .enabled )
       return ;
-    this .shift = (UnityEngine.Vector3) (this .shift + ((CameraShift) (msg as CameraShift)) .shift) ;
-    this.timestamp = (float) UnityEngine.Time .time ;
+    this .shift = this .shift + msg .shift ;
+    this.timestamp = UnityEngine.Time .time ;
   }
 
   private  void OnCameraHome ()
   {
-    this .ChangeBehaviour ( (CommonBehaviour) ((CommonBehaviour) this .homeBehaviour) ) ;
+    this .ChangeBehaviour ( (CommonBehaviour) this .homeBehaviour ) ;
   }
 
   private  void LateUpdate ()
   {
     // Distance before this frame's step, used to spot the frame where the camera crosses into
     // minDistance.
-    float distance = (float) this .Distance ( (UnityEngine.Vector3) this .initialPosition ) ;
+    float distance = this .Distance ( this .initialPosition ) ;
     if ( UnityEngine.Time .time - this .timestamp <= this .timeout )
     {
       if ( (this .returnBehaviour .CalculatePosition () - this .initialPosition) .magnitude > 0.1f )
       {
-        this .ChangeBehaviour ( (CommonBehaviour) ((CommonBehaviour) this .targetMovedBehaviour) ) ;
+        this .ChangeBehaviour ( (CommonBehaviour) this .targetMovedBehaviour ) ;
       }
       else
       {
         // Moves a fixed fraction of the remaining shift each frame. Example: smoothness 0.5 and
         // shift 4 move 2, leaving 2.
-        UnityEngine.Vector3 velocity = (UnityEngine.Vector3) UnityEngine.Vector3 .Lerp ( (UnityEngine.Vector3) UnityEngine.Vector3 .zero , (UnityEngine.Vector3) this .shift , (float) this .smoothness ) ;
-        this .shift = (UnityEngine.Vector3) (this .shift - velocity) ;
-        ((Component) this) .transform .position = (UnityEngine.Vector3) (((Component) this) .transform .position + velocity) ;
-        if ( distance > this .minDistance && this .Distance ( (UnityEngine.Vector3) this .initialPosition ) < this .minDistance )
+        UnityEngine.Vector3 velocity = UnityEngine.Vector3 .Lerp ( UnityEngine.Vector3 .zero , this .shift , this .smoothness ) ;
+        this .shift = this .shift - velocity ;
+        this .transform .position = this .transform .position + velocity ;
+        if ( distance > this .minDistance && this .Distance ( this .initialPosition ) < this .minDistance )
         {
-          this .ChangeBehaviour ( (CommonBehaviour) ((CommonBehaviour) this .returnBehaviour) ) ;
+          this .ChangeBehaviour ( (CommonBehaviour) this .returnBehaviour ) ;
         }
         else
         {
-          if ( this .Distance ( (UnityEngine.Vector3) this .initialPosition ) <= this .maxDistance )
+          if ( this .Distance ( this .initialPosition ) <= this .maxDistance )
             return ;
-          ((Component) this) .transform .position = (UnityEngine.Vector3) (this .initialPosition + this .maxDistance * (((Component) this) .transform .position - this .initialPosition) .normalized) ;
+          this .transform .position = this .initialPosition + this .maxDistance * (this .transform .position - this .initialPosition) .normalized ;
         }
       }
     }
     else
     {
       // After timeout with no new shift: return if close to home, otherwise timeoutBehaviour.
-      this .ChangeBehaviour ( (CommonBehaviour) (!(distance > this .minDistance) ? (UnityEngine.MonoBehaviour) this .returnBehaviour : this .timeoutBehaviour) ) ;
+      this .ChangeBehaviour ( (CommonBehaviour) (!(distance > this .minDistance) ? this .returnBehaviour : this .timeoutBehaviour) ) ;
     }
   }
 

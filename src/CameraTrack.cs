@@ -23,35 +23,35 @@ public class CameraTrack : CommonBehaviour
 
   private  void OnValidate ()
   {
-    if ( ! ((UnityEngine.Object) this .target) )
+    if ( ! this .target )
       return ;
-    ((Component) this) .transform .position = (UnityEngine.Vector3) this .CalculatePosition () ;
-    ((Component) this) .transform .LookAt ( (UnityEngine.Transform) this .target .transform , (UnityEngine.Vector3) UnityEngine.Vector3 .up ) ;
+    this .transform .position = this .CalculatePosition () ;
+    this .transform .LookAt ( this .target .transform , UnityEngine.Vector3 .up ) ;
   }
 
   private  void Start ()
   {
-    ((Component) this) .transform .position = (UnityEngine.Vector3) this .CalculatePosition () ;
-    if ( (bool) ((UnityEngine.Object) this .target) )
-      ((Component) this) .transform .LookAt ( (UnityEngine.Transform) this .target .transform , (UnityEngine.Vector3) UnityEngine.Vector3 .up ) ;
+    this .transform .position = this .CalculatePosition () ;
+    if ( this .target )
+      this .transform .LookAt ( this .target .transform , UnityEngine.Vector3 .up ) ;
   }
 
   private  void LateUpdate ()
   {
-    ((Component) this) .transform .position = (UnityEngine.Vector3) UnityEngine.Vector3 .Lerp ( (UnityEngine.Vector3) ((Component) this) .transform .position , (UnityEngine.Vector3) this .CalculatePosition () , (float) this .smoothness ) ;
+    this .transform .position = UnityEngine.Vector3 .Lerp ( this .transform .position , this .CalculatePosition () , this .smoothness ) ;
   }
 
   private  void OnCameraShift ()
   {
-    if ( ! ((Behaviour) this) .enabled )
+    if ( ! this .enabled )
       return ;
-    this .ChangeBehaviour ( (CommonBehaviour) ((CommonBehaviour) this .moveBehaviour) ) ;
+    this .ChangeBehaviour ( (CommonBehaviour) this .moveBehaviour ) ;
   }
 
   public virtual  UnityEngine.Vector3 CalculatePosition ()
   {
     // With no target the offset is taken from the world origin.
-    return (UnityEngine.Vector3) ((this .target == null ? UnityEngine.Vector3 .zero : this .target .transform .position) + this .direction) ;
+    return (this .target == null ? UnityEngine.Vector3 .zero : this .target .transform .position) + this .direction ;
   }
 
 }

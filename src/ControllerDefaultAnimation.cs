@@ -16,11 +16,11 @@ public class ControllerDefaultAnimation : MonoBehaviour
   /// </summary>
   public virtual  IEnumerator Start ()
   {
-    if ( ! ((UnityEngine.Object) ((Component) this) .animation) )
+    if ( ! this .animation )
       yield break ;
-    float randomValue = (float) UnityEngine.Random .Range ( (int) 0 , (int) 3 ) ;
-    yield return (object) new UnityEngine.WaitForSeconds ( (float) randomValue ) ;
-    ((Component) this) .animation .Play () ;
+    float randomValue = UnityEngine.Random .Range ( 0 , 3 ) ;
+    yield return new UnityEngine.WaitForSeconds ( randomValue ) ;
+    this .animation .Play () ;
   }
 
   public virtual  void Main ()

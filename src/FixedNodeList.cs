@@ -15,7 +15,7 @@ public class FixedNodeList : MonoBehaviour, BaseNodeList
 
   public virtual  Tile[] getNodeList ()
   {
-    return (Tile[]) this.nodes ;
+    return this.nodes ;
   }
 
 }

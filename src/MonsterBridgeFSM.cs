@@ -16,18 +16,18 @@ public class MonsterBridgeFSM : BridgeFSM
 
   public virtual  void monsterEnterToTheBridge ( UnityEngine.GameObject bridge )
   {
-    this.mBridgeTrap = (UnityEngine.GameObject) bridge ;
-    this.mBridgeTrap .SendMessage ( "monsterOnTheBridge" , (object) (bool) true ) ;
-    if ( ! (bool) this .canDestroyBridge )
+    this.mBridgeTrap = bridge ;
+    this.mBridgeTrap .SendMessage ( "monsterOnTheBridge" , true ) ;
+    if ( ! this .canDestroyBridge )
       return ;
-    this .mBridgeTrap .SendMessage ( "canIndianDestroy" , (object) (bool) true ) ;
+    this .mBridgeTrap .SendMessage ( "canIndianDestroy" , true ) ;
   }
 
   public override  void onBridgeLeave ( UnityEngine.GameObject bridge )
   {
     // Needs an earlier monsterEnterToTheBridge, because the field is null otherwise.
-    this.mBridgeTrap .SendMessage ( "monsterOnTheBridge" , (object) (bool) false ) ;
-    this.mBridgeTrap = (UnityEngine.GameObject) null ;
+    this.mBridgeTrap .SendMessage ( "monsterOnTheBridge" , false ) ;
+    this.mBridgeTrap = null ;
   }
 
 }

@@ -15,10 +15,10 @@ public class RecoveryBridgeController : MonoBehaviour
   /// </summary>
   public virtual  IEnumerator Start ()
   {
-    if ( ! ((UnityEngine.Object) ((Component) this) .animation) )
+    if ( ! this .animation )
       yield break ;
-    yield return (object) new UnityEngine.WaitForSeconds ( (float) ((Component) this) .animation .clip .length ) ;
-    ((Component) ((Component) this) .gameObject .transform .parent) .SendMessage ( "instantiateBridge" , (object) "Normal" ) ;
+    yield return new UnityEngine.WaitForSeconds ( this .animation .clip .length ) ;
+    this .gameObject .transform .parent .SendMessage ( "instantiateBridge" , "Normal" ) ;
   }
 
   public virtual  void Main ()
