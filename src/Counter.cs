@@ -15,7 +15,7 @@ public class Counter : CommonBehaviour
 	public Counter()
 	{
 		format = "{0:0}";
-		speed = (float)0.1;
+		speed = 0.1f;
 	}
 
 	void OnValidate()

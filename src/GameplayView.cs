@@ -49,8 +49,8 @@ public class GameplayView : MonoBehaviour
 
 	public GameplayView()
 	{
-		resurrectTimeout = (float)3;
-		idolPrice = (float)10;
+		resurrectTimeout = 3f;
+		idolPrice = 10f;
 		debugString = string.Empty;
 	}
 

@@ -59,14 +59,14 @@ public class MovementTween
 		Tile result = null;
 		if (tile)
 		{
-			Tile tile2 = TileUtil.tileFromPosition(this.mTarget.position);
+			Tile targetTile = TileUtil.tileFromPosition(this.mTarget.position);
 			// A tile equal to the one already occupied is skipped by recursing to the following
 			// tile.
-			if (!this.isTotem && tile2 == tile)
+			if (!this.isTotem && targetTile == tile)
 			{
 				result = this.getNextTile();
 			}
-			else if (this.isTotem || (!tile.impassable && (!this.tileLocked(tile) || this.tileTotemLocked(tile)) && (bool)tile2 && tile2.isAccessibleTile(tile)))
+			else if (this.isTotem || (!tile.impassable && (!this.tileLocked(tile) || this.tileTotemLocked(tile)) && targetTile && targetTile.isAccessibleTile(tile)))
 			{
 				MovementUtil.lookToTile(this.mTarget, tile);
 				result = tile;

@@ -10,6 +10,6 @@ public class PathProtocol : CommonBehaviour
 
 	public virtual void Start()
 	{
-		this.mPathManager = (PathManager)(object)(base.GetComponent(typeof(PathManager)) as PathManager);
+		this.mPathManager = base.GetComponent<PathManager>();
 	}
 }

@@ -34,7 +34,7 @@ public class PathfinderController : MonoBehaviour
 		if (this.InputBegin() && !GameController.sharedInstance().isMagicItemActivated)
 		{
 			// A new press while running stops the hero instead of starting a new plan.
-			if (((FiniteStateMachine)this.automata).state == "Run")
+			if (this.automata.state == "Run")
 			{
 				this.StopCharacter();
 			}
@@ -51,7 +51,7 @@ public class PathfinderController : MonoBehaviour
 		{
 			// Releasing only walks if the drag ended on a tile; the pointer is hidden and target
 			// reset either way.
-			if ((bool)this.target)
+			if (this.target)
 			{
 				this.pathManager.walkPath();
 			}
@@ -67,14 +67,14 @@ public class PathfinderController : MonoBehaviour
 		// The search runs only when the tile under the finger changes, not on every move event.
 		if (tile != this.target)
 		{
-			Tile tile2 = TileUtil.tileFromPosition(this.player.transform.position);
+			Tile playerTile = TileUtil.tileFromPosition(this.player.transform.position);
 			this.target = tile;
 			// Dragging back onto the hero's own tile or off the board clears the plan.
-			if ((bool)tile && tile2 != tile)
+			if (tile && playerTile != tile)
 			{
-				List<Node> path = this.pathfinder.StartSearch(tile2, tile);
+				List<Node> path = this.pathfinder.StartSearch(playerTile, tile);
 				this.pathManager.setPath(path);
-				if ((bool)this.pointer)
+				if (this.pointer)
 				{
 					this.pointer.transform.position = tile.transform.position;
 					if (!this.pointer.activeSelf)
@@ -183,14 +183,14 @@ public class PathfinderController : MonoBehaviour
 		// Stopping on a bridge is ignored; the hero keeps walking.
 		if (!tile || !tile.isBridge)
 		{
-			((Behaviour)this.player.GetComponent<DrawPath>()).enabled = true;
+			this.player.GetComponent<DrawPath>().enabled = true;
 			player.GetComponent<RandomAnimationSwitcher>().restartMoving = true;
 			player.animation.CrossFade("idle2", PlayerAnimationController.ANIMATION_FADE_TIME);
-			((FiniteStateMachine)this.automata).fireEvent("SearchPath");
+			this.automata.fireEvent("SearchPath");
 			this.pathManager.clearPath();
 			// If the hero was between tiles, it is sent to the tile under this object so it ends
 			// centred on a tile.
-			if ((bool)currentTile && (bool)tile && currentTile.gameObject != tile.gameObject)
+			if (currentTile && tile && currentTile.gameObject != tile.gameObject)
 			{
 				player.GetComponent<MovementManager>().updateNextTile(tile);
 			}
@@ -201,7 +201,6 @@ public class PathfinderController : MonoBehaviour
 	{
 		Vector3 result = Vector3.zero;
 		float distance;
-		distance = default(float);
 		Ray ray = Camera.main.ScreenPointToRay(this.InputPosition());
 		if (PathfinderController.groundZero.Raycast(ray, out distance))
 		{

@@ -35,7 +35,7 @@ public class Player : MonoBehaviour
 			MovementManager component = base.GetComponent<MovementManager>();
 			// While running, the current tile is the one being walked to; otherwise the tile under
 			// the transform.
-			if ((bool)component && ((FiniteStateMachine)base.GetComponent<MainPlayerFSM>()).state == "Run")
+			if (component && base.GetComponent<MainPlayerFSM>().state == "Run")
 			{
 				result = component.currentTile;
 			}

@@ -108,9 +108,9 @@ public class TileGeneratorController : UnityEngine.MonoBehaviour
 
         if (randomMode)
         {
-            bool flag = false;
+            bool done = false;
             int count = 0;
-            while (!flag)
+            while (!done)
             {
                 // After 50 failed draws the recent-history array is cleared so any generator may
                 // be picked again, which stops the loop hanging when there are three or fewer
@@ -124,12 +124,12 @@ public class TileGeneratorController : UnityEngine.MonoBehaviour
                 if (mGeneratorList.Count > 0 && checkLastItems(mGeneratorList[rnd]))
                 {
                     mGeneratorList[rnd].startDisplay();
-                    flag = true;
+                    done = true;
                     mCurrentItemsCount++;
                     pushNewGenerator(mGeneratorList[rnd]);
                 }
                 else if(mGeneratorList.Count == 0)
-                    flag = true;
+                    done = true;
 
                 count++;
             }

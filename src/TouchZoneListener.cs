@@ -30,17 +30,17 @@ public class TouchZoneListener : MonoBehaviour
 	public virtual Tile validateTileForObject(GameObject @object) 
 	{
 		Tile returnTile = null;
-		if((bool)contains(@object)){
+		if(contains(@object)){
 		
 			Tile tempTile = TileUtil.tileFromPosition(@object.transform.position);
 			
-			if ((bool)tempTile){
+			if (tempTile){
 				if(tempTile.gameObject.activeInHierarchy){
 					if(!tempTile.impassable){
 						if(mCurrentTile.isSuccessor(tempTile)){
 							if(!mCurrentTile.isAccessibleTile(tempTile) && tempTile.currentFactory == "DoorFactory" ||
 								mCurrentTile.isAccessibleTile(tempTile)){
-								if((Tile)tempTile!=mCurrentTile){
+								if(tempTile!=mCurrentTile){
 									returnTile = tempTile;	
 								}
 							}
@@ -120,7 +120,7 @@ public class TouchZoneListener : MonoBehaviour
 			bottomObject.SetActive(mCurrentTile.isSuccessor(tempTile));
 		}
 		
-		if((bool)tempTile && !tempTile.impassable && mCurrentTile.isSuccessor(tempTile) && (Tile)tempTile!=mCurrentTile){
+		if(tempTile && !tempTile.impassable && mCurrentTile.isSuccessor(tempTile) && tempTile!=mCurrentTile){
 			containing = true;
 		}
 		else{

@@ -118,7 +118,7 @@ public class TrapBullet : CommonBehaviour
 			hit.Clear();
 		}
 		// Returns to the pool after travelling further than range from where it was launched.
-		if (((bool)gameObject && Vector3.Distance(transform.position,startPosition) > range))
+		if (gameObject && Vector3.Distance(transform.position,startPosition) > range)
 		{
 			objectPool.Free(gameObject);
 		}
