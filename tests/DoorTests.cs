@@ -5,7 +5,7 @@ using Xunit;
 public class DoorTests : GameTest
 {
     [Fact]
-    public void J12_DoorStaysShutUntilTheHeroBringsItsKeyWhichIsUsedUp()
+    public void DoorStaysShutUntilTheHeroBringsItsKeyWhichIsUsedUp()
     {
         Load("Level-1");
         var door = Object.FindObjectOfType<DoorFSM>();
@@ -36,7 +36,7 @@ public class DoorTests : GameTest
     }
 
     [Fact]
-    public void J12_EachPushOfAPlateTogglesItsDoorLiftAndRayTrap()
+    public void EachPushOfAPlateTogglesItsDoorLiftAndRayTrap()
     {
         Load("Level-1");
         var door = Scenes.Door(0, 1, 0, 2, null);
@@ -71,7 +71,7 @@ public class DoorTests : GameTest
     }
 
     [Fact]
-    public void J12_ItemTrapsStopOrBlockAHeroWithoutTheItemAndAWallLockerClosesASide()
+    public void ItemTrapsStopOrBlockAHeroWithoutTheItemAndAWallLockerClosesASide()
     {
         Load("Level-1");
         var charm = new GameObject("Charm");

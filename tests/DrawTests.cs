@@ -13,7 +13,7 @@ public class DrawTests : GameTest
     static string Drawn() => string.Join(" ", Hero.GetComponent<PathManager>().path.Select(t => t.locationX + "," + t.locationY));
 
     [Fact]
-    public void J10_DraggingFromTheHeroAddsNeighboursStepsBackAndWalksOnRelease()
+    public void DraggingFromTheHeroAddsNeighboursStepsBackAndWalksOnRelease()
     {
         Load("Level-1");
         Over(0, 0);
@@ -48,7 +48,7 @@ public class DrawTests : GameTest
     }
 
     [Fact]
-    public void J10_ATileFactoryRefusesToGoOnAfterLightningOnAWetHero()
+    public void ATileFactoryRefusesToGoOnAfterLightningOnAWetHero()
     {
         Load("Level-1");
         foreach (var (name, x, y) in new[] { ("WaterTrap", 0, 1), ("LightingTrap", 0, 2) }) {

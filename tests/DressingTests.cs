@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J27: the board-dressing scripts, each driven by the messages the game sends it.</summary>
+/// <summary>The board-dressing scripts, each driven by the messages the game sends it.</summary>
 public class DressingTests : GameTest
 {
     static GameObject Piece(string name, Vector3 position)
@@ -15,7 +15,7 @@ public class DressingTests : GameTest
     }
 
     [Fact]
-    public void J27_PositionAndFacingScripts()
+    public void PositionAndFacingScripts()
     {
         Load("Level-1");
         var align = Piece("Align", new Vector3(2.3f, 5, 3.8f));
@@ -38,7 +38,7 @@ public class DressingTests : GameTest
     }
 
     [Fact]
-    public void J27_MaterialGlowLightningFireAndTimedEffects()
+    public void MaterialGlowLightningFireAndTimedEffects()
     {
         Load("Level-1");
         var bridge = Piece("Bridge", Vector3.zero);
@@ -90,7 +90,7 @@ public class DressingTests : GameTest
     }
 
     [Fact]
-    public void J27_AnimationsFadesPortraitAndFrameRateWarning()
+    public void AnimationsFadesPortraitAndFrameRateWarning()
     {
         Load("Level-1");
         var idle = Piece("Idol", Vector3.zero);

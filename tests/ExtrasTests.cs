@@ -7,7 +7,7 @@ using Xunit;
 public class CameraAndMagicTests : GameTest
 {
     [Fact]
-    public void J22_CameraFollowsTheHeroADragShiftsItUpToItsLimitAndItReturns()
+    public void CameraFollowsTheHeroADragShiftsItUpToItsLimitAndItReturns()
     {
         Load("Level-1");
         var camera = Camera.main.transform;
@@ -44,7 +44,7 @@ public class CameraAndMagicTests : GameTest
     }
 
     [Fact]
-    public void J23_MagicGlowsEveryMagicObjectAndUsingItOnAPlateOpensItsDoorForGood()
+    public void MagicGlowsEveryMagicObjectAndUsingItOnAPlateOpensItsDoorForGood()
     {
         Load("Level-1");
         var door = Scenes.Door(0, 1, 0, 2, null);
@@ -84,7 +84,7 @@ public class CameraAndMagicTests : GameTest
 public class ModeTests : GameTest
 {
     [Fact]
-    public void J24_CrashTilesCrumbleStepByStepAsTheHeroFinishesRuns()
+    public void CrashTilesCrumbleStepByStepAsTheHeroFinishesRuns()
     {
         Load("Level-1");
         GameController.sharedInstance().gameMode = GameModes.CrashTileGameMode;
@@ -120,7 +120,7 @@ public class ModeTests : GameTest
     }
 
     [Fact]
-    public void J24_TreasureModeWinsWhenEnoughTreasuresAreCaught()
+    public void TreasureModeWinsWhenEnoughTreasuresAreCaught()
     {
         Treasures(1);
         GameObject Treasure() => new[] { 1, 2, 3 }.Select(i => GameObject.Find("GoldItem_" + i + "(Clone)")).FirstOrDefault(g => g != null);
@@ -138,7 +138,7 @@ public class ModeTests : GameTest
     }
 
     [Fact]
-    public void J24_TreasureModeEndsLostWhenTheTreasuresExpire()
+    public void TreasureModeEndsLostWhenTheTreasuresExpire()
     {
         // Numbered mode with room for two treasures: a generator picked again while it shows one
         // replaces it, and the other one's treasure still shows beside it.

@@ -6,7 +6,7 @@ using Xunit;
 public class LevelTests : GameTest
 {
     [Fact]
-    public void J8_SavedAvatarSpawnsAndEveryoneFollowsIt()
+    public void SavedAvatarSpawnsAndEveryoneFollowsIt()
     {
         Persistance.SetAvatar(1);
         PlayerPrefs.SetInt("items.ruby", 12);

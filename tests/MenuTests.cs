@@ -11,7 +11,7 @@ public class MenuTests : GameTest
     static bool Lit(string path) => At(Map + path).GetComponent<Toggle>().isOn;
 
     [Fact]
-    public void J1_FirstRunStoresIdolsAndScreensOpenAndClose()
+    public void FirstRunStoresIdolsAndScreensOpenAndClose()
     {
         Load("Menu");
         Assert.Equal("5", Text("MainMenu/Idols"));
@@ -33,7 +33,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J2_IdolsAreBoughtWithRubiesInMenuAndLevel()
+    public void IdolsAreBoughtWithRubiesInMenuAndLevel()
     {
         Load("Menu");
         Play.Click("MainMenu/Main/IdolAdd");
@@ -59,7 +59,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J3_FreeIdolAsksTheAdvertStandInWhichGrantsNothing()
+    public void FreeIdolAsksTheAdvertStandInWhichGrantsNothing()
     {
         Load("Menu");
         Play.Click("MainMenu/Main/FreeIdol");
@@ -69,7 +69,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J4_FirstPlayRunsTheIntroLaterPlayShowsItsPath()
+    public void FirstPlayRunsTheIntroLaterPlayShowsItsPath()
     {
         Load("Menu");
         Play.Click("MainMenu/Main/Play");
@@ -89,7 +89,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J5_MapStatesCompletedLevelLightsPathAndUnlocksNext()
+    public void MapStatesCompletedLevelLightsPathAndUnlocksNext()
     {
         Load("Menu");
         Play.Click("MainMenu/Main/Play");
@@ -118,7 +118,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J5_ItemLockedLevelOpensOnlyWhenItemsCanBeSpent()
+    public void ItemLockedLevelOpensOnlyWhenItemsCanBeSpent()
     {
         Persistance.SetLevelStars("Level-1", 1);
         Persistance.SetLevelCompleted("Level-1");
@@ -140,7 +140,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J6_LevelInfoShowsAvatarIsSavedAndLevelLoads()
+    public void LevelInfoShowsAvatarIsSavedAndLevelLoads()
     {
         Persistance.SetLevelStars("Level-1", 2);
         Load("Menu");
@@ -160,7 +160,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J7_DebugResetWipesProgressAndOpenMapOpensEveryLevel()
+    public void DebugResetWipesProgressAndOpenMapOpensEveryLevel()
     {
         PlayerPrefs.SetInt("items.ruby", 40);
         Persistance.SetLevelStars("Level-1", 3);

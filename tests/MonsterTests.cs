@@ -16,7 +16,7 @@ public class MonsterTests : GameTest
     }
 
     [Fact]
-    public void J15_SavagePatrolsItsWaypointsWaitsSleepsWhenBlockedAndWakes()
+    public void SavagePatrolsItsWaypointsWaitsSleepsWhenBlockedAndWakes()
     {
         Load("Level-1");
         var patrol = Scenes.Savage(4, 2, (5, 2), (4, 0));
@@ -49,7 +49,7 @@ public class MonsterTests : GameTest
     }
 
     [Fact]
-    public void J15_SavageThatSpotsTheHeroCastsAProjectileThatKillsIt()
+    public void SavageThatSpotsTheHeroCastsAProjectileThatKillsIt()
     {
         Load("Level-1");
         var patrol = Scenes.Savage(2, 2, (2, 1), (2, 2));
@@ -63,7 +63,7 @@ public class MonsterTests : GameTest
     }
 
     [Fact]
-    public void J15_TheCounterItemAnswersOneProjectileAndTheNextOneKills()
+    public void TheCounterItemAnswersOneProjectileAndTheNextOneKills()
     {
         Load("Level-1");
         var sling = Scenes.Pickup("Sling", 1, 0);
@@ -81,7 +81,7 @@ public class MonsterTests : GameTest
     }
 
     [Fact]
-    public void J18_HideAreaHidesTheHeroUntilItPlansANewPath()
+    public void HideAreaHidesTheHeroUntilItPlansANewPath()
     {
         Load("Level-1");
         Scenes.Hide(0, 1);

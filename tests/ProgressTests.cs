@@ -9,7 +9,7 @@ using Xunit;
 public class ProgressTests : GameTest
 {
     [Fact]
-    public void J25_LoaderKeepsTheWantedSceneAndItsButtonsLoadEachLevel()
+    public void LoaderKeepsTheWantedSceneAndItsButtonsLoadEachLevel()
     {
         Load("Menu");
         LoaderUtil.loadScene("Level-2");
@@ -36,7 +36,7 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
-    public void J26_PersistanceKeepsProgressAcrossARestart()
+    public void PersistanceKeepsProgressAcrossARestart()
     {
         Persistance.SetLevelUnlocked("Level-2", true);
         Persistance.SetLevelStars("Level-1", 2);
@@ -68,7 +68,7 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
-    public void J26_EntityTreesWriteXmlAndABadProgressIsLoggedNotThrown()
+    public void EntityTreesWriteXmlAndABadProgressIsLoggedNotThrown()
     {
         var root = new Entity("progress", "root", null, null);
         var level = new Entity("level", "Level-1", root, root);

@@ -4,7 +4,7 @@ using Xunit;
 public class TeleportTests : GameTest
 {
     [Fact]
-    public void J17_TeleportSendsTheHeroToItsPartnerUnlessOccupiedAndRearms()
+    public void TeleportSendsTheHeroToItsPartnerUnlessOccupiedAndRearms()
     {
         Load("Level-1");
         Scenes.Teleports(0, 1, 2, 2);
@@ -40,7 +40,7 @@ public class TeleportTests : GameTest
     }
 
     [Fact]
-    public void J17_APushedTotemIsSentToThePartnerToo()
+    public void APushedTotemIsSentToThePartnerToo()
     {
         Load("Level-1");
         Scenes.Teleports(2, 2, 5, 2);

@@ -5,7 +5,7 @@ using Xunit;
 public class TotemTests : GameTest
 {
     [Fact]
-    public void J16_RunningIntoATotemPushesItAheadInALineAndStopsWhereTheLineBends()
+    public void RunningIntoATotemPushesItAheadInALineAndStopsWhereTheLineBends()
     {
         Load("Level-1");
         var totem = Scenes.Totem(2, 1);
@@ -34,7 +34,7 @@ public class TotemTests : GameTest
     }
 
     [Fact]
-    public void J16_TheExitRefusesToFinishWhileATotemStandsOnIt()
+    public void TheExitRefusesToFinishWhileATotemStandsOnIt()
     {
         Load("Level-1");
         var totem = Scenes.Totem(5, 1);

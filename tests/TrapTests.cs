@@ -5,7 +5,7 @@ using Xunit;
 public class TrapTests : GameTest
 {
     [Fact]
-    public void J13_PitOpensAfterItsDelayAndTheFallKillsTheHeroWhoRespawnsAtTheStart()
+    public void PitOpensAfterItsDelayAndTheFallKillsTheHeroWhoRespawnsAtTheStart()
     {
         Load("Level-1");
         Play.Tap(0, 2);
@@ -22,7 +22,7 @@ public class TrapTests : GameTest
     }
 
     [Fact]
-    public void J13_TileTrapChargesStrikesAndKillsButSparesAHeroWhoLeaves()
+    public void TileTrapChargesStrikesAndKillsButSparesAHeroWhoLeaves()
     {
         Load("Level-1");
         var trap = Scenes.TileTrapAt(1, 0, "FireTrap");
@@ -42,7 +42,7 @@ public class TrapTests : GameTest
     }
 
     [Fact]
-    public void J13_ShootingTrapFiresPooledBulletsThatHitTheHeroAndReturn()
+    public void ShootingTrapFiresPooledBulletsThatHitTheHeroAndReturn()
     {
         Load("Level-1");
         var trap = Scenes.Shooter(2, 2, 180);
@@ -71,7 +71,7 @@ public class TrapTests : GameTest
 public class TrapRuleTests : GameTest
 {
     [Fact]
-    public void J13_WindLocksTheSidesInItsReachUpToTheFirstThingThatStopsIt()
+    public void WindLocksTheSidesInItsReachUpToTheFirstThingThatStopsIt()
     {
         Load("Level-1");
         Scenes.Wind(2, 0, 0, 2);
@@ -94,7 +94,7 @@ public class TrapRuleTests : GameTest
     }
 
     [Fact]
-    public void J13_WaterWetsThePathLightningRefusesAWetHeroAndFireDriesIt()
+    public void WaterWetsThePathLightningRefusesAWetHeroAndFireDriesIt()
     {
         Load("Level-1");
         foreach (var (name, x, y) in new[] { ("WaterTrap", 0, 1), ("LightingTrap", 1, 2), ("FireTrap", 2, 2) }) {
@@ -126,7 +126,7 @@ public class TrapRuleTests : GameTest
     }
 
     [Fact]
-    public void J13_BridgeShakesThenCollapsesAfterItsDurabilityBlockingItsTiles()
+    public void BridgeShakesThenCollapsesAfterItsDurabilityBlockingItsTiles()
     {
         Load("Level-1");
         Object.Destroy(At(0, 2).GetComponent<PitTrap>());
@@ -149,7 +149,7 @@ public class TrapRuleTests : GameTest
     }
 
     [Fact]
-    public void J13_AHeroThatStopsOnAWornOutBridgeFallsWithItAndDies()
+    public void AHeroThatStopsOnAWornOutBridgeFallsWithItAndDies()
     {
         Load("Level-1");
         var bridge = Scenes.Bridge(1, 0, 2, 1);
@@ -170,7 +170,7 @@ public class TrapRuleTests : GameTest
     }
 
     [Fact]
-    public void J14_ResurrectionSpendsAnIdolAndRollsBackWhatChangedSinceTheCheckpoint()
+    public void ResurrectionSpendsAnIdolAndRollsBackWhatChangedSinceTheCheckpoint()
     {
         PlayerPrefs.SetInt("items.idol", 2);
         Load("Level-1");
@@ -209,7 +209,7 @@ public class TrapRuleTests : GameTest
     }
 
     [Fact]
-    public void J14_WithoutIdolsTheShopOpensAndTheCountdownRestartsTheLevelWithAnAdvert()
+    public void WithoutIdolsTheShopOpensAndTheCountdownRestartsTheLevelWithAnAdvert()
     {
         PlayerPrefs.SetInt("items.idol", 0);
         Load("Level-1");

@@ -20,7 +20,7 @@ public class VictoryTests : GameTest
     }
 
     [Fact]
-    public void J19_ExitWinsKeepsBestStarsCommitsTheTimeBonusAndShowsTheVictory()
+    public void ExitWinsKeepsBestStarsCommitsTheTimeBonusAndShowsTheVictory()
     {
         Finish(true);
         var game = GameController.sharedInstance();
@@ -63,7 +63,7 @@ public class VictoryTests : GameTest
     }
 
     [Fact]
-    public void J19_MapAndNextLevelLoadTheirScenes()
+    public void MapAndNextLevelLoadTheirScenes()
     {
         // A finish tile with a trigger of its own plays its exit sound once while the hero stays in it.
         AudioSource sound = null;
@@ -83,7 +83,7 @@ public class VictoryTests : GameTest
     }
 
     [Fact]
-    public void J20_ThreeStarWinOpensTheChestOnceAndAKeyBuysAPrize()
+    public void ThreeStarWinOpensTheChestOnceAndAKeyBuysAPrize()
     {
         Finish(true);
         Play.Click("GameplayUI/VictoryWindow/Next");
@@ -133,7 +133,7 @@ public class VictoryTests : GameTest
     }
 
     [Fact]
-    public void J21_PauseStopsTimeAndTellsPausablesNestedPausesAndMute()
+    public void PauseStopsTimeAndTellsPausablesNestedPausesAndMute()
     {
         Load("Level-1");
         var path = Hero.GetComponent<PathManager>();

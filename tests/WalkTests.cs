@@ -8,7 +8,7 @@ public class WalkTests : GameTest
     static string[] Sounds() => Hero.GetComponent<AudioSource>().played.Select(c => c.name).ToArray();
 
     [Fact]
-    public void J9_TapWalksTheShortestPathWithStepSoundsAndTapOnOwnTileStops()
+    public void TapWalksTheShortestPathWithStepSoundsAndTapOnOwnTileStops()
     {
         Load("Level-1");
         Play.Tap(5, 2);
@@ -35,7 +35,7 @@ public class WalkTests : GameTest
     }
 
     [Fact]
-    public void J9_PressDragReleaseWalksAndAPressWhileRunningStops()
+    public void PressDragReleaseWalksAndAPressWhileRunningStops()
     {
         Load("Level-1");
         Object.FindObjectOfType<InputController>().enabled = false;
@@ -61,7 +61,7 @@ public class WalkTests : GameTest
     }
 
     [Fact]
-    public void J11_CoinsAddTheirCostStarsFollowAndTheKeyGoesToTheBackpack()
+    public void CoinsAddTheirCostStarsFollowAndTheKeyGoesToTheBackpack()
     {
         Load("Level-1");
         var bar = Object.FindObjectOfType<TreasureBar>();
