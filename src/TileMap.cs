@@ -6,7 +6,7 @@ using UnityEngine;
 [System.Serializable]
 public sealed class TileMap : MonoBehaviour {
 	[SerializeField]
-	MonoBehaviour[] mTilesList = new MonoBehaviour[100 * 100];
+	MonoBehaviour[] mTilesList = new MonoBehaviour[TileMapConstants.TILE_MAP_WIDTH * TileMapConstants.TILE_MAP_HEIGHT];
 
 	//========================================================================
 	#region Fields
@@ -22,7 +22,7 @@ public sealed class TileMap : MonoBehaviour {
 	public static GameObject getInstanceOfGameObject()
 	{
 		// Returns null when no object carries the TileMap tag.
-		GameObject singletonObjectRef = GameObject.FindGameObjectWithTag("TileMap");
+		GameObject singletonObjectRef = GameObject.FindGameObjectWithTag(TileMapConstants.TILE_MAP_TAG);
 		return singletonObjectRef;
 	}
 

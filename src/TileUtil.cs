@@ -9,7 +9,7 @@ public class TileUtil
     [System.NonSerialized]
     private static readonly Func<Tile, uint> UNBLOCK_TILE_HANDLER = unblockTile;
     [System.NonSerialized]
-    private static readonly uint HALF_TILE_SIZE = (uint)(1 * 1f);
+    private static readonly uint HALF_TILE_SIZE = (uint)(TileMapConstants.TILE_SIZE / 2);
 
 
     public TileUtil()
@@ -19,8 +19,8 @@ public class TileUtil
 
     public static Tile tileFromPosition(Vector3 position)
     {
-        uint locationX = (uint)((position.x + TileUtil.HALF_TILE_SIZE) / (1 * 2f));
-        uint locationY = (uint)((position.z + TileUtil.HALF_TILE_SIZE) / (1 * 2f));
+        uint locationX = (uint)((position.x + TileUtil.HALF_TILE_SIZE) / TileMapConstants.TILE_SIZE);
+        uint locationY = (uint)((position.z + TileUtil.HALF_TILE_SIZE) / TileMapConstants.TILE_SIZE);
 
         return TileMap.getSingleton().getTileAt(locationX, locationY);
     }
