@@ -14,11 +14,10 @@ public class ArrayUtil : MonoBehaviour
     public static bool contains(object[] array, object item)
     {
         int i = 0;
-        object[] items = array;
-        int count = items.Length;
+        int count = array.Length;
         while (i < count)
         {
-            if (RuntimeServices.EqualityOperator(items[i], item))
+            if (RuntimeServices.EqualityOperator(array[i], item))
             {
                 return true;
             }
@@ -31,13 +30,12 @@ public class ArrayUtil : MonoBehaviour
     public static object containsObject(object[] array, object item)
     {
         int i = 0;
-        object[] items = array;
-        int count = items.Length;
+        int count = array.Length;
         while (i < count)
         {
-            if (RuntimeServices.EqualityOperator(items[i], item))
+            if (RuntimeServices.EqualityOperator(array[i], item))
             {
-                return items[i];
+                return array[i];
             }
             ++i;
         }
@@ -47,17 +45,16 @@ public class ArrayUtil : MonoBehaviour
     public static void forEach(GameObject[] array, Type componentType, Action<Component> func)
     {
         int i = 0;
-        GameObject[] objects = array;
-        int count = objects.Length;
+        int count = array.Length;
         while (i < count)
         {
-            var a = objects[i];
+            var element = array[i];
             {
-                var c = a.GetComponent(componentType);
+                var component = element.GetComponent(componentType);
                 {
-                    if (c)
+                    if (component)
                     {
-                        func(c);
+                        func(component);
                     }
                 }
             }
