@@ -69,10 +69,10 @@ public class TeleportFactory: BasicFactory
 			if(isActive)
 			{
 				mDestinationTile.gameObject.SendMessage("loadLightingTileForObject",
-					"Core/prefabs/LightingTile/BlockedGreenLightingTileWithArrow", 
+					LightingTileConstants.GREEN_ANIMATED_LIGHTING_TILE_WITH_ARROW, 
 					SendMessageOptions.DontRequireReceiver);
 				mCurrentTeleportTile.gameObject.BroadcastMessage("loadLightingTileForObject", 
-					"Core/prefabs/LightingTile/green_anim_tile",
+					LightingTileConstants.GREEN_ANIMATED_LIGHTING_TILE,
 					SendMessageOptions.DontRequireReceiver);
 			}
 			else

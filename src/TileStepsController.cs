@@ -17,7 +17,6 @@ public class TileStepsController : MonoBehaviour
 	/// </summary>
 	public virtual void  appendTileForObject(GameObject tile, GameObject character, List<GameObject> markerList, List<Tile> path, string messageName, bool isTotem)
 	{
-		TileStepsController self_ = this;
 		
 		/** String */ var prefabPath = ("Core/Prefabs/Steps/" + messageName) + "/" + StepsType.TYPE_EMPTY;
 		
@@ -36,7 +35,7 @@ public class TileStepsController : MonoBehaviour
 		// right shape.
 		markerList.Add(step);
 		
-		self_.recalculateStepList(markerList,path,messageName,isTotem);
+		recalculateStepList(markerList,path,messageName,isTotem);
 	}
 	
 	/// <summary>
@@ -76,9 +75,8 @@ public class TileStepsController : MonoBehaviour
 	/// </summary>
 	private void  setupTile(List<GameObject> markerList, List<Tile> stepList, Tile previous, Tile selected, Tile next, int indexToDelete, string messageName, bool animated, bool isTotem)
 	{
-		TileStepsController self_ = this;
 		
-		/** StepsType */ var type = self_.stepTypeForSelectedTile(previous,selected,next);
+		/** StepsType */ var type = stepTypeForSelectedTile(previous,selected,next);
 		
 		/** String */ var prefabPath = ((("Core/Prefabs/Steps/" + messageName) + "/") + ((!isTotem) ? type.ToString() : "TOTEM"));
 		

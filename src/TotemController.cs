@@ -131,9 +131,8 @@ public class TotemController : MonoBehaviour
 	/// </summary>
 	public virtual Tile  nextTile (bool fromStart)
 	{
-		TotemController self_ =this;
 		
-		/** Tile */ var t = self_.getNextTile();
+		/** Tile */ var t = getNextTile();
 		/** Tile */ var tile = TileUtil.tileFromPosition(gameObject.transform.position);
 		/** Tile */ var tNext = t;
 		
@@ -142,7 +141,7 @@ public class TotemController : MonoBehaviour
 		{
 			if (fromStart)
 			{
-				tNext = self_.getNextTile(2);
+				tNext = getNextTile(2);
 			}
 		}
 		
@@ -216,8 +215,7 @@ public class TotemController : MonoBehaviour
 	
 	private  /** Tile */ Tile  getNextTile()
 	{
-		TotemController self_ =this;
-		return self_.getNextTile(1);
+		return getNextTile(1);
 	}
 
 

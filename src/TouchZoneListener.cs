@@ -134,13 +134,13 @@ public class TouchZoneListener : MonoBehaviour
 	/// mCurrentTile is set after refreshCollision, so that call still sees the old tile.
 	/// </summary>
 	public virtual void activateTile(Tile tile) 
-	{	TouchZoneListener self_=this;
+	{
 		
 		refreshCollision(tile);
 		
 		gameObject.transform.position = tile.gameObject.transform.position;
 		mCurrentTile  = tile;
-	   	self_.revalidate(tile);
+	   	revalidate(tile);
 	}
 
 	private void revalidate(Tile tile) 

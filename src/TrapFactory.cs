@@ -51,19 +51,18 @@ public class TrapFactory : BasicFactory
 		
 		public override void deselectTile()
 		{
-			TrapFactory self_ = this;
 			/** String */ var trapName = mCurrentTrap.name;
 			if ((trapName == "FireTrap"))
 			{
-				self_.processDeselectTrap();
+				processDeselectTrap();
 			}
 			else if ((trapName == "LightingTrap"))
 			{
-				self_.processDeselectTrap();
+				processDeselectTrap();
 			}
 			else if ((trapName == "WaterTrap"))
 			{
-				self_.processDeselectTrap();
+				processDeselectTrap();
 			}
 		}
 		
@@ -72,7 +71,6 @@ public class TrapFactory : BasicFactory
 		/// </summary>
 		public override PlayerState proccessState(PlayerState state,GameObject sender,bool isUpdate)
 		{
-			TrapFactory self_ = this;
 			PlayerState newState = !isUpdate ? ((PlayerState)state.clone()) : state;
 			
 			/** String */ var trapName = mCurrentTrap.name;
@@ -84,13 +82,13 @@ public class TrapFactory : BasicFactory
 				{
 					newState.isValid = true;
 					mIsValid = false;
-					self_.processFireTrap();
+					processFireTrap();
 				}
 				else
 				{
 					newState.wet = false;	
 					mIsValid = true;
-					self_.processWaterAndLightinTrap("FireTrap","Core/prefabs/LightingTile/BlockedGreenLightingTileWithArrow");
+					processWaterAndLightingTrap("FireTrap",LightingTileConstants.GREEN_ANIMATED_LIGHTING_TILE_WITH_ARROW);
 				}
 				
 			}
@@ -100,12 +98,12 @@ public class TrapFactory : BasicFactory
 				if (!newState.wet)
 				{
 					mIsValid = true;
-					self_.processWaterAndLightinTrap("LightingTrap","Core/prefabs/LightingTile/BlockedGreenLightingTileWithArrow");
+					processWaterAndLightingTrap("LightingTrap",LightingTileConstants.GREEN_ANIMATED_LIGHTING_TILE_WITH_ARROW);
 				}
 				else
 				{
-					self_.processWaterAndLightinTrap("LightingTrap","Core/prefabs/LightingTile/BlockedRedLightingTileWithArrow");
-					self_.processWaterAndLightinTrap("FireTrap","Core/prefabs/LightingTile/BlockedGreenLightingTileWithArrow");
+					processWaterAndLightingTrap("LightingTrap",LightingTileConstants.RED_ANIMATED_LIGHTING_TILE_WITH_ARROW);
+					processWaterAndLightingTrap("FireTrap",LightingTileConstants.GREEN_ANIMATED_LIGHTING_TILE_WITH_ARROW);
 					newState.isValid = false;
 					mIsValid = false;
 				}
@@ -114,22 +112,21 @@ public class TrapFactory : BasicFactory
 			{
 				// Water always makes the player wet.
 				newState.wet = true;
-				self_.loadLightingTile(gameObject.transform.position, "Core/prefabs/LightingTile/BlockedGreenLightingTileWithArrow");
+				loadLightingTile(gameObject.transform.position, LightingTileConstants.GREEN_ANIMATED_LIGHTING_TILE_WITH_ARROW);
 			}
 			
 			return newState;
 		}
 		
-		private void processWaterAndLightinTrap(string trapName, string path)
+		private void processWaterAndLightingTrap(string trapName, string path)
 		{
-			TrapFactory self_ = this;
 			SimpleTrap[] traps = (SimpleTrap[]) FindObjectsOfType(typeof(SimpleTrap));
 			
 			foreach (SimpleTrap go in traps)
 			{
 				if ((go.name == trapName))
 				{
-					self_.loadLightingTile(go.gameObject.transform.position,path);
+					loadLightingTile(go.gameObject.transform.position,path);
 				}
 			}
 			
@@ -137,17 +134,16 @@ public class TrapFactory : BasicFactory
 		
 		private void processFireTrap()
 		{
-			TrapFactory self_ = this;
 			SimpleTrap[] traps = (SimpleTrap[]) FindObjectsOfType(typeof(SimpleTrap));
 			
 			foreach (SimpleTrap go in traps)
 			{
 				if ((go.name == "WaterTrap"))
 				{
-					self_.loadLightingTile(go.gameObject.transform.position,"Core/prefabs/LightingTile/BlockedGreenLightingTileWithArrow");
+					loadLightingTile(go.gameObject.transform.position,LightingTileConstants.GREEN_ANIMATED_LIGHTING_TILE_WITH_ARROW);
 				}
 			}			
-			self_.loadLightingTile(gameObject.transform.position,"Core/prefabs/LightingTile/BlockedRedLightingTileWithArrow");
+			loadLightingTile(gameObject.transform.position,LightingTileConstants.RED_ANIMATED_LIGHTING_TILE_WITH_ARROW);
 		}
 		
 		/// <summary>
@@ -156,7 +152,6 @@ public class TrapFactory : BasicFactory
 		/// </summary>
 		private void processDeselectTrap()
 		{
-			TrapFactory self_ = this;
 			SimpleTrap[] traps = (SimpleTrap[]) FindObjectsOfType(typeof(SimpleTrap));
 			
 			foreach (SimpleTrap go in traps)
@@ -166,7 +161,7 @@ public class TrapFactory : BasicFactory
 				{
 					if ((go.gameObject.name == "WaterTrap"))
 					{
-						self_.deselectTrap(go.gameObject);
+						deselectTrap(go.gameObject);
 					}
 				}
 				else if ((trapName == "LightingTrap"))
@@ -174,16 +169,16 @@ public class TrapFactory : BasicFactory
 					if ((go.gameObject.name == "FireTrap"))
 					{
 						mIsValid = false;
-						self_.deselectTrap(go.gameObject);
+						deselectTrap(go.gameObject);
 					}
 				}
 				else if ((trapName == "WaterTrap"))
 				{
-					self_.deselectTrap(go.gameObject);	
+					deselectTrap(go.gameObject);	
 				}
 				else 
 				{
-					self_.deselectTrap(go.gameObject);
+					deselectTrap(go.gameObject);
 				}
 			}
 		}
