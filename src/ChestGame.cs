@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 public class ChestGame : CommonBehaviour

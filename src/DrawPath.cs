@@ -1,4 +1,4 @@
-using System;using Boo.Lang.Runtime;
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 

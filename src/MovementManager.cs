@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Drives the hero along the planned path one tile at a time, playing a step sound per tile by
@@ -10,7 +9,7 @@ using Boo.Lang.Runtime;
 [Serializable]
 public class MovementManager : PathProtocol
 {
-	public float movementSpeed = 4f;
+	public float movementSpeed = Constants.MOVEMENT_SPEED;
 
 	public AudioClip[] grassStepAudio;
 

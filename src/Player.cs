@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class Player : MonoBehaviour

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class TotemController : MonoBehaviour
 {
  
-	/** float */ public float movementSpeed = 4;
+	/** float */ public float movementSpeed = Constants.MOVEMENT_SPEED;
 	/** bool */ public bool canMoveAhead = false;
 	
 	/** AudioClip */ public AudioClip moveAudio = null;
