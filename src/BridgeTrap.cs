@@ -198,7 +198,7 @@ public class BridgeTrap : CommonBehaviour
         foreach (Tile tile in tilesList)
         {
             // 255 makes the tiles impassable; only a return to NORMAL_BRIDGE resets them to 0.
-            tile.tileCost = 255;
+            tile.tileCost = Tile.BLOCKED_TILE;
         }
     }
 
@@ -243,7 +243,7 @@ public class BridgeTrap : CommonBehaviour
             List<Tile> tilesList = getTilesUnderBridge();
             foreach (Tile tile in tilesList)
             {
-                tile.tileCost = 0;
+                tile.tileCost = Tile.MIN_COST;
             }
         }
         else if (bridgeType == DESTROYED_BRIDGE)

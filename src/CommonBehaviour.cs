@@ -178,10 +178,8 @@ public class CommonBehaviour : MonoBehaviour
     /// </summary>
     protected virtual void PlayEffects (IEnumerable<GameObject> effects, float lengthSeconds)
     {
-		IEnumerable<GameObject> effects2 = effects;
-		
         PlayEffects (effects, true);
-        ExecuteDelayed (() => PlayEffects (effects2, false), lengthSeconds);
+        ExecuteDelayed (() => PlayEffects (effects, false), lengthSeconds);
     }
 
     protected virtual void StopEffects (IEnumerable<GameObject> effects)

@@ -42,7 +42,7 @@ public class LiftTileFSM : FiniteStateMachine
 		mTopYPos = 0;
 		var tile = TileUtil.tileFromPosition(transform.position);
 		if (tile)
-			tile.tileCost = 0;
+			tile.tileCost = Tile.MIN_COST;
 	}
 	
 	/** XXX FakePublic */
@@ -51,7 +51,7 @@ public class LiftTileFSM : FiniteStateMachine
 		mTopYPos = -10; // XXX MagicNumber
 		var tile = TileUtil.tileFromPosition(transform.position);
 		if (tile)
-			tile.tileCost = 255;
+			tile.tileCost = Tile.BLOCKED_TILE;
 	}
 	
     public virtual void Update ()

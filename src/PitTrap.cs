@@ -85,7 +85,7 @@ public class PitTrap : BasicTrap
 	protected virtual void fallDown ()
 	{
 		// Marks the tile as blocked before it drops, so nothing gets routed onto it.
-		gameObject.GetComponent<Tile>().tileCost = 255;
+		gameObject.GetComponent<Tile>().tileCost = Tile.BLOCKED_TILE;
 		
 		// Changing the physics state of the object.
 		if (gameObject.rigidbody == null)

@@ -39,7 +39,7 @@ public class PlatformDestroyer : MonoBehaviour
 	{
 		Tile tile = TileUtil.tileFromPosition(transform.position);
 		// Cost 255 marks the tile impassable for pathfinding before the object disappears.
-		if(tile) tile.tileCost = 255;
+		if(tile) tile.tileCost = Tile.BLOCKED_TILE;
 		Destroy(gameObject);
 	}
 }

@@ -24,7 +24,7 @@ public class ShootingTrap : CommonBehaviour
 		// Modify Cost
 		Tile tile = TileUtil.tileFromPosition(this.transform.position);		
 		// Marks the trap's tile as very costly so paths avoid it.
-		tile.tileCost = 0xff;
+		tile.tileCost = Tile.BLOCKED_TILE;
 		
 		chargeEffect.Play();
 	}

@@ -27,7 +27,7 @@ public class TileDestroyer : MonoBehaviour
 
         // A cost of 255 marks the tile as impassable, the same value bridges use when they
         // collapse.
-        gameObject.GetComponent<Tile>().tileCost = 255;
+        gameObject.GetComponent<Tile>().tileCost = Tile.BLOCKED_TILE;
     }
 
     public virtual void startDestroyAnimation()

@@ -70,7 +70,7 @@ public sealed class TileMap : MonoBehaviour {
 	public void setTilesLocked(bool locked) {
 		// Every slot must hold a Tile; an empty slot makes this loop throw.
 		foreach (Tile tile in mTilesList)
-			tile.tileCost = (uint)(locked ? Tile.BLOCKED_TILE : Tile.MIN_COST);
+			tile.tileCost = locked ? Tile.BLOCKED_TILE : Tile.MIN_COST;
 	}
 
 	private uint indexOfLocation(uint locationX, uint locationY) {

@@ -92,11 +92,11 @@ public class TileUtil
 
     internal static uint blockTile(Tile tile)
     {
-        return tile.tileCost = 255;
+        return tile.tileCost = Tile.BLOCKED_TILE;
     }
 
     internal static uint unblockTile(Tile tile)
     {
-        return tile.tileCost = 0;
+        return tile.tileCost = Tile.MIN_COST;
     }
 }
