@@ -80,13 +80,13 @@ public class TileUtil
     {
         int mask = 0;
         if (tile.locationX > other.locationX)
-            mask = 4;
+            mask = Tile.LEFT_TILE;
         else if (tile.locationX < other.locationX)
-            mask = 1;
+            mask = Tile.RIGHT_TILE;
         else if (tile.locationY > other.locationY)
-            mask = 2;
+            mask = Tile.BOTTOM_TILE;
         else if (tile.locationY < other.locationY)
-            mask = 8;
+            mask = Tile.TOP_TILE;
         return mask;
     }
 
