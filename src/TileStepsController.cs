@@ -18,17 +18,17 @@ public class TileStepsController : MonoBehaviour
 	public virtual void  appendTileForObject(GameObject tile, GameObject character, List<GameObject> markerList, List<Tile> path, string messageName, bool isTotem)
 	{
 		
-		/** String */ var prefabPath = ("Core/Prefabs/Steps/" + messageName) + "/" + StepsType.TYPE_EMPTY;
+		var prefabPath = ("Core/Prefabs/Steps/" + messageName) + "/" + StepsType.TYPE_EMPTY;
 		
-		/** GameObject */ var spwan = Resources.Load (prefabPath) as GameObject;
-		/** GameObject */ var step = (GameObject)Instantiate(spwan);
+		var prefab = Resources.Load (prefabPath) as GameObject;
+		var step = (GameObject)Instantiate(prefab);
 		
 		// Lifts the marker above the tile surface so it is drawn on top.
 		step.transform.position = tile.transform.position + MARKER_OFFSET;
 		step.transform.rotation = new Quaternion(1,0,0,180);
 		step.transform.localScale = new Vector3(2,2,2);
 				
-		/** TileAnimationController */ var animation = step.GetComponent(typeof(TileAnimationController)) as TileAnimationController;
+		var animation = step.GetComponent(typeof(TileAnimationController)) as TileAnimationController;
 		animation.finishAlpha = 1;
 		
 		// The new marker is appended with the empty type; recalculateStepList swaps it for the
@@ -47,7 +47,7 @@ public class TileStepsController : MonoBehaviour
 		if ((markerList.Count > 1))
 		{
 			
-			/** int */ var numberOfSteps = stepList.Count;
+			var numberOfSteps = stepList.Count;
 			
 			// First marker has no previous tile, so its shape depends only on the direction
 			// towards the second tile.
@@ -76,30 +76,30 @@ public class TileStepsController : MonoBehaviour
 	private void  setupTile(List<GameObject> markerList, List<Tile> stepList, Tile previous, Tile selected, Tile next, int indexToDelete, string messageName, bool animated, bool isTotem)
 	{
 		
-		/** StepsType */ var type = stepTypeForSelectedTile(previous,selected,next);
+		var type = stepTypeForSelectedTile(previous,selected,next);
 		
-		/** String */ var prefabPath = ((("Core/Prefabs/Steps/" + messageName) + "/") + ((!isTotem) ? type.ToString() : "TOTEM"));
+		var prefabPath = ((("Core/Prefabs/Steps/" + messageName) + "/") + ((!isTotem) ? type.ToString() : "TOTEM"));
 		
-		/** String */ var prefabName = type + "(Clone)";
+		var prefabName = type + "(Clone)";
 		
 		// Instantiate names clones "<prefab>(Clone)", which is what this compares against.
 		if ((prefabName != markerList[indexToDelete].name))
 		{
-			/** GameObject */ var spwan = Resources.Load (prefabPath) as GameObject;
-			/** GameObject */ var stepObject = (GameObject)Instantiate(spwan);
+			var prefab = Resources.Load (prefabPath) as GameObject;
+			var stepObject = (GameObject)Instantiate(prefab);
 			
 			stepObject.transform.position = selected.gameObject.transform.position + MARKER_OFFSET;
 			
 			// Starts fully transparent so the animation can fade it in to finishAlpha.
 			if (animated)
 			{
-				/** Color */ var tempColor = stepObject.renderer.material.color;
+				var tempColor = stepObject.renderer.material.color;
 				tempColor.a = 0;
 				
 				stepObject.renderer.material.color = tempColor;
 			}
 			
-			/** TileAnimationController */ var animation = stepObject.GetComponent(typeof(TileAnimationController)) as TileAnimationController;
+			var animation = stepObject.GetComponent(typeof(TileAnimationController)) as TileAnimationController;
 			animation.finishAlpha = 1;
 			animation.animated = animated;
 			
@@ -116,9 +116,9 @@ public class TileStepsController : MonoBehaviour
 	/// Picks the marker shape from where the path enters and leaves the selected tile; returns
 	/// TYPE_EMPTY when no branch matches, for example when neighbouring tiles share a position.
 	/// </summary>
-	private  /** StepsType */ StepsType  stepTypeForSelectedTile( /** Tile */ Tile previous,  /** Tile */ Tile selected,  /** Tile */ Tile next)
+	private StepsType  stepTypeForSelectedTile(Tile previous, Tile selected, Tile next)
 	{
-		/** StepsType */ StepsType type = StepsType.TYPE_EMPTY;
+		StepsType type = StepsType.TYPE_EMPTY;
 		
 		// Start of path: only the exit direction matters.
 		if ((!previous))

@@ -5,47 +5,47 @@ using System.Collections.Generic;
 public class TotemController : MonoBehaviour
 {
  
-	/** float */ public float movementSpeed = Constants.MOVEMENT_SPEED;
-	/** bool */ public bool canMoveAhead = false;
+	public float movementSpeed = Constants.MOVEMENT_SPEED;
+	public bool canMoveAhead = false;
 	
-	/** AudioClip */ public AudioClip moveAudio = null;
+	public AudioClip moveAudio = null;
 	
 	/// <summary>
 	/// Const fields are static and never serialized, so this attribute has no effect on them.
 	/// </summary>
 	[System.NonSerialized]
-	/** int */ const int MOVEMENT_DIRECTION_UNKNOWN = 0;
+	const int MOVEMENT_DIRECTION_UNKNOWN = 0;
 	[System.NonSerialized]
-	/** int */ const int MOVEMENT_DIRECTION_LEFT_RIGHT = 1;
+	const int MOVEMENT_DIRECTION_LEFT_RIGHT = 1;
 	[System.NonSerialized]
-	/** int */ const int MOVEMENT_DIRECTION_TOP_BOTTOM = 2;
+	const int MOVEMENT_DIRECTION_TOP_BOTTOM = 2;
 	
-	/** MovementTween */ private MovementTween mMovementTween = null;
-	/** GameObject */ private GameObject mCollisedPlayer = null;
+	private MovementTween mMovementTween = null;
+	private GameObject mCollisedPlayer = null;
 	
-	/** List<Tile> */ private List<Tile> mPath = null;
-	/** int */ private int mStartX = 0;
-	/** int */ private int mStartY = 0;
-	/** int */ private int mMovementDirection = MOVEMENT_DIRECTION_UNKNOWN;
-	/** bool */ private bool mNextTileFail = false;
+	private List<Tile> mPath = null;
+	private int mStartX = 0;
+	private int mStartY = 0;
+	private int mMovementDirection = MOVEMENT_DIRECTION_UNKNOWN;
+	private bool mNextTileFail = false;
 	
 	/// <summary>
 	/// When the player leaves the trigger, the player's components are told to release this totem.
 	/// </summary>
-	public virtual void  OnTriggerExit( /** Collider */ Collider other)
+	public virtual void  OnTriggerExit(Collider other)
 	{
-		/** GameObject */ var collidedObject = (other.gameObject.transform.parent != null) ? other.gameObject.transform.parent.gameObject : null;
+		var collidedObject = (other.gameObject.transform.parent != null) ? other.gameObject.transform.parent.gameObject : null;
 		if ((collidedObject && collidedObject.GetComponent<Player>()))
 		{
 			collidedObject.BroadcastMessage("flushTotem",null,SendMessageOptions.DontRequireReceiver);	
 		}
 	}
 	
-	public virtual void  OnTriggerStay( /** Collider */ Collider other)
+	public virtual void  OnTriggerStay(Collider other)
 	{
-		/** GameObject */ var collidedObject = (other.gameObject.transform.parent != null) ? other.gameObject.transform.parent.gameObject : null;
+		var collidedObject = (other.gameObject.transform.parent != null) ? other.gameObject.transform.parent.gameObject : null;
 		// Only a running player keeps pushing; once no next tile exists it is told to stop.
-		if (((collidedObject && collidedObject.GetComponent<Player>()) && (collidedObject.GetComponent<MainPlayerFSM>() as FiniteStateMachine).state == "Run"))
+		if (((collidedObject && collidedObject.GetComponent<Player>()) && collidedObject.GetComponent<MainPlayerFSM>().state == "Run"))
 		{
 			setDirection(other.gameObject);
 			
@@ -65,10 +65,10 @@ public class TotemController : MonoBehaviour
 	/// Colliders sit on player children, so the parent is treated as the player; a player already
 	/// pushing is ignored.
 	/// </summary>
-	public virtual void  OnTriggerEnter( /** Collider */ Collider other)
+	public virtual void  OnTriggerEnter(Collider other)
 	{
-		/** GameObject */ var collidedObject = (other.gameObject.transform.parent != null) ? other.gameObject.transform.parent.gameObject : null;
-		if (((collidedObject && collidedObject.GetComponent<Player>()) && ((GameObject) mCollisedPlayer != collidedObject)))
+		var collidedObject = (other.gameObject.transform.parent != null) ? other.gameObject.transform.parent.gameObject : null;
+		if (((collidedObject && collidedObject.GetComponent<Player>()) && (mCollisedPlayer != collidedObject)))
 		{
 			mCollisedPlayer = collidedObject;
 			mPath = mCollisedPlayer.GetComponent<PathManager>().path;
@@ -101,7 +101,7 @@ public class TotemController : MonoBehaviour
 	}
 	
 	
-	public virtual bool  isCanStartPath( /** List<Tile> */ List<Tile> path)
+	public virtual bool  isCanStartPath(List<Tile> path)
 	{
 		setDirection(mCollisedPlayer);
 		return nextTile(true)!=null;
@@ -111,10 +111,10 @@ public class TotemController : MonoBehaviour
 	/// <summary>
 	/// The axis is left-right when the totem and player columns differ, otherwise top-bottom.
 	/// </summary>
-	public virtual void setDirection( /** GameObject */ GameObject player)
+	public virtual void setDirection(GameObject player)
 	{
-		/** Tile */ var tile = TileUtil.tileFromPosition(gameObject.transform.position);
-		/** Tile */ var playerTile = TileUtil.tileFromPosition(player.transform.position);
+		var tile = TileUtil.tileFromPosition(gameObject.transform.position);
+		var playerTile = TileUtil.tileFromPosition(player.transform.position);
 		mStartX = ((int)tile.locationX);
 		mStartY = ((int)tile.locationY);
 		mMovementDirection = (mStartX != ((int)playerTile.locationX)) ? MOVEMENT_DIRECTION_LEFT_RIGHT : MOVEMENT_DIRECTION_TOP_BOTTOM;
@@ -132,9 +132,9 @@ public class TotemController : MonoBehaviour
 	public virtual Tile  nextTile (bool fromStart)
 	{
 		
-		/** Tile */ var t = getNextTile();
-		/** Tile */ var tile = TileUtil.tileFromPosition(gameObject.transform.position);
-		/** Tile */ var tNext = t;
+		var t = getNextTile();
+		var tile = TileUtil.tileFromPosition(gameObject.transform.position);
+		var tNext = t;
 		
 		// If the totem already stands on path[1], path[2] is used to find the direction.
 		if ((tile == tNext))
@@ -202,7 +202,7 @@ public class TotemController : MonoBehaviour
 	}
 	
 	
-	public virtual void  teleportTo( /** Transform */ Transform destination)
+	public virtual void  teleportTo(Transform destination)
 	{   
 			mMovementTween = null;
 			mCollisedPlayer = null;
@@ -213,7 +213,7 @@ public class TotemController : MonoBehaviour
 	}
 	
 	
-	private  /** Tile */ Tile  getNextTile()
+	private Tile  getNextTile()
 	{
 		return getNextTile(1);
 	}
@@ -224,17 +224,17 @@ public class TotemController : MonoBehaviour
 	/// Returns path[count], or the final tile when the path is exactly count long; null when the
 	/// path is shorter or missing.
 	/// </summary>
-	private  /** Tile */ Tile  getNextTile( /** int */ int count)
+	private Tile  getNextTile(int count)
 	{
-		/** Tile */ Tile t = (Tile) null;
+		Tile t = null;
 		
 		if ((mPath != null) && (mPath.Count > count))
 		{
-			t =  /** Tile */mPath[count];
+			t = mPath[count];
 		}
 		if ((mPath != null) && (mPath.Count == count))
 		{
-			t =  /** Tile */mPath[count-1];
+			t = mPath[count-1];
 		}
 		
 		return t;
@@ -265,8 +265,8 @@ public class TotemController : MonoBehaviour
 	
 		// Any player state other than MoveTotem or Run ends the push.
 		if (((mCollisedPlayer) 
-		&& (mCollisedPlayer.GetComponent<MainPlayerFSM>() as FiniteStateMachine).state != "MoveTotem" 
-		&& (mCollisedPlayer.GetComponent<MainPlayerFSM>() as FiniteStateMachine).state != "Run"))
+		&& mCollisedPlayer.GetComponent<MainPlayerFSM>().state != "MoveTotem" 
+		&& mCollisedPlayer.GetComponent<MainPlayerFSM>().state != "Run"))
 		{
 			mCollisedPlayer = null;
 			mMovementTween = null;

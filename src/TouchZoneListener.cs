@@ -185,7 +185,7 @@ public class TouchZoneListener : MonoBehaviour
 			return;
 		}
 		
-		/** Tile */ Tile tempTile = null;
+		Tile tempTile = null;
 		
 		if(leftObject.activeInHierarchy){
 			tempTile = TileUtil.tileFromPosition(leftObject.transform.position);

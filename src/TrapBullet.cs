@@ -10,42 +10,42 @@ using System;
 [RequireComponent (typeof (AudioSource))]
 public class TrapBullet : CommonBehaviour
 {
-	/** float */ public float speed = 1.0f;
+	public float speed = 1.0f;
 	
-	/** float */ public float range = 4.0f;	
+	public float range = 4.0f;	
 	
-	/** List<GameObject> */ private List<GameObject> hit = new List<GameObject>();
-	/** String */ public String messageEvent = "attack";
+	private List<GameObject> hit = new List<GameObject>();
+	public String messageEvent = "attack";
 	
-	/** LayerMask */ public LayerMask ignoreCollisions;
-	/** bool */ public bool destroyOnHit = false;				
+	public LayerMask ignoreCollisions;
+	public bool destroyOnHit = false;				
 	
 	private Vector3 startPosition;
 	private Vector3 direction;
-	/** bool */ public bool destroyOnCollision = false;				
+	public bool destroyOnCollision = false;				
 	
 	
-	/** ParticleSystem */ public ParticleSystem destroyFX = null;
-	/** ParticleSystem */ public ParticleSystem mainFX = null;		
+	public ParticleSystem destroyFX = null;
+	public ParticleSystem mainFX = null;		
 	
 	
-	/** AudioClip */ public AudioClip destroySound = null;
+	public AudioClip destroySound = null;
 	
 	private bool stop = false;
-	/** ObjectPool */ private ObjectPool objectPool = null;
-	/** AudioSource */ private AudioSource sourceaudio = null;
+	private ObjectPool objectPool = null;
+	private AudioSource sourceaudio = null;
 	
 	private void  Awake ()
 	{
 		hit = new List<GameObject>();
-		sourceaudio =  /** AudioSource */gameObject.GetComponent<AudioSource>();
+		sourceaudio = gameObject.GetComponent<AudioSource>();
 	}
 	
 	/// <summary>
 	/// Called when taken from the pool; it resets start point, direction and effects so reuse
 	/// starts fresh.
 	/// </summary>
-	public virtual void  OnRecycle ( /** ObjectPool */ ObjectPool where)
+	public virtual void  OnRecycle (ObjectPool where)
 	{
 		StopAllCoroutines();
 		objectPool = @where;
@@ -57,14 +57,14 @@ public class TrapBullet : CommonBehaviour
 		stop = false;
 	}
 	
-	private void  OnTriggerEnter ( /** Collider */ Collider other)
+	private void  OnTriggerEnter (Collider other)
 	{	
 		if (stop){return;}
 		
 		// Layers in ignoreCollisions are skipped by bit test.
 		if ((1 << other.gameObject.layer & ignoreCollisions.value) == 0)
 		{
-		if (( /** GameObject */other.gameObject.tag == "Player"))
+		if ((other.gameObject.tag == "Player"))
 		{
 			// Hits are collected here and sent in Update, so several players touched in one frame
 			// are all hit.
@@ -105,7 +105,7 @@ public class TrapBullet : CommonBehaviour
 		
 		if (hit.Count > 0)
 		{
-			foreach ( /** GameObject */ GameObject go in hit)
+			foreach (GameObject go in hit)
 			{
 				FSMUtil.fireEvent(go, messageEvent);
 			}

@@ -10,7 +10,7 @@ public class TrapFactory : BasicFactory
 		private GameObject mCurrentTrap = null;
 		private readonly string WET;
 		
-		/** bool */ private bool mIsValid = false;
+		private bool mIsValid = false;
 		
 		public TrapFactory()
 		{
@@ -32,7 +32,7 @@ public class TrapFactory : BasicFactory
 			
 			mCurrentTrap = trap;
 			
-			/** String */ var trapName = mCurrentTrap.name;
+			var trapName = mCurrentTrap.name;
 			
 			if ((trapName == "FireTrap"))
 			{
@@ -51,7 +51,7 @@ public class TrapFactory : BasicFactory
 		
 		public override void deselectTile()
 		{
-			/** String */ var trapName = mCurrentTrap.name;
+			var trapName = mCurrentTrap.name;
 			if ((trapName == "FireTrap"))
 			{
 				processDeselectTrap();
@@ -73,7 +73,7 @@ public class TrapFactory : BasicFactory
 		{
 			PlayerState newState = !isUpdate ? ((PlayerState)state.clone()) : state;
 			
-			/** String */ var trapName = mCurrentTrap.name;
+			var trapName = mCurrentTrap.name;
 			if ((trapName == "FireTrap"))
 			{
 				// Fire on a dry player marks the state valid; on a wet player it removes the
@@ -156,7 +156,7 @@ public class TrapFactory : BasicFactory
 			
 			foreach (SimpleTrap go in traps)
 			{
-				/** String */ var trapName = mCurrentTrap.name;
+				var trapName = mCurrentTrap.name;
 				if ((trapName == "FireTrap"))
 				{
 					if ((go.gameObject.name == "WaterTrap"))
