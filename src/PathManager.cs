@@ -87,8 +87,8 @@ public class PathManager : PausableBehavior
 			{
 				if (base.gameObject.GetComponent<TotemMoving>().totem.GetComponent<TotemController>() != null)
 				{
-					TotemController component = base.gameObject.GetComponent<TotemMoving>().totem.GetComponent<TotemController>();
-					result = component.isCanStartPath(this.mPath);
+					TotemController totemController = base.gameObject.GetComponent<TotemMoving>().totem.GetComponent<TotemController>();
+					result = totemController.isCanStartPath(this.mPath);
 				}
 			}
 			else

@@ -31,12 +31,12 @@ public class Player : MonoBehaviour
 		get
 		{
 			Tile result = null;
-			MovementManager component = base.GetComponent<MovementManager>();
+			MovementManager movementManager = base.GetComponent<MovementManager>();
 			// While running, the current tile is the one being walked to; otherwise the tile under
 			// the transform.
-			if (component && base.GetComponent<MainPlayerFSM>().state == "Run")
+			if (movementManager && base.GetComponent<MainPlayerFSM>().state == "Run")
 			{
-				result = component.currentTile;
+				result = movementManager.currentTile;
 			}
 			else
 			{

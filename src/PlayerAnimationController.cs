@@ -74,12 +74,12 @@ public class PlayerAnimationController : MonoBehaviour
 
 	internal void onFrightFinished()
 	{
-		MainPlayerFSM component = base.GetComponent<MainPlayerFSM>();
+		MainPlayerFSM playerFSM = base.GetComponent<MainPlayerFSM>();
 		// Returns to Idle only if still frightened, so a state entered during the animation is not
 		// overridden.
-		if (component && component.state == "Fright")
+		if (playerFSM && playerFSM.state == "Fright")
 		{
-			component.fireEvent("Idle");
+			playerFSM.fireEvent("Idle");
 		}
 	}
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on: scoring, tile masks and the map, state machines and pausing.</summary>
+/// <summary>The game rules: scoring, tile masks and the map, state machines and pausing.</summary>
 public class RulesTests : GameTest
 {
     [Fact]
