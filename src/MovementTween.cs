@@ -21,7 +21,7 @@ public class MovementTween
 	{
 		this.mTarget = target;
 		this.mNextTileHandler = nextTileHandler;
-		this.mMovementSpeed = 4f;
+		this.mMovementSpeed = Constants.MOVEMENT_SPEED;
 		// This overload is for non-character movers, which turns off the totem-locked pass-through
 		// below.
 		this.mIsCharacter = false;
