@@ -275,7 +275,6 @@ public class MainPlayerFSM : FiniteStateMachine
 
     public virtual void exitLevel() {
         FSMUtil.fireEvent(gameObject, "AwayFromLevel");
-        Tile tile =  TileUtil.tileFromPosition(gameObject.transform.position);
     }
 
     public virtual void onEnterStateDeath ()
@@ -283,8 +282,7 @@ public class MainPlayerFSM : FiniteStateMachine
         // Ghost stays on until the player leaves Death through resurrection.
         dynamic.ghost = true;
 
-        GameController gc = null;
-        gc = GameObject.FindWithTag ("GameController").GetComponent (typeof(GameController)) as GameController;
+        GameController gc = GameObject.FindWithTag ("GameController").GetComponent (typeof(GameController)) as GameController;
         if (gc)
             gc.loseLevel ();
         if (mTargetMonster)
