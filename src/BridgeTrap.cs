@@ -102,7 +102,7 @@ public class BridgeTrap : CommonBehaviour
         foreach (Tile tile in tilesList)
         {
             tile.isBridge = true;
-            tile.tileType = 3;
+            tile.tileType = Tile.TILE_TYPE_WOOD;
         }
     }
 
