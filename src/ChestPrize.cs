@@ -33,7 +33,7 @@ public class ChestPrize : CommonBehaviour
 		// rectTransform stays null until then.
 		if (rectTransform == null)
 		{
-			storageKey = "items." + itemType;
+			storageKey = Persistance.ItemsKey + itemType;
 			rectTransform = GetComponent<RectTransform>();
 			hideout = (RectTransform)rectTransform.parent;
 		}
